@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Only valid on properties; it carries a display name and a dirty flag for inspector drawing.
+/// </summary>
+[AttributeUsage(AttributeTargets.Property)]
+public class PropertyInspectorAttribute : PropertyAttribute
+{
+    public PropertyInspectorAttribute(string name)
+    {
+        Name = name;
+    }
+
+    public string Name { get; private set; }
+    public bool IsDirty { get; set; }
+}
