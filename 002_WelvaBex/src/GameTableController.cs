@@ -6,25 +6,19 @@ using UnityEngine;
 using UnityEngine.UI;
 using SoldaRex;
 using SoldaRex.UI;
-using SoldaRex.Audio;
-using SoldaRex.GameLogic;
-using SoldaRex.GameLogic.Audio;
 using SoldaRex.GameTable;
 using SoldaRex.PlatformBridge;
 using WelvaBex;
 using WelvaBex.Arena;
-using WelvaBex.Http;
 using WelvaBex.UI;
 using WelvaBex.UI.Window;
 using WelvaBex.UI.Pokers;
 using WelvaBex.Scene.Hall;
 using WelvaBex.Scene.Login;
 using WelvaBex.Scene.GameTable;
-using WelvaBex.Scene.Game;
-using WelvaBex.UIs.Http;
-using WelvaBex.UIs.CreateTable;
 using WelvaBex.UIs.Game;
 using WelvaBex.UIs.Effect;
+using WelvaBex.Window.GameTable;
 
 public class GameTableController : GameTableSceneController<GameTable>
 {
@@ -140,7 +134,7 @@ public class GameTableController : GameTableSceneController<GameTable>
         }
 
         base.Start();
-        if (AppContext.NetworkState != NetworkClient.NetworkState.Open)
+        if (AppContext.NetworkState != SoldaRex.NetworkClient.NetworkState.Normal)
         {
             OnNetworkDisconnected();
             ReconnectNetwork();
@@ -777,7 +771,7 @@ public class GameTableController : GameTableSceneController<GameTable>
             {
                 WaitAction.HuEnabled = true;
                 WaitAction.HuName = action.HuName;
-                if (CurrentTable.Config.GameType == GameType.Normal)
+                if (CurrentTable.Config.GameType == GameType.Default)
                     WaitAction.GuoEnabled = false;
                 mHuAction = action;
             }
@@ -788,8 +782,8 @@ public class GameTableController : GameTableSceneController<GameTable>
         }
 
         // A forced action is sent automatically without asking the player. The exception is a hu
-        // offered on a table that is not GameType.Normal; then the player may still choose hu.
-        if (mForceAction != null && (CurrentTable.Config.GameType == GameType.Normal || mHuAction == null))
+        // offered on a table that is not GameType.Default; then the player may still choose hu.
+        if (mForceAction != null && (CurrentTable.Config.GameType == GameType.Default || mHuAction == null))
         {
             SendWaitforAction(mForceAction);
             Players[0].TimeLeft.Hide();
@@ -1429,7 +1423,7 @@ public class GameTableController : GameTableSceneController<GameTable>
         }
         else
         {
-            player.ShowEffect.Play(fixedPoker.Type);
+            player.ShowEffect.Play((UIGameEffectKey)fixedPoker.Type);
         }
         if (fixedPoker.Type == FixedType.Long || fixedPoker.Type == FixedType.Zhao)
         {

@@ -466,7 +466,7 @@ public class GameTableRecController : MonoBehaviourBase {
 			//冲锤
 			player.ShowEffect.Play(WelvaBex.UIs.Effect.UIGameEffectKey.ChongZhao);
 		} else {
-			player.ShowEffect.Play (Action.Type);
+			player.ShowEffect.Play ((WelvaBex.UIs.Effect.UIGameEffectKey)Action.Type);
 		}
 
 		// With no poses, this action replaces an existing meld of the same id, so the old meld's

@@ -1,5 +1,4 @@
 using System;
-using LyDb;
 using UnityEngine.Events;
 using WelvaBex.UI.Pokers;
 

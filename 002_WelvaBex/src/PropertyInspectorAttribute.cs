@@ -2,9 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Only valid on properties; it carries a display name and a dirty flag for inspector drawing.
+/// Only valid on fields; it carries a display name and a dirty flag for inspector drawing.
 /// </summary>
-[AttributeUsage(AttributeTargets.Property)]
+[AttributeUsage(AttributeTargets.Field)]
 public class PropertyInspectorAttribute : PropertyAttribute
 {
     public PropertyInspectorAttribute(string name)

@@ -1,8 +1,6 @@
 using WelvaBex;
 using WelvaBex.Scene;
-using WelvaBex.Scene.GameService;
 using WelvaBex.Scene.GameTable;
-using WelvaBex.Scene.Main;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

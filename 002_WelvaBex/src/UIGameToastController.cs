@@ -101,10 +101,10 @@ public class UIGameToastController : MonoBehaviour
         {
             GameToastData data = this._toastDatas.Dequeue();
             int offset = 0;
-            if (this.OffsetType != ToastOffsetType.None)
+            if (this.OffsetType != ToastOffsetType.Origin)
             {
                 ToastOffsetType offsetType = this.OffsetType;
-                // With any type other than None, Up or Down, no notice is made but existing ones
+                // With any type other than Origin, Up or Down, no notice is made but existing ones
                 // are still moved.
                 if (offsetType != ToastOffsetType.Up)
                 {

@@ -2,6 +2,7 @@ using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using WelvaBex;
 
 /// <summary>
 /// Message box window. It fills its title, text and buttons from the MessageBoxData carried by a

@@ -469,7 +469,7 @@ public class UIWindowController : MonoBehaviour
 	public static event System.Action<UIWindowControllerMessage, GameObject> OnCreateWindow;
 
 
-	public static bool SetWindowState(string name, UIWindowState state, object data, System.Action callback = null)
+	public static bool SetWindowState(string name, UIWindowState state, object data = null, System.Action callback = null)
 	{
 		var msg = new UIWindowMessage()
 		{

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using WelvaBex.Service;
 using System;
 
 /// <summary>

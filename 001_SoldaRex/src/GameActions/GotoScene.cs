@@ -31,7 +31,7 @@ namespace SoldaRex.GameActions
 		{
 			// A blank scene name makes this action do nothing, with no error. LoadingScene and
 			// Params are passed on as given, even when null.
-			if (SoldaRex.Utils.DataValidator.IsNullOrBlank(SceneName)) 
+			if (SoldaRex.DataValidator.IsNullOrBlank(SceneName)) 
 			{
 				return;
 			}

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Collections.Generic;
 using SoldaRex.NetworkClient;
-using SoldaRex.ResourceManagement;
 using SoldaRex.Models;
 using UnityEngine;
 

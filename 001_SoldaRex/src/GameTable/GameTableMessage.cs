@@ -5,7 +5,6 @@ using UnityEngine;
 using SoldaRex.Json;
 using SoldaRex.NetworkClient;
 using SoldaRex.Models;
-using SoldaRex.Utils;
 
 namespace SoldaRex.GameTable
 {

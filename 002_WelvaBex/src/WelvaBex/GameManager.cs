@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SoldaRex;
-using SoldaRex.FoodPlay.Server0;
 using SoldaRex.GameActions;
 using SoldaRex.PlatformBridge;
 using SoldaRex.Voice;
+using WelvaBex;
 using WelvaBex.Scene.GameTable;
 using WelvaBex.Scene.Hall;
 using WelvaBex.Scene.Login;
@@ -182,7 +182,7 @@ namespace WelvaBex
             // type alone names them. Unknown cards build a name but never play it.
             var file = string.Format("Poker{0}{1}{2}",
                 poker.Type, poker.Type == UI.Pokers.PokerType.King ? string.Empty : poker.Number.ToString(), gender);
-            if (poker.Type != UI.Pokers.PokerType.Unknown)
+            if (poker.Type != UI.Pokers.PokerType.Unknow)
                 AudioManager.PlaySFX(file);
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
-using SoldaRex.Utils;
 using SoldaRex.Models;
 using SoldaRex.UI;
 using SoldaRex.GameTable;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using Newtonsoft.Json;
-using SoldaRex.Utils;
 using SoldaRex.Models;
 using SoldaRex.UI;
 using SoldaRex.GameTable;

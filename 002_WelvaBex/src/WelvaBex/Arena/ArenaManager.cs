@@ -1,5 +1,4 @@
 using SoldaRex;
-using SoldaRex.Localization;
 using SoldaRex.NetworkClient;
 using SoldaRex.UI;
 using Newtonsoft.Json;

@@ -1,5 +1,3 @@
-using WelvaBex.GameBusiness;
-using WelvaBex.GameNetwork;
 using UnityEngine;
 using DG.Tweening;
 

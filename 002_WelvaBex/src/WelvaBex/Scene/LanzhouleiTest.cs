@@ -1,9 +1,7 @@
 using SoldaRex;
-using SoldaRex.Message;
 using WelvaBex.GameAction;
 using WelvaBex.Scene.Hall;
 using WelvaBex.Scene.Login;
-using WelvaBex.Scene.PK.Majiang;
 using WelvaBex.Voice;
 using UnityEngine;
 using UnityEngine.SceneManagement;

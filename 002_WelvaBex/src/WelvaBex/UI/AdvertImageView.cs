@@ -5,7 +5,6 @@ using SoldaRex;
 using WelvaBex;
 using SoldaRex.GameActions;
 using Newtonsoft.Json;
-using Event = SoldaRex.Event;
 using WelvaBex.UI;
 
 namespace WelvaBex.UI

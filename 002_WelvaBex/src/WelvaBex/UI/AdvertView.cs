@@ -7,7 +7,6 @@ using WelvaBex;
 using SoldaRex.GameActions;
 using Newtonsoft.Json;
 using System.IO;
-using Event = SoldaRex.Event;
 using WelvaBex.UI;
 using DG.Tweening;
 using System.Collections.Generic;

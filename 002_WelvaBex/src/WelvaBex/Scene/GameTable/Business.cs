@@ -7,17 +7,11 @@ using SoldaRex.Models;
 using SoldaRex.NetworkClient;
 using SoldaRex.UI;
 using SoldaRex.PlatformBridge;
-using SoldaRex.Arena.PK.Tysj;
-using SoldaRex.Message;
 using WelvaBex.Scene.Login;
 using WelvaBex.Scene.GameTable;
 using WelvaBex.Scene.Hall;
 using WelvaBex.UI;
-using SoldaRex.Arena;
 using WelvaBex.Arena;
-using WelvaBex.FriendGame;
-using WelvaBex.Arena.PK;
-using WelvaBex.Arena.PK.Lanzhoulei;
 
 namespace WelvaBex.Scene.GameTable
 {

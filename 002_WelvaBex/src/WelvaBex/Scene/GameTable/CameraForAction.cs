@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelvaBex.Network;
 using DG.Tweening;
 using WelvaBex.UI.Pokers;
 

@@ -27,7 +27,7 @@ namespace WelvaBex.Scene.Hall
                 .Execute<EnterTableResult>(callback);
         }
 
-        public static void JoinTable(string tableId, Action<EnterTableResult> callback)
+        public static void JoinTable(string tableId, Action<EnterTableResult> callback = null)
         {
             new Request("hall.gameHandler.joinGame")
                 .Add("tableId", tableId)

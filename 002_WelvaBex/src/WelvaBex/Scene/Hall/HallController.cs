@@ -1,6 +1,4 @@
 using SoldaRex;
-using SoldaRex.Arena;
-using SoldaRex.Message;
 using SoldaRex.Models;
 using SoldaRex.NetworkClient;
 using SoldaRex.UI;
@@ -12,15 +10,11 @@ using WelvaBex.Arena;
 using WelvaBex.Scene.GameTable;
 using WelvaBex.Scene.Login;
 using WelvaBex.UI;
-using WelvaBex.Unknow.ActivityReward;
-using WelvaBex.Unknow.AppRate;
-using WelvaBex.Unknow.MonthlyCard;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using WelvaBex.PK.CheckIn;
 
 namespace WelvaBex.Scene.Hall
 {

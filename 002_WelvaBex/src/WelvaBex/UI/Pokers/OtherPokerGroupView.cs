@@ -52,7 +52,7 @@ namespace WelvaBex.UI.Pokers
             this.PokersView.ClearChild();
 
             // A same-card group marks every card it shows as Homology.
-            var state = this.mGroup.IsHomology ? PokerViewState.Homology : PokerViewState.Default;
+            var state = this.mGroup.IsHomology ? PokerViewState.Locked : PokerViewState.Normal;
 
             // A new card view is instantiated from Resources for each card on every refresh.
             for (int i = 0; i < mGroup.Count; i++)

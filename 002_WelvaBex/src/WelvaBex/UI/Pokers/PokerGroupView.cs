@@ -57,7 +57,7 @@ namespace WelvaBex.UI.Pokers
             this.PokersView.ClearChild();
             mPokersView.Clear();
 
-            var state = this.mGroup.IsHomology ? PokerViewState.Homology : PokerViewState.Default;
+            var state = this.mGroup.IsHomology ? PokerViewState.Locked : PokerViewState.Normal;
 
             for (int i = 0; i < mGroup.Count; i++)
             {

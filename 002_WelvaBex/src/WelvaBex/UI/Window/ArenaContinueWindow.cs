@@ -33,7 +33,7 @@ namespace WelvaBex.UI.Window {
         public void OnBackClick() {
             GameManager.PlayButtonSFX();
             ArenaManager.Quit(ArenaManager.CurrentArenaId, null);
-            AppContext.LoadScene("HallScene", "LoadingScene", null);
+            SoldaRex.AppContext.LoadScene("HallScene", "LoadingScene", null);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace WelvaBex.UI.Window {
 
         public void OnBackClick() {
             GameManager.PlayButtonSFX();
-            AppContext.LoadScene("HallScene", "LoadingScene", null);
+            SoldaRex.AppContext.LoadScene("HallScene", "LoadingScene", null);
         }
 
         public void OnContinueClick() {

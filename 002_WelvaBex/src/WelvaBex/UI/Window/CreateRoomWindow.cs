@@ -418,7 +418,7 @@ namespace WelvaBex.UI.Window
                         loading.CloseWindow();
                         // Code 407 offers a button that opens the parent-binding window after the
                         // message.
-                        if (r.Code == 407)
+                        if ((int)r.Code == 407)
                         {
                             UIMessageBox.ShowMessageBox("错误", r.ErrorMessage, new MessageBoxButtonData("确定", (d) =>
                               {
@@ -491,13 +491,13 @@ namespace WelvaBex.UI.Window
             Instantiate(MainViews[id], MainGroup.transform).SetActive(true);
 
             var type = (GameType)id;
-            // Switching game type resets all house rules to defaults: LG13 uses 10 minimum points
+            // Switching game type resets all house rules to defaults: Default uses 10 minimum points
             // and the punish self-draw rule, other types use 15 and double.
             mConfig = new GameTableConfig
             {
-                MinPoints = type == GameType.LG13 ? 10 : 15,
+                MinPoints = type == GameType.Default ? 10 : 15,
                 PointToScore = 5,
-                WinBySelfType = type == GameType.LG13 ? GameTableConfig.GameWinBySelfType.Punish : GameTableConfig.GameWinBySelfType.Double,
+                WinBySelfType = type == GameType.Default ? GameTableConfig.GameWinBySelfType.AddOneScore : GameTableConfig.GameWinBySelfType.DoubleScore,
                 DoubleWinner = false,
                 WinBySelfOnly = false,
                 Marks = new bool[] { true, false, true },

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using SoldaRex.UI;
-using WelvaBex.Service;
 using UnityEngine;
 
 namespace WelvaBex.UI.Window

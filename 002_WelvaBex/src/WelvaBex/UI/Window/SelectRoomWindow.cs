@@ -1,6 +1,5 @@
 using SoldaRex;
 using SoldaRex.UI;
-using WelvaBex.Service;
 using UnityEngine;
 
 namespace WelvaBex.UI.Window

@@ -1,4 +1,3 @@
-using WelvaBex.Service;
 using WelvaBex.UI;
 using UnityEngine;
 using SoldaRex.UI;

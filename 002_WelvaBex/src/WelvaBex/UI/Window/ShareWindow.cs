@@ -2,7 +2,6 @@ using WelvaBex;
 using WelvaBex.Scene.Hall;
 
 using WelvaBex.UI.Window;
-using WelvaBex.Service;
 using SoldaRex;
 using SoldaRex.PlatformBridge;
 using SoldaRex.UI;

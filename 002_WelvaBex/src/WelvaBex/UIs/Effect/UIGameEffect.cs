@@ -1,8 +1,6 @@
 using Assets.WelvaBex.Model;
 using DG.Tweening;
-using WelvaBex.Network;
 using UnityEngine;
-using WelvaBex.Games.Client.Network;
 
 namespace WelvaBex.UIs.Effect
 {

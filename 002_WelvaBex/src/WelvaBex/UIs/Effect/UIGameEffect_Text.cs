@@ -36,9 +36,9 @@ namespace WelvaBex.UIs.Effect
             var col = Text.color;
             col.a = DefAlpha;
             Text.color = col;
-            if (Mode == UIGameEffectTextMode.Overlap)
+            if (Mode == UIGameEffectTextMode.Fly)
             {
-                // Overlap mode slides in from x=100 to 0, holds for DestroyDelay, then slides out
+                // Fly mode slides in from x=100 to 0, holds for DestroyDelay, then slides out
                 // to -100.
                 Text.transform.localPosition = new Vector3(100, -70);
                 Text.gameObject.SetActive(false);

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using WelvaBex.UI.Pokers;
 using WelvaBex.Scene.GameTable;
 using SoldaRex;
-using Game;
 using WelvaBex.UIs.Effect;
 
 namespace WelvaBex.UIs.Game

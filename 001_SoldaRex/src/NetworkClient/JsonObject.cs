@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace SoldaRex.NetworkClient
+{
+    /// <summary>
+    /// JSON 对象：嵌套对象与数组保留为 JSON 节点，ToString 返回 JSON 文本
+    /// </summary>
+    public class JsonObject : Dictionary<string, object>
+    {
+        public void Add(KeyValuePair<string, object> item)
+        {
+            Add(item.Key, item.Value);
+        }
+
+        public static JsonObject Parse(string json)
+        {
+            return JsonConvert.DeserializeObject<JsonObject>(json);
+        }
+
+        public override string ToString()
+        {
+            return JsonConvert.SerializeObject(this);
+        }
+    }
+}
