@@ -1,0 +1,16 @@
+#!/bin/bash
+# Starts the server stand-in with a script (default: its demo script) on a free port, points the
+# game's own debug server setting at it in the PlayerPrefs file, and runs the player stand-in,
+# which reads commands on standard input.
+set -e
+cd "$(dirname "$0")"
+SCRIPT="$(realpath "${1:-stubs/GameServer/demo.json}")"
+PORT=$(python3 -c 'import socket; s=socket.socket(); s.bind(("127.0.0.1",0)); print(s.getsockname()[1])')
+export UNITY_PLAYERPREFS="${UNITY_PLAYERPREFS:-$PWD/playerprefs.json}"
+printf '{"DEBUG":1,"DEBUG.SERVER":"127.0.0.1","DEBUG.PORT":%s}\n' "$PORT" > "$UNITY_PLAYERPREFS"
+dotnet build -v q -nologo Game.sln >/dev/null
+dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$PORT" "$SCRIPT" > server.log 2>&1 < /dev/null &
+SERVER=$!
+trap 'kill $SERVER 2>/dev/null' EXIT
+sleep 1
+dotnet stubs/UnityPlayer/bin/Debug/net10.0/UnityPlayer.dll 2> player.log

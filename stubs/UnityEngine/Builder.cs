@@ -1,0 +1,136 @@
+// Stand-in for the Unity engine (UnityEngine): the scene and prefab files. Unity builds scenes
+// and prefabs from asset files, which are not written; this builder makes them instead from the
+// class names the code expects (a short table below holds the names that differ), filling every
+// serialized field of a Unity object type with a blank object of its type, as the asset would.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public static class SceneBuilder
+    {
+        /// <summary>Scene name → the components on its root object (besides the window and toast controllers).</summary>
+        public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+        {
+            { "LoginScene", new[] { "LoginController" } },
+            { "HallScene", new[] { "HallController" } },
+            { "GameTableScene", new[] { "GameTableController", "GameTableRecController" } },
+            { "LoadingScene", new[] { "AsyncSceneLoader", "LoadingView" } },
+        };
+        /// <summary>Every scene has these on its root.</summary>
+        public static readonly string[] Common = { "UIWindowController", "UIGameToastController" };
+        /// <summary>Prefab name → the class it carries, where the two differ.</summary>
+        public static readonly Dictionary<string, string> PrefabClasses = new Dictionary<string, string>
+        {
+            { "MessageBox", "UIMessageBox" },
+            { "AlphaLoadingWindow", "LoadingWindow" },
+            { "FinshPlayerItem", "UIGameFinshPlayer" },
+            { "GameResultGroupView", "PokerResultGroupView" },
+            { "PokerWaitforActionView", "WaitforActionView" },
+            { "AdvertImage", "AdvertImageView" },
+            { "ChampionItem", "ChampionItemView" },
+        };
+        /// <summary>Array fields whose length the scene fixes ("Class.Field" → length); others get one element.</summary>
+        public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>
+        {
+            { "GameTableController.Players", 4 },
+            { "GameTableRecController.Players", 4 },
+        };
+        /// <summary>Wiring a scene file holds beyond blank objects (run after a scene is built).</summary>
+        public static readonly Dictionary<string, Action<GameObject>> Wiring = new Dictionary<string, Action<GameObject>>();
+
+        static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
+
+        public static Type FindType(string name)
+        {
+            if (sTypes.TryGetValue(name, out var t)) return t;
+            t = AppDomain.CurrentDomain.GetAssemblies()
+                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+                .Where(x => x.Name == name && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract)
+                .OrderBy(x => x.Assembly == typeof(Object).Assembly ? 1 : 0).FirstOrDefault();
+            return sTypes[name] = t;
+        }
+
+        /// <summary>Builds the named scene's root object (set as SceneManager.Builder).</summary>
+        public static void Build(string scene)
+        {
+            if (!Scenes.TryGetValue(scene, out var classes)) throw new ArgumentException($"Scene '{scene}' is not in the build");
+            var root = new GameObject(scene);
+            root.mActive = false;
+            foreach (var name in classes.Concat(Common)) root.AddComponent(FindType(name), false);
+            foreach (var c in root.mComponents.ToArray()) Fill(c, root, 0);
+            if (Wiring.TryGetValue(scene, out var wire)) wire(root);
+            root.SetActive(true);
+        }
+
+        /// <summary>Builds the prefab at a Resources path (set as Resources.Provider).</summary>
+        public static Object BuildPrefab(string path, Type type)
+        {
+            var name = path.Substring(path.LastIndexOf('/') + 1);
+            var go = EngineLoop.Asset(name);
+            if (path.StartsWith("Prefabs/Windows/") && type == typeof(GameObject) && FindType("UIWindow") is Type window)
+            {
+                go.mActive = false;
+                var w = go.AddComponent(window, false);
+                window.GetField("WindowName")?.SetValue(w, name);
+            }
+            var cls = typeof(Component).IsAssignableFrom(type) ? type : FindType(PrefabClasses.TryGetValue(name, out var n) ? n : name);
+            Component main = cls == null ? null : go.GetComponent(cls) ?? go.AddComponent(cls, false);
+            foreach (var c in go.mComponents.ToArray()) Fill(c, go, 0);
+            return typeof(Component).IsAssignableFrom(type) ? main : go;
+        }
+
+        static IEnumerable<FieldInfo> Fields(Type t)
+        {
+            for (; t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
+                        yield return f;
+        }
+
+        static void Fill(Component c, GameObject root, int depth)
+        {
+            if (depth > 3 || c is Transform) return;
+            foreach (var f in Fields(c.GetType()))
+            {
+                var ft = f.FieldType;
+                if (typeof(UnityEventBase).IsAssignableFrom(ft) && f.GetValue(c) == null && !ft.IsAbstract) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
+                if (f.GetValue(c) is Object existing && existing != null) continue;
+                if (ft.IsArray && IsObjectType(ft.GetElementType()))
+                {
+                    if (f.GetValue(c) is Array a && a.Length > 0) continue;
+                    ArrayLengths.TryGetValue($"{c.GetType().Name}.{f.Name}", out var len);
+                    len = len == 0 ? 1 : len;
+                    var arr = Array.CreateInstance(ft.GetElementType(), len);
+                    for (int i = 0; i < len; i++) arr.SetValue(Make(ft.GetElementType(), $"{f.Name}{i}", c, root, depth, false), i);
+                    f.SetValue(c, arr);
+                }
+                else if (IsObjectType(ft)) f.SetValue(c, Make(ft, f.Name, c, root, depth, true));
+            }
+        }
+
+        static bool IsObjectType(Type t) => typeof(Object).IsAssignableFrom(t) && !t.IsAbstract;
+
+        static Object Make(Type t, string name, Component owner, GameObject root, int depth, bool share)
+        {
+            if (t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture) || t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Material) || t == typeof(Mesh) || t == typeof(TextAsset))
+                return (Object)Activator.CreateInstance(t, t == typeof(Texture2D) ? new object[] { 1, 1 } : t == typeof(Material) ? new object[] { (Material)null } : new object[0]);
+            if (share && typeof(Component).IsAssignableFrom(t) && t != typeof(Transform) && t != typeof(RectTransform) && root.GetComponent(t) is Component same)
+                return same;
+            if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject)) return null;
+            var child = new GameObject(name);
+            EngineLoop.Roots.Remove(child);
+            child.transform.mParent = owner.transform;
+            owner.transform.mChildren.Add(child.transform);
+            if (t == typeof(GameObject)) return child;
+            if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
+            var comp = child.AddComponent(t, false);
+            Fill(comp, root, depth + 1);
+            return comp;
+        }
+    }
+}
