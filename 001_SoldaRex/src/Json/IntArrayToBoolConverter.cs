@@ -18,9 +18,8 @@ namespace SoldaRex.Json
 
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
-			// A JSON null yields null. At the start of an array reader.Value is also null, so the
-			// array branch below is reached only for a non-null token value.
-			if (reader.Value == null) 
+			// A JSON null yields null; an array is read as int[] below.
+			if (reader.TokenType == JsonToken.Null) 
 			{
 				return null;
 			}
