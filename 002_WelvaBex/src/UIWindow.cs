@@ -419,6 +419,14 @@ public class UIWindowController : MonoBehaviour
 		UIWindowController.OnCreateWindow -= UIWindowController_OnCreateWindow;
 	}
 
+	void Update()
+	{
+		// The back key (Escape) counts a press; each press pops the back-key stack once.
+		if (Input.GetKeyDown(KeyCode.Escape))
+			BackKeyManager.SetBackKeyPressed();
+		BackKeyManager.UpdateBackKeyPressed();
+	}
+
 	void OnMessageArrived(UIWindowControllerMessage msg)
 	{
 	}

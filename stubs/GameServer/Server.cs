@@ -20,7 +20,7 @@ namespace GameServer
     {
         public const string EntryRoute = "gate.gateHandler.entry";
         readonly TcpListener mListener;
-        readonly JObject mScript;
+        JObject mScript;
         readonly Dictionary<string, int> mCounts = new Dictionary<string, int>();
         readonly List<StreamWriter> mClients = new List<StreamWriter>();
         readonly List<(string route, JObject body)> mRequests = new List<(string, JObject)>();
@@ -36,6 +36,12 @@ namespace GameServer
         }
 
         public int Port { get; }
+
+        /// <summary>Answers from this script from now on, each route from its first reply.</summary>
+        public void Load(JObject script)
+        {
+            lock (mCounts) { mScript = script; mCounts.Clear(); }
+        }
 
         /// <summary>Requests and notifies received so far, in order.</summary>
         public (string route, JObject body)[] Requests { get { lock (mRequests) return mRequests.ToArray(); } }
@@ -89,7 +95,8 @@ namespace GameServer
         JObject Answer(string route, out JArray pushes)
         {
             pushes = new JArray();
-            var list = mScript[route ?? ""] as JArray;
+            JArray list;
+            lock (mCounts) list = mScript[route ?? ""] as JArray;
             if (list == null || list.Count == 0)
             {
                 if (route == EntryRoute) return new JObject { ["code"] = 200, ["host"] = "127.0.0.1", ["port"] = Port };

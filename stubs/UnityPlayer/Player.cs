@@ -1,7 +1,7 @@
 // Stand-in for the host's part of the Unity player: loads the first scene (LoginScene), runs
 // frames in real time (Update, coroutines, Invoke, tweens, the main-thread queue) and takes typed
-// commands: screen, click PATH, type PATH TEXT, toggle PATH, send OBJECT METHOD ARG, wait SECONDS,
-// quit. Scenes and prefabs come from the engine stand-in's SceneBuilder.
+// commands: screen, click PATH, type PATH TEXT, toggle PATH, send OBJECT METHOD ARG, back,
+// wait SECONDS, quit. Scenes and prefabs come from the engine stand-in's SceneBuilder.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -105,6 +105,7 @@ namespace UnityPlayer
                 switch (parts[0])
                 {
                     case "screen": return Screen();
+                    case "back": Input.PressKey(KeyCode.Escape); return Settle();
                     case "quit": Quit = true; return "";
                     case "wait": Run(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); return Screen();
                     case "click": return Click(parts[1]);

@@ -78,9 +78,7 @@ namespace WelvaBex
                     {
                         if (!info.IsSuccess)
                         {
-                            // This shows the error message from the init result r, not from the
-                            // login result info.
-                            UIMessageBox.ShowMessageBox("错误", r.ErrorMessage,
+                            UIMessageBox.ShowMessageBox("错误", info.ErrorMessage,
                                                                     new MessageBoxButtonData("重试", data =>
                                                                     {
                                                                         LoginOnReconnected(callback);

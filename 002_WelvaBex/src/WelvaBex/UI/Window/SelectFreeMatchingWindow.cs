@@ -26,12 +26,12 @@ namespace WelvaBex.UI.Window
             UIMessageBox.ShowMessageBox("错误", r.ErrorMessage);
             return;
           }
-          // A successful join reply does not close the loading window here; if nothing else
-          // destroys this window within 10 seconds, the join is treated as failed and a retry is
-          // offered.
-          StartCoroutine(Waitfor(10, () =>
+          // A successful join reply does not close the loading window here; if the scene is still
+          // the hall 10 seconds later, the join is treated as failed and a retry is offered. The
+          // timer runs on the main-thread handler, as this window is hidden and destroyed by then.
+          MainThreadHandler.StartNewCoroutine(Waitfor(10, () =>
           {
-              if (!IsDestroy)
+              if (AppContext.CurrentSceneName == "HallScene")
               {
                   if (loading != null)
                       loading.CloseWindow();
