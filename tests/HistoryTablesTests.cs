@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using WelvaBex;
@@ -13,10 +11,6 @@ namespace Game.Tests
         [Fact]
         public void RecentTablesKeepFiveNewestFirstWithoutRepeats()
         {
-            var prefs = Path.GetTempFileName();
-            File.WriteAllText(prefs, "{}");
-            Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
-            PlayerPrefs.Reload();
             GameManager.GetHistoryTables().Clear();
 
             foreach (var id in new[] { "1", "2", "3", "4", "5", "6", "3" })
