@@ -6,6 +6,7 @@ set -e
 cd "$(dirname "$0")"
 SCRIPT="$(realpath "${1:-stubs/GameServer/demo.json}")"
 PORT=$(python3 -c 'import socket; s=socket.socket(); s.bind(("127.0.0.1",0)); print(s.getsockname()[1])')
+export UNITY_WEB_ROOT="$PWD/stubs/web"
 export UNITY_PLAYERPREFS="${UNITY_PLAYERPREFS:-$PWD/playerprefs.json}"
 printf '{"DEBUG":1,"DEBUG.SERVER":"127.0.0.1","DEBUG.PORT":%s}\n' "$PORT" > "$UNITY_PLAYERPREFS"
 dotnet build -v q -nologo Game.sln >/dev/null

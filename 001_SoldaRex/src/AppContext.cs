@@ -160,7 +160,7 @@ namespace SoldaRex
         }
 
         /// <summary>
-        /// 切换服务器；已连接时断开当前连接，由断线重连连接到新服务器
+        /// 切换服务器；已连接时直接连接到新服务器
         /// </summary>
         public static void ChangeServer(string host, int port)
         {
@@ -169,9 +169,7 @@ namespace SoldaRex
             var client = mClient;
             if (client != null && client.IsConnected)
             {
-                mClient = null;
-                client.Dispose();
-                SetNetworkState(NetworkState.Disconnected);
+                Connect(null);
             }
         }
 

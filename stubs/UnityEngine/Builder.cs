@@ -34,11 +34,56 @@ namespace UnityEngine
             { "AdvertImage", "AdvertImageView" },
             { "ChampionItem", "ChampionItemView" },
         };
+        /// <summary>Fields of the engine's own controls that their asset fills.</summary>
+        public static readonly HashSet<string> EngineFilled = new HashSet<string> { "ScrollRect.content", "InputField.textComponent" };
+        /// <summary>Objects a scene or prefab keeps inactive ("Class.Field", such as templates that are copied).</summary>
+        public static readonly HashSet<string> Inactive = new HashSet<string>
+        {
+            "UIMessageBox.ButtonTemplateBlue", "UIMessageBox.ButtonTemplateYellow",
+        };
+        /// <summary>Components that an object of a class also carries (class → other classes).</summary>
+        public static readonly Dictionary<string, string[]> Companions = new Dictionary<string, string[]>
+        {
+            { "UIMessageBoxButton", new[] { "Button" } },
+            { "TextLenthLimit", new[] { "Text" } },
+            { "CheckItem", new[] { "Toggle", "CanvasGroup" } },
+            { "ImageNum", new[] { "HorizontalLayoutGroup" } },
+            { "PokerGroupView", new[] { "CanvasGroup" } },
+            { "PlayerController", new[] { "UISpeakerSign" } },
+        };
+        /// <summary>Classes whose object is a button that calls one of their methods (class → method).</summary>
+        public static readonly Dictionary<string, string> ClickWiring = new Dictionary<string, string>
+        {
+            { "ToggleView", "OnClick" }, { "ArenaItemView", "OnClick" }, { "ArenaTypeItemView", "OnClick" },
+            { "BagItemView", "OnClick" }, { "NoticeItemView", "OnClick" }, { "RechargeItemView", "OnClick" },
+            { "ChatItemView", "OnClick" },
+        };
         /// <summary>Array fields whose length the scene fixes ("Class.Field" → length); others get one element.</summary>
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>
         {
             { "GameTableController.Players", 4 },
             { "GameTableRecController.Players", 4 },
+            { "GameTableRecController.OtherHandsPokerView", 3 },
+            { "RanklItemView.TopViews", 3 },
+            { "ImageNum.Sprites", 10 },
+            { "JoinRoomWindow.NumberViews", 6 },
+            { "LocationInfoWindow.PlayersAvatar", 4 },
+            { "LocationInfoWindow.PlayersLocation", 4 },
+            { "LocationInfoWindow.Players", 4 },
+            { "LocationInfoWindow.DistanceValues", 4 },
+            { "LocationInfoWindow.Distances", 4 },
+            { "GameResultWindow.Players", 4 },
+            { "DrawScoreWindow.Players", 4 },
+            { "CreateRoomWindow.HighLightViews", 2 },
+            { "CreateRoomWindow.MainViews", 2 },
+            { "ArenaRoomWindow.PrizeViews", 3 },
+            { "ArenaRoomWindow.PrizeLines", 3 },
+            { "ArenaWaitingView.RankViews", 3 },
+        };
+        /// <summary>Serialized values a scene or prefab sets on its objects ("Name.Field" → value, Name the prefab's or the class's).</summary>
+        public static readonly Dictionary<string, object> FieldValues = new Dictionary<string, object>
+        {
+            { "RankTopItem.IsTop3", true },
         };
         /// <summary>Wiring a scene file holds beyond blank objects (run after a scene is built).</summary>
         public static readonly Dictionary<string, Action<GameObject>> Wiring = new Dictionary<string, Action<GameObject>>();
@@ -61,7 +106,7 @@ namespace UnityEngine
             if (!Scenes.TryGetValue(scene, out var classes)) throw new ArgumentException($"Scene '{scene}' is not in the build");
             var root = new GameObject(scene);
             root.mActive = false;
-            foreach (var name in classes.Concat(Common)) root.AddComponent(FindType(name), false);
+            foreach (var name in classes.Concat(Common)) Add(root, FindType(name));
             foreach (var c in root.mComponents.ToArray()) Fill(c, root, 0);
             if (Wiring.TryGetValue(scene, out var wire)) wire(root);
             root.SetActive(true);
@@ -79,9 +124,22 @@ namespace UnityEngine
                 window.GetField("WindowName")?.SetValue(w, name);
             }
             var cls = typeof(Component).IsAssignableFrom(type) ? type : FindType(PrefabClasses.TryGetValue(name, out var n) ? n : name);
-            Component main = cls == null ? null : go.GetComponent(cls) ?? go.AddComponent(cls, false);
+            Component main = cls == null ? null : Add(go, cls);
             foreach (var c in go.mComponents.ToArray()) Fill(c, go, 0);
+            foreach (var c in go.mComponents.ToArray())
+                foreach (var f in Fields(c.GetType()))
+                    if (FieldValues.TryGetValue($"{name}.{f.Name}", out var v)) f.SetValue(c, v);
             return typeof(Component).IsAssignableFrom(type) ? main : go;
+        }
+
+        static Component Add(GameObject go, Type t)
+        {
+            var c = go.GetComponent(t) ?? go.AddComponent(t, false);
+            if (Companions.TryGetValue(t.Name, out var more))
+                foreach (var m in more) if (FindType(m) is Type mt && go.GetComponent(mt) == null) go.AddComponent(mt, false);
+            if (ClickWiring.TryGetValue(t.Name, out var method))
+                ((UI.Button)(go.GetComponent(typeof(UI.Button)) ?? go.AddComponent(typeof(UI.Button), false))).onClick.AddPersistentListener(c, method);
+            return c;
         }
 
         static IEnumerable<FieldInfo> Fields(Type t)
@@ -97,6 +155,8 @@ namespace UnityEngine
             if (depth > 3 || c is Transform) return;
             foreach (var f in Fields(c.GetType()))
             {
+                // The engine's own controls keep their defaults, but what their asset always holds.
+                if (c.GetType().Assembly == typeof(Object).Assembly && !EngineFilled.Contains($"{f.DeclaringType.Name}.{f.Name}")) continue;
                 var ft = f.FieldType;
                 if (typeof(UnityEventBase).IsAssignableFrom(ft) && f.GetValue(c) == null && !ft.IsAbstract) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
                 if (f.GetValue(c) is Object existing && existing != null) continue;
@@ -110,6 +170,7 @@ namespace UnityEngine
                     f.SetValue(c, arr);
                 }
                 else if (IsObjectType(ft)) f.SetValue(c, Make(ft, f.Name, c, root, depth, true));
+                if (Inactive.Contains($"{c.GetType().Name}.{f.Name}")) ((f.GetValue(c) as Component)?.gameObject ?? f.GetValue(c) as GameObject).mActive = false;
             }
         }
 
@@ -128,8 +189,8 @@ namespace UnityEngine
             owner.transform.mChildren.Add(child.transform);
             if (t == typeof(GameObject)) return child;
             if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
-            var comp = child.AddComponent(t, false);
-            Fill(comp, root, depth + 1);
+            var comp = Add(child, t);
+            foreach (var c in child.mComponents.ToArray()) Fill(c, root, depth + 1);
             return comp;
         }
     }

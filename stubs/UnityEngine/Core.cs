@@ -23,7 +23,7 @@ namespace UnityEngine
         static void Write(LogType type, string text, string stack = "")
         {
             if (!logger.logEnabled || (type != LogType.Exception && type > logger.filterLogType)) return;
-            lock (Output) Output.WriteLine($"[{type}] {text}");
+            lock (Output) Output.WriteLine(stack.Length == 0 ? $"[{type}] {text}" : $"[{type}] {text}\n{stack}");
             Application.RaiseLog(text, stack, type);
         }
         public static void Log(object message) => Write(LogType.Log, message?.ToString() ?? "Null");

@@ -108,8 +108,8 @@ namespace UnityPlayer
                     case "back": Input.PressKey(KeyCode.Escape); return Settle();
                     case "quit": Quit = true; return "";
                     case "wait": Run(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); return Screen();
-                    case "click": return Click(parts[1]);
-                    case "toggle": return Click(parts[1]);
+                    case "click": return Click(parts[1], parts.Length > 2 ? parts[2] : null);
+                    case "toggle": return Click(parts[1], null);
                     case "type":
                         var field = Find(parts[1])?.GetComponent<InputField>();
                         if (field == null) return $"no input field {parts[1]}";
@@ -130,7 +130,7 @@ namespace UnityPlayer
             }
         }
 
-        string Click(string path)
+        string Click(string path, string arg)
         {
             var go = Find(path);
             if (go != null)
@@ -140,12 +140,13 @@ namespace UnityPlayer
                 handler.OnPointerClick(new PointerEventData(null));
                 return Settle();
             }
-            // CLASS.METHOD: a component's public handler, as a prefab's button would call it.
+            // CLASS.METHOD [ARG]: a component's public handler, as a prefab's button would call it.
             var dot = path.LastIndexOf('.');
             var comp = dot < 0 ? null : Live().SelectMany(g => g.GetComponents<MonoBehaviour>()).FirstOrDefault(m => m.GetType().Name == path.Substring(0, dot) && m.isActiveAndEnabled);
-            var method = comp?.GetType().GetMethod(path.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+            var method = comp?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .FirstOrDefault(m => m.Name == path.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1));
             if (method == null) return $"no object {path}";
-            try { method.Invoke(comp, null); }
+            try { method.Invoke(comp, arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) }); }
             catch (TargetInvocationException ex) { UnityEngine.Debug.LogException(ex.InnerException); }
             return Settle();
         }

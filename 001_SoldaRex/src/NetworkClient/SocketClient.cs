@@ -66,21 +66,29 @@ namespace SoldaRex.NetworkClient
                     var msg = JObject.Parse(line);
                     var body = (msg["body"] as JObject)?.ToObject<JsonObject>() ?? new JsonObject();
                     var id = msg.Value<int?>("id");
-                    if (id.HasValue)
+                    try
                     {
-                        Action<JsonObject, string> callback;
-                        lock (mLocker)
+                        if (id.HasValue)
                         {
-                            if (mCallbacks.TryGetValue(id.Value, out callback))
+                            Action<JsonObject, string> callback;
+                            lock (mLocker)
                             {
-                                mCallbacks.Remove(id.Value);
+                                if (mCallbacks.TryGetValue(id.Value, out callback))
+                                {
+                                    mCallbacks.Remove(id.Value);
+                                }
                             }
+                            callback?.Invoke(body, null);
                         }
-                        callback?.Invoke(body, null);
+                        else
+                        {
+                            Pushed?.Invoke(msg.Value<string>("route"), body);
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        Pushed?.Invoke(msg.Value<string>("route"), body);
+                        // A failing handler must not close the link.
+                        UnityEngine.Debug.LogException(ex);
                     }
                 }
             }

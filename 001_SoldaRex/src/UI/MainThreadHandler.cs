@@ -112,12 +112,9 @@ namespace SoldaRex.UI
                 if (!AppContext.IsMainThread)
                 {
                     mHandler.mQueue.Enqueue(action);
-                    // While draining, the loop picks up new entries itself; the flag only wakes an
-                    // idle loop.
-                    if (!mHandler.mIsInvoking)
-                    {
-                        mHandler.mHasNewMessage = true;
-                    }
+                    // Set even while draining: an entry added after the loop's last check would
+                    // otherwise wait for the next one.
+                    mHandler.mHasNewMessage = true;
 
                     return;
                 }
