@@ -17,7 +17,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
         {
             { "LoginScene", new[] { "LoginController" } },
-            { "HallScene", new[] { "HallController" } },
+            { "HallScene", new[] { "HallController", "ChampionView", "AdvertView" } },
             { "GameTableScene", new[] { "GameTableController", "GameTableRecController" } },
             { "LoadingScene", new[] { "AsyncSceneLoader", "LoadingView" } },
         };
@@ -39,7 +39,12 @@ namespace UnityEngine
         /// <summary>Objects a scene or prefab keeps inactive ("Class.Field", such as templates that are copied).</summary>
         public static readonly HashSet<string> Inactive = new HashSet<string>
         {
-            "UIMessageBox.ButtonTemplateBlue", "UIMessageBox.ButtonTemplateYellow",
+            "UIMessageBox.ButtonTemplateBlue", "UIMessageBox.ButtonTemplateYellow", "UIGameToastController.Template",
+        };
+        /// <summary>GameObject fields whose object carries a component ("Class.Field" → class).</summary>
+        public static readonly Dictionary<string, string> FieldClasses = new Dictionary<string, string>
+        {
+            { "UIGameToastController.Template", "UIGameToast" },
         };
         /// <summary>Components that an object of a class also carries (class → other classes).</summary>
         public static readonly Dictionary<string, string[]> Companions = new Dictionary<string, string[]>
@@ -84,6 +89,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, object> FieldValues = new Dictionary<string, object>
         {
             { "RankTopItem.IsTop3", true },
+            // A scene's own toast controller takes the toasts that the server's actions send (id 0).
+            { "LoginScene.Id", 0 }, { "HallScene.Id", 0 }, { "GameTableScene.Id", 0 },
         };
         /// <summary>Wiring a scene file holds beyond blank objects (run after a scene is built).</summary>
         public static readonly Dictionary<string, Action<GameObject>> Wiring = new Dictionary<string, Action<GameObject>>();
@@ -108,6 +115,7 @@ namespace UnityEngine
             root.mActive = false;
             foreach (var name in classes.Concat(Common)) Add(root, FindType(name));
             foreach (var c in root.mComponents.ToArray()) Fill(c, root, 0);
+            SetValues(root, scene);
             if (Wiring.TryGetValue(scene, out var wire)) wire(root);
             root.SetActive(true);
         }
@@ -117,7 +125,7 @@ namespace UnityEngine
         {
             var name = path.Substring(path.LastIndexOf('/') + 1);
             var go = EngineLoop.Asset(name);
-            if (path.StartsWith("Prefabs/Windows/") && type == typeof(GameObject) && FindType("UIWindow") is Type window)
+            if (path.StartsWith("Prefabs/Windows/") && (name.EndsWith("Window") || name == "MessageBox") && type == typeof(GameObject) && FindType("UIWindow") is Type window)
             {
                 go.mActive = false;
                 var w = go.AddComponent(window, false);
@@ -126,10 +134,15 @@ namespace UnityEngine
             var cls = typeof(Component).IsAssignableFrom(type) ? type : FindType(PrefabClasses.TryGetValue(name, out var n) ? n : name);
             Component main = cls == null ? null : Add(go, cls);
             foreach (var c in go.mComponents.ToArray()) Fill(c, go, 0);
+            SetValues(go, name);
+            return typeof(Component).IsAssignableFrom(type) ? main : go;
+        }
+
+        static void SetValues(GameObject go, string name)
+        {
             foreach (var c in go.mComponents.ToArray())
                 foreach (var f in Fields(c.GetType()))
                     if (FieldValues.TryGetValue($"{name}.{f.Name}", out var v)) f.SetValue(c, v);
-            return typeof(Component).IsAssignableFrom(type) ? main : go;
         }
 
         static Component Add(GameObject go, Type t)
@@ -170,6 +183,8 @@ namespace UnityEngine
                     f.SetValue(c, arr);
                 }
                 else if (IsObjectType(ft)) f.SetValue(c, Make(ft, f.Name, c, root, depth, true));
+                if (FieldClasses.TryGetValue($"{c.GetType().Name}.{f.Name}", out var fc) && f.GetValue(c) is GameObject fg)
+                    foreach (var x in new[] { Add(fg, FindType(fc)) }) Fill(x, root, depth + 1);
                 if (Inactive.Contains($"{c.GetType().Name}.{f.Name}")) ((f.GetValue(c) as Component)?.gameObject ?? f.GetValue(c) as GameObject).mActive = false;
             }
         }
