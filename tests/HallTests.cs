@@ -232,5 +232,28 @@ namespace Game.Tests
                 Assert.True(w.Until(() => w.Player.Find($"HallScene/{window}(Clone)") != null), $"{type}\n{w.Screen}");
             }
         }
+
+        [Fact]
+        public void NativeShellReportsLocationAndShowsToasts()
+        {
+            w.Do("send MessageHandler OnLocationChanged {\"lat\":36.06,\"lng\":103.83,\"address\":\"Lanzhou\"}");
+            var loc = w.Sent("hall.gameHandler.updateLocation");
+            Assert.Equal(36.06, (double)loc["lat"]);
+            Assert.Equal("Lanzhou", (string)loc["address"]);
+            w.Do("send MessageHandler ShowToast copied");
+            w.Shows("copied");
+        }
+
+        [Fact]
+        public void BackKeyClosesTheTopWindowThenAsksToQuit()
+        {
+            w.Do("click HallController.OnSettingsClick");
+            Assert.True(w.Until(() => w.Player.Find("HallScene/SettingsWindow(Clone)") != null));
+            w.Do("back");
+            Assert.True(w.Until(() => w.Player.Find("HallScene/SettingsWindow(Clone)") == null), w.Screen);
+            w.Do("back");
+            w.Shows("Now you really want to quit this game?");
+            w.Press("No");
+        }
     }
 }
