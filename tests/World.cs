@@ -85,6 +85,11 @@ namespace Game.Tests
         public void InHall()
         {
             Load(Demo);
+            if (Scene != "HallScene" && SoldaRex.AppContext.CurrentPlayer != null)
+            {
+                SoldaRex.AppContext.LoadScene("HallScene");
+                Assert.True(Until(() => Scene == "HallScene" && Screen.Contains("NickNameView")), Screen);
+            }
             if (Scene != "HallScene")
             {
                 if (Scene != "LoginScene") { SoldaRex.AppContext.LoadScene("LoginScene"); Assert.True(LoginReady()); }

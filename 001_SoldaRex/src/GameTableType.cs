@@ -1,18 +1,18 @@
 namespace SoldaRex
 {
     /// <summary>
-    /// 牌桌类型
+    /// 牌桌类型（好友房桌 Normal 亦称 Room、Common；录像 REC 亦称 Vod）
     /// </summary>
     public enum GameTableType
     {
         Normal = 0,
-        Room = 1,
-        Common = 2,
-        SinglePlay = 3,
-        Match = 4,
-        Arena = 5,
-        Gold = 6,
-        REC = 7,
+        Room = Normal,
+        Common = Normal,
+        SinglePlay = 1,
+        Match = 2,
+        Arena = 3,
+        Gold = 4,
+        REC = 5,
         Vod = REC,
     }
 }

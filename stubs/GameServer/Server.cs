@@ -2,7 +2,8 @@
 // requests {id, route, body}, responses {id, body}, pushes {route, body}), plays the gate (the
 // entry route answers with this server's own address) and the connector, answers each route from
 // a JSON script (route -> responses in order, the last repeated; a response's "$push" list is
-// pushed after it), and logs every request. It holds no game rules.
+// pushed after it; "ROUTE#ACTION" answers the requests of a route whose body has that action), and
+// logs every request. It holds no game rules.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,7 +79,7 @@ namespace GameServer
                     lock (mRequests) mRequests.Add((route, body));
                     lock (Log) Log.WriteLine($"REQ {route} {body.ToString(Formatting.None)}");
                     if (msg["id"] == null) continue;
-                    var reply = Answer(route, out var pushes);
+                    var reply = Answer(route, body.Value<string>("action"), out var pushes);
                     Send(writer, new JObject { ["id"] = msg["id"], ["body"] = reply });
                     foreach (var p in pushes) Push(p.Value<string>("route"), p["body"] as JObject ?? new JObject());
                 }
@@ -92,11 +93,13 @@ namespace GameServer
             }
         }
 
-        JObject Answer(string route, out JArray pushes)
+        JObject Answer(string route, string action, out JArray pushes)
         {
             pushes = new JArray();
             JArray list;
-            lock (mCounts) list = mScript[route ?? ""] as JArray;
+            // Table actions share one route: "ROUTE#ACTION" answers one action before "ROUTE".
+            lock (mCounts) list = (action != null ? mScript[$"{route}#{action}"] as JArray : null) ?? mScript[route ?? ""] as JArray;
+            if (list != null && mScript[$"{route}#{action}"] != null) route = $"{route}#{action}";
             if (list == null || list.Count == 0)
             {
                 if (route == EntryRoute) return new JObject { ["code"] = 200, ["host"] = "127.0.0.1", ["port"] = Port };

@@ -61,7 +61,7 @@ namespace UnityEngine
         {
             { "ToggleView", "OnClick" }, { "ArenaItemView", "OnClick" }, { "ArenaTypeItemView", "OnClick" },
             { "BagItemView", "OnClick" }, { "NoticeItemView", "OnClick" }, { "RechargeItemView", "OnClick" },
-            { "ChatItemView", "OnClick" },
+            { "ChatItemView", "OnClick" }, { "JoinRoomHistoryItem", "OnClick" },
         };
         /// <summary>Array fields whose length the scene fixes ("Class.Field" → length); others get one element.</summary>
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>
@@ -92,10 +92,23 @@ namespace UnityEngine
             // A scene's own toast controller takes the toasts that the server's actions send (id 0).
             { "LoginScene.Id", 0 }, { "HallScene.Id", 0 }, { "GameTableScene.Id", 0 },
         };
-        /// <summary>Wiring a scene file holds beyond blank objects (run after a scene is built).</summary>
-        public static readonly Dictionary<string, Action<GameObject>> Wiring = new Dictionary<string, Action<GameObject>>();
+        /// <summary>Windows a scene keeps as its UIWindowController's WindowTemplates (scene → window classes).</summary>
+        public static readonly Dictionary<string, string[]> WindowTemplates = new Dictionary<string, string[]>
+        {
+            { "GameTableScene", new[] { "GameResultWindow", "ChatWindow" } },
+        };
+        /// <summary>Persistent listeners a scene file wires: "Class.EventField" → "Class.Method" of the scene's objects.</summary>
+        public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
+        {
+            { "HandsPokerView._playPokerEvent", "GameTableController.OnPlayCard" },
+            { "WaitForActionController.actionEvent", "GameTableController.SendWaitforAction" },
+            { "GameResultWindow.GoOnEvent", "GameTableController.OnClickGameFinshGoOn" },
+        };
 
         static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
+        /// <summary>The game's components made for the scene or prefab being built: one object a class, referenced by every field of that class.</summary>
+        static readonly Dictionary<Type, Component> sMade = new Dictionary<Type, Component>();
+        static readonly Dictionary<Type, Array> sMadeArrays = new Dictionary<Type, Array>();
 
         public static Type FindType(string name)
         {
@@ -113,10 +126,33 @@ namespace UnityEngine
             if (!Scenes.TryGetValue(scene, out var classes)) throw new ArgumentException($"Scene '{scene}' is not in the build");
             var root = new GameObject(scene);
             root.mActive = false;
+            sMade.Clear();
+            sMadeArrays.Clear();
             foreach (var name in classes.Concat(Common)) Add(root, FindType(name));
             foreach (var c in root.mComponents.ToArray()) Fill(c, root, 0);
             SetValues(root, scene);
-            if (Wiring.TryGetValue(scene, out var wire)) wire(root);
+            if (WindowTemplates.TryGetValue(scene, out var windows) && FindType("UIWindowController") is Type wc && FindType("UIWindow") is Type uw)
+                foreach (var name in windows)
+                {
+                    var go = new GameObject(name) { mActive = false };
+                    EngineLoop.Roots.Remove(go);
+                    go.transform.mParent = root.transform;
+                    root.transform.mChildren.Add(go.transform);
+                    var w = Add(go, uw);
+                    uw.GetField("WindowName").SetValue(w, name);
+                    Add(go, FindType(name));
+                    foreach (var c in go.mComponents.ToArray()) Fill(c, root, 1);
+                    ((IList)wc.GetField("WindowTemplates").GetValue(root.GetComponent(wc))).Add(w);
+                }
+            var all = root.GetComponentsInChildren<Component>(true);
+            foreach (var l in Listeners)
+            {
+                var (owner, field) = (l.Key.Split('.')[0], l.Key.Split('.')[1]);
+                var (target, method) = (l.Value.Split('.')[0], l.Value.Split('.')[1]);
+                var t = all.FirstOrDefault(c => c.GetType().Name == target);
+                foreach (var c in all.Where(c => c.GetType().Name == owner && t != null))
+                    (c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c) as UnityEventBase)?.AddPersistentListener(t, method);
+            }
             root.SetActive(true);
         }
 
@@ -125,6 +161,8 @@ namespace UnityEngine
         {
             var name = path.Substring(path.LastIndexOf('/') + 1);
             var go = EngineLoop.Asset(name);
+            sMade.Clear();
+            sMadeArrays.Clear();
             if (path.StartsWith("Prefabs/Windows/") && (name.EndsWith("Window") || name == "MessageBox") && type == typeof(GameObject) && FindType("UIWindow") is Type window)
             {
                 go.mActive = false;
@@ -178,8 +216,11 @@ namespace UnityEngine
                     if (f.GetValue(c) is Array a && a.Length > 0) continue;
                     ArrayLengths.TryGetValue($"{c.GetType().Name}.{f.Name}", out var len);
                     len = len == 0 ? 1 : len;
-                    var arr = Array.CreateInstance(ft.GetElementType(), len);
-                    for (int i = 0; i < len; i++) arr.SetValue(Make(ft.GetElementType(), $"{f.Name}{i}", c, root, depth, false), i);
+                    var et = ft.GetElementType();
+                    if (et.Assembly != typeof(Object).Assembly && sMadeArrays.TryGetValue(et, out var same) && same.Length == len) { f.SetValue(c, same); continue; }
+                    var arr = Array.CreateInstance(et, len);
+                    for (int i = 0; i < len; i++) arr.SetValue(Make(et, $"{f.Name}{i}", c, root, depth, false), i);
+                    if (et.Assembly != typeof(Object).Assembly) sMadeArrays[et] = arr;
                     f.SetValue(c, arr);
                 }
                 else if (IsObjectType(ft)) f.SetValue(c, Make(ft, f.Name, c, root, depth, true));
@@ -197,6 +238,7 @@ namespace UnityEngine
                 return (Object)Activator.CreateInstance(t, t == typeof(Texture2D) ? new object[] { 1, 1 } : t == typeof(Material) ? new object[] { (Material)null } : new object[0]);
             if (share && typeof(Component).IsAssignableFrom(t) && t != typeof(Transform) && t != typeof(RectTransform) && root.GetComponent(t) is Component same)
                 return same;
+            if (share && sMade.TryGetValue(t, out var made)) return made;
             if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject)) return null;
             var child = new GameObject(name);
             EngineLoop.Roots.Remove(child);
@@ -205,6 +247,7 @@ namespace UnityEngine
             if (t == typeof(GameObject)) return child;
             if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
             var comp = Add(child, t);
+            if (t.Assembly != typeof(Object).Assembly && !sMade.ContainsKey(t)) sMade[t] = comp;
             foreach (var c in child.mComponents.ToArray()) Fill(c, root, depth + 1);
             return comp;
         }

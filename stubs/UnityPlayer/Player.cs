@@ -146,9 +146,17 @@ namespace UnityPlayer
             var method = comp?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .FirstOrDefault(m => m.Name == path.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1));
             if (method == null) return $"no object {path}";
-            try { method.Invoke(comp, arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) }); }
+            try { method.Invoke(comp, arg == null ? null : new[] { Argument(arg, method.GetParameters()[0].ParameterType) }); }
             catch (TargetInvocationException ex) { UnityEngine.Debug.LogException(ex.InnerException); }
             return Settle();
+        }
+
+        /// <summary>A typed argument: a number, a text, or an object made from a number (a tile from its code).</summary>
+        static object Argument(string arg, Type type)
+        {
+            var fromInt = type.GetConstructor(new[] { typeof(int) });
+            if (fromInt != null && !type.IsPrimitive) return fromInt.Invoke(new object[] { int.Parse(arg) });
+            return Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         string Settle()

@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using SoldaRex;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Player")]
+    public class TableTests
+    {
+        const string Goto = "{\"type\":\"goto\",\"scene\":\"GameTableScene\",\"loading\":\"LoadingScene\",\"params\":{\"tableType\":0,\"tableId\":\"123456\"}}";
+        readonly World w;
+        int mMsgId = 1;
+
+        public TableTests(World world) { w = world; w.InHall(); }
+
+        /// <summary>Takes a seat at the demo table through a reply's goto action and waits for the deal.</summary>
+        void Enter(string script = "{}")
+        {
+            w.Script(script);
+            SoldaRex.GameActions.GameActionHandler.Analysis(Goto);
+            SeatedAndDealt();
+        }
+
+        void SeatedAndDealt()
+        {
+            w.Shows("Players1/NameText: \"Bob\"");
+            Assert.True(w.Until(() => w.Server.Requests.Skip(0).Any(r => r.route == "game.gameHandler.action" && (string)r.body["action"] == "Table.Action.MsgHandled" && (int)r.body["msgId"] == 1)), w.Screen);
+            mMsgId = 1;
+        }
+
+        /// <summary>Pushes a table message of this table with the next message id.</summary>
+        void Push(string type, string json)
+        {
+            var body = JObject.Parse(json);
+            body["id"] = "123456";
+            body["msgId"] = ++mMsgId;
+            w.Server.Push(type, body);
+        }
+
+        JObject Action(string action) => w.Server.Requests.LastOrDefault(r => r.route == "game.gameHandler.action" && (string)r.body["action"] == action).body;
+
+        JObject WaitAction(string action)
+        {
+            JObject body = null;
+            Assert.True(w.Until(() => (body = Action(action)) != null), $"no {action}\n{w.Screen}");
+            return body;
+        }
+
+        [Fact]
+        public void FriendTableIsCreatedAndEntered()
+        {
+            w.Do("click HallController.OnFriendGameClick");
+            w.Do("click SelectRoomWindow.OnCreateClick");
+            w.Do("click CreateRoomWindow.OnCreateClick");
+            var create = w.Sent("hall.gameHandler.createGame");
+            Assert.Equal("8", (string)create["cardType"]);
+            Assert.Equal(10, (int)create["config"]["minPoints"]);
+            SeatedAndDealt();
+            w.Shows("TitleController/RoomId: \"123456\"");
+            w.Shows("TitleController/Round: \"第 1/8 局\"");
+            Assert.NotNull(Action("Table.Action.Enter"));
+        }
+
+        [Fact]
+        public void TableIsJoinedByNumberAndFromTheRecentList()
+        {
+            w.Do("click HallController.OnFriendGameClick");
+            w.Do("click SelectRoomWindow.OnJoinClick");
+            foreach (var d in "123456") w.Do($"click JoinRoomWindow.OnKeyboardInput {d}");
+            Assert.Equal("123456", (string)w.Sent("hall.gameHandler.joinGame")["tableId"]);
+            SeatedAndDealt();
+            Assert.Equal("123456", WelvaBex.GameManager.GetHistoryTables().First().Id);
+
+            w.InHall();
+            w.Do("click HallController.OnFriendGameClick");
+            w.Do("click SelectRoomWindow.OnJoinClick");
+            w.Do("click HistoryGroup/123456");
+            Assert.Equal("123456", (string)w.Sent("hall.gameHandler.joinGame")["tableId"]);
+            SeatedAndDealt();
+        }
+
+        [Fact]
+        public void OwnTableIsRestored()
+        {
+            PlayerPrefs.SetString("myCreateTableId", "123456");
+            w.Do("click HallController.OnFriendGameClick");
+            w.Do("click SelectRoomWindow.OnRestoreClick");
+            w.Sent("hall.gameHandler.resumeGame");
+            SeatedAndDealt();
+        }
+
+        [Fact]
+        public void MessagesUpdateTheTableInOrderAndAGapReinitialises()
+        {
+            Enter();
+            Push("Table.OnUpdatePlayers", "{\"players\":[{\"uid\":1001,\"nickName\":\"Alice\"},{\"uid\":7,\"nickName\":\"Bobby\",\"offline\":true},{\"uid\":8,\"nickName\":\"Carol\"}]}");
+            w.Shows("Players1/NameText: \"Bobby\"");
+            var other = JObject.Parse("{\"id\":\"999\",\"msgId\":3,\"players\":[{\"uid\":7,\"nickName\":\"Nobody\"}]}");
+            w.Server.Push("Table.OnUpdatePlayers", other);
+            Assert.Equal(2, (int)WaitAction("Table.Action.MsgHandled")["msgId"]);
+
+            mMsgId++;
+            Push("Table.OnUpdatePlayers", "{\"players\":[{\"uid\":7,\"nickName\":\"Skipped\"}]}");
+            Assert.True(w.Until(() => Action("Table.OnInitTable") != null), w.Screen);
+            Assert.DoesNotContain("Skipped", w.Screen);
+            Assert.DoesNotContain("Nobody", w.Screen);
+        }
+
+        [Fact]
+        public void ReadyIsSentAndShown()
+        {
+            Enter();
+            w.Do("click GameTableController.OnReadyClick");
+            Assert.Equal(1, (int)WaitAction("Table.Action.Ready")["state"]);
+            Push("Table.Action.Ready", "{\"players\":[{\"uid\":1001,\"readyState\":1}]}");
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/Players0/Ready") != null), w.Screen);
+        }
+    }
+}
