@@ -118,5 +118,64 @@ namespace Game.Tests
             Push("Table.Action.Ready", "{\"players\":[{\"uid\":1001,\"readyState\":1}]}");
             Assert.True(w.Until(() => w.Player.Find("GameTableScene/Players0/Ready") != null), w.Screen);
         }
+
+        int[] Hand() => UnityEngine.Object.FindObjectsOfType<WelvaBex.UI.Pokers.PokerView>()
+            .Where(v => v.transform.IsChildOf(w.Player.Find("GameTableScene/HandsPokerView").transform)).Select(v => v.Value.Code).ToArray();
+
+        const string Hand20 = "[11,12,13,21,22,23,31,32,33,41,42,43,51,52,53,61,62,63,71,72]";
+
+        [Fact]
+        public void DrawnTileIsSentAndHandTileIsDiscarded()
+        {
+            Enter();
+            Push("Table.OnUpdatePokers", "{\"state\":2,\"playingId\":1001,\"round\":1,\"roundTimeLeft\":15,\"leftPokerNum\":59,\"isWaiting\":false," +
+                "\"players\":[{\"uid\":1001,\"pokers\":" + Hand20 + ",\"nextPoker\":81}]}");
+            Assert.Equal(81, (int)WaitAction("Table.Action.SentPokers")["poker"]);
+
+            w.Do("click GameTableController.OnPlayCard 12");
+            Assert.True(w.Until(() => (int)Action("Table.Action.SentPokers")["poker"] == 12));
+            Assert.Contains(12, Hand());
+            Push("Table.OnUpdatePokers", "{\"state\":2,\"playingId\":7,\"round\":2,\"roundTimeLeft\":15,\"leftPokerNum\":59,\"isWaiting\":true," +
+                "\"players\":[{\"uid\":1001,\"pokers\":[11,13,21,22,23,31,32,33,41,42,43,51,52,53,61,62,63,71,72],\"lastSentPoker\":12,\"sentPokers\":[12]}]}");
+            Assert.True(w.Until(() => !Hand().Contains(12)), string.Join(",", Hand()));
+        }
+
+        [Fact]
+        public void PongPassAndWinAreOfferedAndSent()
+        {
+            Enter();
+            Push("Table.OnUpdatePokers", "{\"state\":2,\"playingId\":7,\"round\":3,\"roundTimeLeft\":15,\"leftPokerNum\":58,\"isWaiting\":true,\"waitforActionRound\":5," +
+                "\"waitforActions\":[{\"type\":200,\"poker\":33,\"pokers\":[33,33]}],\"players\":[{\"uid\":7,\"lastSentPoker\":33,\"sentPokers\":[33]}]}");
+            Assert.True(w.Until(() => w.Player.Find("WaitForAction/PENG_Normal") != null), w.Screen);
+            w.Do("click GameTableController.OnActionPengClick");
+            var peng = WaitAction("Table.Action.PlayAction");
+            Assert.Equal(200, (int)peng["type"]);
+            Assert.Equal(5, (int)peng["round"]);
+
+            Push("Table.Action.PlayAction", "{\"leftPokerNum\":58,\"fixedPoker\":{\"uid\":1001,\"id\":1,\"type\":200,\"poker\":33,\"pokers\":[33,33],\"huNum\":3}}");
+            Assert.True(w.Until(() => UnityEngine.Object.FindObjectOfType<GameTableController>().Players[0].HuNum == 3), w.Screen);
+            Assert.True(w.Until(() => !Hand().Contains(33)), string.Join(",", Hand()));
+
+            Push("Table.OnUpdatePokers", "{\"state\":2,\"playingId\":8,\"round\":4,\"roundTimeLeft\":15,\"leftPokerNum\":57,\"isWaiting\":true,\"waitforActionRound\":6," +
+                "\"waitforActions\":[{\"type\":400,\"huName\":\"平胡\"}],\"players\":[{\"uid\":8,\"lastSentPoker\":41,\"sentPokers\":[41]}]}");
+            w.Shows("HuNameText: \"平胡\"");
+            w.Do("click GameTableController.OnActionGuoClick");
+            Assert.True(w.Until(() => (int)Action("Table.Action.PlayAction")["round"] == 6), w.Screen);
+            Assert.Equal(0, (int)Action("Table.Action.PlayAction")["type"]);
+            w.Do("click GameTableController.OnActionHuClick");
+            Assert.True(w.Until(() => (int)Action("Table.Action.PlayAction")["type"] == 400), w.Screen);
+        }
+
+        [Fact]
+        public void AutoPlayIsShownAndCancelled()
+        {
+            Enter();
+            Push("Table.OnUpdateTable", "{\"state\":2,\"playingId\":7,\"round\":1,\"roundTimeLeft\":15}");
+            Push("Table.Action.AutoPlay", "{}");
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/AutoPlayLayout") != null), w.Screen);
+            w.Do("click GameTableController.OnCancelAutoPlayClick");
+            WaitAction("Table.Action.CancelAuto");
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/AutoPlayLayout") == null), w.Screen);
+        }
     }
 }

@@ -26,6 +26,7 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
             Environment.SetEnvironmentVariable("UNITY_WEB_ROOT", Path.Combine(System.AppContext.BaseDirectory, "web"));
             PlayerPrefs.Reload();
+            UnityEngine.Debug.Output = new StreamWriter(Path.Combine(System.AppContext.BaseDirectory, "player.log")) { AutoFlush = true };
             Player = new UnityPlayer.Player();
             Player.Start();
             Assert.True(LoginReady(), Player.Screen());

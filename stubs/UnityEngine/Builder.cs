@@ -63,6 +63,8 @@ namespace UnityEngine
             { "BagItemView", "OnClick" }, { "NoticeItemView", "OnClick" }, { "RechargeItemView", "OnClick" },
             { "ChatItemView", "OnClick" }, { "JoinRoomHistoryItem", "OnClick" },
         };
+        /// <summary>Classes that clear their own children: the objects their fields name are their siblings.</summary>
+        public static readonly HashSet<string> ClearsOwnChildren = new HashSet<string> { "HandsPokerView", "OtherHandsPokerView" };
         /// <summary>Array fields whose length the scene fixes ("Class.Field" → length); others get one element.</summary>
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>
         {
@@ -203,7 +205,7 @@ namespace UnityEngine
 
         static void Fill(Component c, GameObject root, int depth)
         {
-            if (depth > 3 || c is Transform) return;
+            if (depth > 8 || c is Transform) return;
             foreach (var f in Fields(c.GetType()))
             {
                 // The engine's own controls keep their defaults, but what their asset always holds.
@@ -242,8 +244,9 @@ namespace UnityEngine
             if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject)) return null;
             var child = new GameObject(name);
             EngineLoop.Roots.Remove(child);
-            child.transform.mParent = owner.transform;
-            owner.transform.mChildren.Add(child.transform);
+            var parent = ClearsOwnChildren.Contains(owner.GetType().Name) && owner.transform.mParent != null ? owner.transform.mParent : owner.transform;
+            child.transform.mParent = parent;
+            parent.mChildren.Add(child.transform);
             if (t == typeof(GameObject)) return child;
             if (t == typeof(Transform) || t == typeof(RectTransform)) return child.transform;
             var comp = Add(child, t);

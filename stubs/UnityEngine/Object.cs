@@ -59,8 +59,9 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object =>
-            EngineLoop.Roots.ToArray().SelectMany(r => r.GetComponentsInChildren<Component>(true)).Where(c => c.gameObject.activeInHierarchy).OfType<T>().ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
+            EngineLoop.Roots.ToArray().SelectMany(r => r.GetComponentsInChildren<Component>(true)).Where(c => includeInactive || c.gameObject.activeInHierarchy).OfType<T>().ToArray();
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
