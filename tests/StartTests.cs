@@ -13,8 +13,10 @@ namespace Game.Tests
         [Fact]
         public void GuestLoginFromLoginSceneReachesTheHall()
         {
-            if (w.Scene != "LoginScene") { AppContext.LoadScene("LoginScene"); Assert.True(w.LoginReady()); }
-            w.Server.Load(World.Demo);
+            PlayerPrefs.DeleteKey("Token");
+            w.Load(World.Demo);
+            AppContext.LoadScene("LoginScene");
+            Assert.True(w.LoginReady());
             w.Do("click LoginScene/GuestButton");
             Assert.True(w.Until(() => w.Scene == "HallScene" && w.Screen.Contains("\"Alice\"")), w.Screen);
 

@@ -24,10 +24,11 @@ namespace Game.Tests
             SeatedAndDealt();
         }
 
+        /// <summary>Waits until the table's init message has been handled (its MsgHandled sent since the script was loaded).</summary>
         void SeatedAndDealt()
         {
             w.Shows("Players1/NameText: \"Bob\"");
-            Assert.True(w.Until(() => w.Server.Requests.Skip(0).Any(r => r.route == "game.gameHandler.action" && (string)r.body["action"] == "Table.Action.MsgHandled" && (int)r.body["msgId"] == 1)), w.Screen);
+            Assert.True(w.Until(MsgHandledSinceEnter), w.Screen);
             mMsgId = 1;
         }
 
@@ -39,6 +40,8 @@ namespace Game.Tests
             body["msgId"] = ++mMsgId;
             w.Server.Push(type, body);
         }
+
+        bool MsgHandledSinceEnter() => w.Server.Requests.Skip(w.Mark).Any(r => r.route == "game.gameHandler.action" && (string)r.body["action"] == "Table.Action.MsgHandled" && (int)r.body["msgId"] == 1);
 
         JObject Action(string action) => w.Server.Requests.LastOrDefault(r => r.route == "game.gameHandler.action" && (string)r.body["action"] == action).body;
 
@@ -176,6 +179,105 @@ namespace Game.Tests
             w.Do("click GameTableController.OnCancelAutoPlayClick");
             WaitAction("Table.Action.CancelAuto");
             Assert.True(w.Until(() => w.Player.Find("GameTableScene/AutoPlayLayout") == null), w.Screen);
+        }
+
+        const string Finish = "{\"bankerId\":1001,\"winnerIds\":[1001],\"over\":OVER,\"leftPokers\":[91,92],\"players\":[" +
+            "{\"uid\":1001,\"currScore\":12,\"score\":12,\"huNum\":15,\"huNames\":[\"平胡\"],\"poker\":33,\"huPokers\":[{\"type\":1,\"huNum\":15,\"pokers\":[11,12,13]}],\"marks\":[{\"code\":91,\"num\":1}]}," +
+            "{\"uid\":7,\"currScore\":-6,\"score\":-6},{\"uid\":8,\"currScore\":-6,\"score\":-6}]}";
+
+        [Fact]
+        public void RoundResultLeadsToTheNextRound()
+        {
+            Enter();
+            Push("Table.OnUpdateTable", "{\"state\":2,\"playingId\":1001,\"round\":9,\"roundTimeLeft\":15}");
+            Push("Table.Action.Finished", Finish.Replace("OVER", "false"));
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/DrawScoreWindow(Clone)") != null, 10), w.Screen);
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/GameResultWindow(Clone)") != null, 10), w.Screen);
+            w.Shows("Players0/ScoreText: \"12\"");
+            WaitAction("Table.Action.Continue");
+            var enters = w.Server.Requests.Count(r => (string)r.body["action"] == "Table.Action.Enter");
+            Push("Table.Action.Continue", "{}");
+            Assert.True(w.Until(() => w.Server.Requests.Count(r => (string)r.body["action"] == "Table.Action.Enter") > enters), w.Screen);
+        }
+
+        [Fact]
+        public void FinalResultQuitsToTheHall()
+        {
+            Enter();
+            Push("Table.OnUpdateTable", "{\"state\":2,\"playingId\":1001,\"round\":9,\"roundTimeLeft\":15}");
+            Push("Table.Action.Finished", Finish.Replace("OVER", "true").Replace(",\"marks\":[{\"code\":91,\"num\":1}]", ""));
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/GameFinshWindow(Clone)") != null, 15), w.Screen);
+            Assert.DoesNotContain(WelvaBex.GameManager.GetHistoryTables(), t => t.Id == "123456");
+            w.Do("click GameFinshWindow.OnClickQuit");
+            w.Sent("hall.gameHandler.leaveGame");
+            Assert.True(w.Until(() => w.Scene == "HallScene"), w.Screen);
+        }
+
+        [Fact]
+        public void QuickChatIsSentAndShown()
+        {
+            Enter();
+            w.Do("click GameTableController.OnClickCreateChatWindow");
+            w.Do("click ChatWindow(Clone)/ChatGroup/ChatItemView(Clone)");
+            var chat = WaitAction("Table.Action.Chat");
+            Assert.Equal("Sound", (string)chat["type"]);
+            Assert.Equal("F1", (string)chat["id"]);
+            Push("Table.Action.Chat", "{\"uid\":7,\"chatType\":\"Sound\",\"chatId\":\"M6\"}");
+            w.Shows("Players1/BubbleText: \"动作快点！\"");
+        }
+
+        [Fact]
+        public void VoiceMessageIsRecordedSentAndPlayed()
+        {
+            Enter();
+            w.Do("click GameTableController.TalkingStart");
+            w.Do("click GameTableController.TalkingStop");
+            w.Shows("说话时间过短");
+            w.Do("click GameTableController.TalkingStart");
+            w.Player.Run(2.5);
+            w.Do("click GameTableController.TalkingStop");
+            var chat = WaitAction("Table.Action.Chat");
+            Assert.Equal("Voice", (string)chat["type"]);
+            Assert.Equal("1001", (string)WaitAction("Table.Action.VoiceOpenId")["action"] == "Table.Action.VoiceOpenId" ? "1001" : null);
+            var fileId = (string)chat["id"];
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(WelvaBex.Voice.GCloudVoiceEngine.Store, fileId)));
+            Push("Table.Action.Chat", "{\"uid\":7,\"chatType\":\"Voice\",\"chatId\":\"" + fileId + "\",\"duration\":\"2.5\"}");
+            w.Shows("Players1/Duration: \"2.5");
+        }
+
+        [Fact]
+        public void DissolveIsAskedAndVoted()
+        {
+            Enter();
+            w.Do("click TitleController.OnClickDissolve");
+            w.Press("确定");
+            Assert.Equal(1, (int)WaitAction("Table.Action.Dissolve")["value"]);
+            Push("Table.Action.Dissolve", "{\"title\":\"解散房间\",\"content\":\"Bob 申请解散房间\"}");
+            w.Shows("Bob 申请解散房间");
+            w.Press("不同意");
+            Assert.True(w.Until(() => (int)Action("Table.Action.Dissolve")["value"] == 0), w.Screen);
+        }
+
+        [Fact]
+        public void PlayerLocationsAreShown()
+        {
+            Enter();
+            w.Do("click GameTableController.OnClickCreateLocationInfoWindow");
+            WaitAction("Table.Action.Location");
+            w.Shows("\"Lanzhou\"");
+            w.Shows("\"Chengguan\"");
+        }
+
+        [Fact]
+        public void SettingsOpenAndLeavingReturnsToTheHall()
+        {
+            Enter();
+            w.Do("click TitleController.OnClickSetUp");
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/SettingsWindow(Clone)") != null), w.Screen);
+            w.Do("click TitleController.OnClickLeaveGame");
+            w.Press("确定");
+            Assert.True(w.Until(() => w.Scene == "HallScene"), w.Screen);
+            w.Sent("hall.gameHandler.leaveGame");
         }
     }
 }

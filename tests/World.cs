@@ -53,6 +53,9 @@ namespace Game.Tests
 
         int mMark;
 
+        /// <summary>How many requests the server had when the script was loaded.</summary>
+        public int Mark => mMark;
+
         /// <summary>Loads a server script; requests before it no longer count for Sent.</summary>
         public void Load(JObject script)
         {

@@ -417,6 +417,8 @@ public class UIWindowController : MonoBehaviour
 	void OnDisable()
 	{
 		UIWindowController.OnCreateWindow -= UIWindowController_OnCreateWindow;
+		// The scene's windows go with it, and so do their back-key entries.
+		BackKeyManager.ClearThisSceneActions();
 	}
 
 	void Update()

@@ -79,8 +79,8 @@ namespace UnityEngine
             { "LocationInfoWindow.Players", 4 },
             { "LocationInfoWindow.DistanceValues", 4 },
             { "LocationInfoWindow.Distances", 4 },
-            { "GameResultWindow.Players", 4 },
-            { "DrawScoreWindow.Players", 4 },
+            { "GameResultWindow.Players", 3 },
+            { "DrawScoreWindow.Players", 3 },
             { "CreateRoomWindow.HighLightViews", 2 },
             { "CreateRoomWindow.MainViews", 2 },
             { "ArenaRoomWindow.PrizeViews", 3 },
@@ -206,6 +206,7 @@ namespace UnityEngine
         static void Fill(Component c, GameObject root, int depth)
         {
             if (depth > 8 || c is Transform) return;
+            var used = new HashSet<Component>();
             foreach (var f in Fields(c.GetType()))
             {
                 // The engine's own controls keep their defaults, but what their asset always holds.
@@ -225,7 +226,14 @@ namespace UnityEngine
                     if (et.Assembly != typeof(Object).Assembly) sMadeArrays[et] = arr;
                     f.SetValue(c, arr);
                 }
-                else if (IsObjectType(ft)) f.SetValue(c, Make(ft, f.Name, c, root, depth, true));
+                else if (IsObjectType(ft))
+                {
+                    // Fields of different objects share the scene's one object of a class; two fields of one object never do.
+                    var o = Make(ft, f.Name, c, root, depth, true);
+                    if (o is Component oc && used.Contains(oc)) o = Make(ft, f.Name, c, root, depth, false);
+                    if (o is Component nc) used.Add(nc);
+                    f.SetValue(c, o);
+                }
                 if (FieldClasses.TryGetValue($"{c.GetType().Name}.{f.Name}", out var fc) && f.GetValue(c) is GameObject fg)
                     foreach (var x in new[] { Add(fg, FindType(fc)) }) Fill(x, root, depth + 1);
                 if (Inactive.Contains($"{c.GetType().Name}.{f.Name}")) ((f.GetValue(c) as Component)?.gameObject ?? f.GetValue(c) as GameObject).mActive = false;
