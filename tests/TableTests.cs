@@ -279,5 +279,27 @@ namespace Game.Tests
             Assert.True(w.Until(() => w.Scene == "HallScene"), w.Screen);
             w.Sent("hall.gameHandler.leaveGame");
         }
+
+        [Fact]
+        public void RecordedGameIsReplayedWithItsControls()
+        {
+            w.Do("click HallController.OnHistoryClick");
+            w.Shows("房号:123456");
+            w.Do("click HistoryItemView.OnCameraClick");
+            Assert.Equal("c1", (string)w.Sent("hall.gameHandler.getCamera")["id"]);
+            w.Shows("Players1/NameText: \"Bob\"");
+            w.Shows("GameInfo: \"Replay of 123456\"");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<GameTableController>());
+            w.Do("click GameTableRecController.DoFastForward");
+            w.Shows("X 2");
+            w.Do("click GameTableRecController.DoSlowForward");
+            w.Shows("X 1");
+            w.Do("click GameTableRecController.DoPlayOrStop");
+            w.Do("click GameTableRecController.RecRestStart");
+            w.Shows("Players0/ScoreText: \"0\"");
+            w.Do("click TitleController.OnClickExitCamera");
+            w.Press("确定");
+            Assert.True(w.Until(() => w.Scene == "HallScene"), w.Screen);
+        }
     }
 }
