@@ -81,7 +81,7 @@ namespace GameServer
                     if (msg["id"] == null) continue;
                     var reply = Answer(route, body.Value<string>("action"), out var pushes);
                     Send(writer, new JObject { ["id"] = msg["id"], ["body"] = reply });
-                    foreach (var p in pushes) Push(p.Value<string>("route"), p["body"] as JObject ?? new JObject());
+                    foreach (var p in pushes) Push(p.Value<string>("route"), p["body"] ?? new JObject());
                 }
             }
             catch (IOException) { }
@@ -118,7 +118,7 @@ namespace GameServer
         }
 
         /// <summary>Pushes a message on a route to every connected client.</summary>
-        public void Push(string route, JObject body)
+        public void Push(string route, JToken body)
         {
             lock (Log) Log.WriteLine($"PUSH {route} {body.ToString(Formatting.None)}");
             StreamWriter[] clients;
@@ -162,7 +162,7 @@ namespace GameServer
                 if (line == "drop") { server.DropClients(); continue; }
                 var space = line.IndexOf(' ');
                 if (line.Length == 0) continue;
-                try { server.Push(space < 0 ? line : line.Substring(0, space), space < 0 ? new JObject() : JObject.Parse(line.Substring(space + 1))); }
+                try { server.Push(space < 0 ? line : line.Substring(0, space), space < 0 ? new JObject() : JToken.Parse(line.Substring(space + 1))); }
                 catch (JsonException ex) { Console.Error.WriteLine(ex.Message); }
             }
             Thread.Sleep(Timeout.Infinite);

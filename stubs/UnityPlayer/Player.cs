@@ -69,9 +69,16 @@ namespace UnityPlayer
         static GameObject[] Live() =>
             SceneManager.GetActiveScene().isLoaded ? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).ToArray() : new GameObject[0];
 
-        /// <summary>Finds an active object by its path, or by the end of its path.</summary>
-        public GameObject Find(string path) =>
-            Live().FirstOrDefault(g => PathOf(g.transform) == path) ?? Live().FirstOrDefault(g => PathOf(g.transform).EndsWith("/" + path));
+        /// <summary>Finds an active object by its path, or by the end of its path; PATH#N takes the Nth of those that share it.</summary>
+        public GameObject Find(string path)
+        {
+            var n = 1;
+            var hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
+            var exact = Live().Where(g => PathOf(g.transform) == path).ToArray();
+            var found = exact.Length > 0 ? exact : Live().Where(g => PathOf(g.transform).EndsWith("/" + path)).ToArray();
+            return n >= 1 && n <= found.Length ? found[n - 1] : null;
+        }
 
         /// <summary>Every active Text, InputField, Toggle and Button with its path and state.</summary>
         public string Screen()

@@ -8,6 +8,20 @@ namespace SoldaRex.NetworkClient
     /// </summary>
     public class JsonObject : Dictionary<string, object>
     {
+        /// <summary>
+        /// 消息体不是对象（如数组）时的原始 JSON
+        /// </summary>
+        private readonly string mJson;
+
+        public JsonObject()
+        {
+        }
+
+        internal JsonObject(string json)
+        {
+            mJson = json;
+        }
+
         public void Add(KeyValuePair<string, object> item)
         {
             Add(item.Key, item.Value);
@@ -20,7 +34,7 @@ namespace SoldaRex.NetworkClient
 
         public override string ToString()
         {
-            return JsonConvert.SerializeObject(this);
+            return mJson ?? JsonConvert.SerializeObject(this);
         }
     }
 }

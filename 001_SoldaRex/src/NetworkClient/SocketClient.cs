@@ -64,7 +64,7 @@ namespace SoldaRex.NetworkClient
                         continue;
                     }
                     var msg = JObject.Parse(line);
-                    var body = (msg["body"] as JObject)?.ToObject<JsonObject>() ?? new JsonObject();
+                    var body = msg["body"] is JObject obj ? obj.ToObject<JsonObject>() : msg["body"] is JArray array ? new JsonObject(array.ToString(Formatting.None)) : new JsonObject();
                     var id = msg.Value<int?>("id");
                     try
                     {

@@ -124,7 +124,8 @@ namespace WelvaBex.Arena
             var champions = JsonUtils.FromJsonObject<ChampionInfo[]>(msg, null, null);
             if (champions == null) return;
 
-            RankChanged(champions);
+            // Listeners update views and start coroutines, so they run on the main thread.
+            MainThreadHandler.InvokeOnMainThread(() => RankChanged?.Invoke(champions));
         }
 
         /// <summary>
