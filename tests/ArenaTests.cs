@@ -107,5 +107,75 @@ namespace Game.Tests
             w.Do("click SellerArenaWindow.OnQuitClick");
             w.Sent("hall.arena2Handler.quit");
         }
+
+        /// <summary>Sits at an arena or free-matching table of the given type and finishes its round.</summary>
+        void PlayARound(int tableType)
+        {
+            var init = (JObject)World.Demo["game.gameHandler.action#Table.Action.Enter"][0]["$push"][0]["body"].DeepClone();
+            init["type"] = tableType;
+            var enter = new JObject { ["code"] = 200, ["$push"] = new JArray(new JObject { ["route"] = "Table.OnInitTable", ["body"] = init }) };
+            w.Script(new JObject { ["game.gameHandler.action#Table.Action.Enter"] = new JArray(enter) }.ToString());
+            SoldaRex.GameActions.GameActionHandler.Analysis("{\"type\":\"goto\",\"scene\":\"GameTableScene\",\"loading\":\"LoadingScene\",\"params\":{\"tableType\":" + tableType + ",\"arenaId\":3,\"tableId\":\"123456\"}}");
+            w.Shows("Players1/NameText: \"Bob\"");
+            Assert.True(w.Until(() => w.Server.Requests.Skip(w.Mark).Any(r => (string)r.body["action"] == "Table.Action.MsgHandled")), w.Screen);
+            w.Server.Push("Table.OnUpdateTable", JObject.Parse("{\"id\":\"123456\",\"msgId\":2,\"state\":2,\"playingId\":1001,\"round\":9,\"roundTimeLeft\":15}"));
+            w.Server.Push("Table.Action.Finished", JObject.Parse("{\"id\":\"123456\",\"msgId\":3,\"bankerId\":1001,\"winnerIds\":[],\"over\":false,\"players\":[{\"uid\":1001,\"score\":1},{\"uid\":7},{\"uid\":8}]}"));
+        }
+
+        [Fact]
+        public void ArenaTableFollowsPromotionProgressAndContinues()
+        {
+            PlayARound(3);
+            w.Server.Push("arena.msg.awaiting", JObject.Parse("{\"arenaId\":3,\"text\":\"请等待其他桌结束\",\"waitRankText\":\"当前排名 2\",\"round\":1,\"scores\":[{\"uid\":1001,\"nickName\":\"Alice\",\"score\":12}]}"));
+            w.Shows("请等待其他桌结束");
+            w.Server.Push("arena.msg.eliminated", JObject.Parse("{\"arenaId\":3,\"text\":\"很遗憾，您已被淘汰\"}"));
+            w.Shows("很遗憾，您已被淘汰");
+            w.Do("click ArenaEliminatedView.OnContinueClick");
+            Assert.Equal(3, (int)w.Sent("hall.arenaHandler.continue")["arenaId"]);
+            w.Server.Push("arena.count", JObject.Parse("{\"arenaId\":3,\"onlineText\":\"18\"}"));
+            w.Shows("当前已报名人数：18");
+            w.Do("click ArenaContinueWindow.OnBackClick");
+            Assert.Equal(3, (int)w.Sent("hall.arenaHandler.quit")["arenaId"]);
+            Assert.True(w.Until(() => w.Scene == "HallScene"), w.Screen);
+        }
+
+        [Fact]
+        public void ArenaPrizeIsShownAndWaitingTimesOut()
+        {
+            PlayARound(3);
+            w.Server.Push("arena.msg.awaiting", JObject.Parse("{\"arenaId\":3,\"text\":\"请等待其他桌结束\",\"round\":3}"));
+            w.Server.Push("arena.msg.prize", JObject.Parse("{\"arenaId\":3,\"rank\":1,\"rankText\":\"冠军\",\"prizeName\":\"100 Longdou\"}"));
+            w.Shows("100 Longdou");
+
+            w.InHall();
+            PlayARound(3);
+            w.Shows("等待超时，请重新进入比赛", 25);
+        }
+
+        [Fact]
+        public void FreeMatchingStartsFromTheHallAndFromAnActionWithItsFailTimer()
+        {
+            w.Do("click HallController.OnQuicStartClick");
+            w.Do("click SelectFreeMatchingWindow.OnQuicStartClick GuiLin");
+            Assert.Equal("GuiLin", (string)w.Sent("hall.freeMatchingHandler.join")["type"]);
+            w.Shows("加入游戏失败", 15);
+            w.Press("取消");
+
+            w.Load(World.Demo);
+            SoldaRex.GameActions.GameActionHandler.Analysis("{\"type\":\"freeMatchingGame\",\"gameType\":\"ShuangWang\"}");
+            Assert.Equal("ShuangWang", (string)w.Sent("hall.freeMatchingHandler.join")["type"]);
+        }
+
+        [Fact]
+        public void NextFreeMatchingGameFollowsTheResultAndCanBeLeft()
+        {
+            PlayARound(1);
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/GameResultWindow(Clone)") != null), w.Screen);
+            w.Do("click GameResultWindow.OnClickGoOn");
+            Assert.Equal("GuiLin", (string)w.Sent("hall.freeMatchingHandler.continue")["type"]);
+            w.Do("click FreeMatchingContinueWindow.OnBackClick");
+            w.Sent("hall.freeMatchingHandler.leave");
+            Assert.True(w.Until(() => w.Scene == "HallScene"), w.Screen);
+        }
     }
 }

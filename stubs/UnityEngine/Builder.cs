@@ -65,6 +65,8 @@ namespace UnityEngine
         };
         /// <summary>Classes that clear their own children: the objects their fields name are their siblings.</summary>
         public static readonly HashSet<string> ClearsOwnChildren = new HashSet<string> { "HandsPokerView", "OtherHandsPokerView" };
+        /// <summary>Objects that sit in a container of their own ("Class.Field"; the code shows or hides the container).</summary>
+        public static readonly HashSet<string> InContainer = new HashSet<string> { "ArenaPrizeView.RankTextView" };
         /// <summary>Array fields whose length the scene fixes ("Class.Field" → length); others get one element.</summary>
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>
         {
@@ -97,7 +99,7 @@ namespace UnityEngine
         /// <summary>Windows a scene keeps as its UIWindowController's WindowTemplates (scene → window classes).</summary>
         public static readonly Dictionary<string, string[]> WindowTemplates = new Dictionary<string, string[]>
         {
-            { "GameTableScene", new[] { "GameResultWindow", "ChatWindow" } },
+            { "GameTableScene", new[] { "GameResultWindow", "ChatWindow", "FreeMatchingContinueWindow" } },
         };
         /// <summary>Persistent listeners a scene file wires: "Class.EventField" → "Class.Method" of the scene's objects.</summary>
         public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
@@ -232,6 +234,16 @@ namespace UnityEngine
                     var o = Make(ft, f.Name, c, root, depth, true);
                     if (o is Component oc && used.Contains(oc)) o = Make(ft, f.Name, c, root, depth, false);
                     if (o is Component nc) used.Add(nc);
+                    if (InContainer.Contains($"{c.GetType().Name}.{f.Name}") && o is Component inner)
+                    {
+                        var box = new GameObject(f.Name + "Container");
+                        EngineLoop.Roots.Remove(box);
+                        var t = inner.transform;
+                        box.transform.mParent = t.mParent;
+                        t.mParent.mChildren[t.mParent.mChildren.IndexOf(t)] = box.transform;
+                        t.mParent = box.transform;
+                        box.transform.mChildren.Add(t);
+                    }
                     f.SetValue(c, o);
                 }
                 if (FieldClasses.TryGetValue($"{c.GetType().Name}.{f.Name}", out var fc) && f.GetValue(c) is GameObject fg)
