@@ -10,8 +10,11 @@ export UNITY_WEB_ROOT="$PWD/stubs/web"
 export UNITY_PLAYERPREFS="${UNITY_PLAYERPREFS:-$PWD/playerprefs.json}"
 printf '{"DEBUG":1,"DEBUG.SERVER":"127.0.0.1","DEBUG.PORT":%s}\n' "$PORT" > "$UNITY_PLAYERPREFS"
 dotnet build -v q -nologo Game.sln >/dev/null
-dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$PORT" "$SCRIPT" > server.log 2>&1 < /dev/null &
+# The server reads pushes from the pipe server.in: echo 'ROUTE {json}' > server.in
+rm -f server.in && mkfifo server.in
+exec 3<>server.in
+dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$PORT" "$SCRIPT" > server.log 2>&1 <&3 &
 SERVER=$!
-trap 'kill $SERVER 2>/dev/null' EXIT
+trap 'kill $SERVER 2>/dev/null; rm -f server.in' EXIT
 sleep 1
 dotnet stubs/UnityPlayer/bin/Debug/net10.0/UnityPlayer.dll 2> player.log
