@@ -128,6 +128,8 @@ namespace Game.Tests
             PlayARound(3);
             w.Server.Push("arena.msg.awaiting", JObject.Parse("{\"arenaId\":3,\"text\":\"请等待其他桌结束\",\"waitRankText\":\"当前排名 2\",\"round\":1,\"scores\":[{\"uid\":1001,\"nickName\":\"Alice\",\"score\":12}]}"));
             w.Shows("请等待其他桌结束");
+            w.Server.Push("arena.msg.promoted", JObject.Parse("{\"arenaId\":3,\"text\":\"恭喜晋级下一轮\"}"));
+            w.Shows("恭喜晋级下一轮");
             w.Server.Push("arena.msg.eliminated", JObject.Parse("{\"arenaId\":3,\"text\":\"很遗憾，您已被淘汰\"}"));
             w.Shows("很遗憾，您已被淘汰");
             w.Do("click ArenaEliminatedView.OnContinueClick");

@@ -34,6 +34,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NewsOpenWithTheHallWhenAskedAndAdvertsRunTheirAction()
+        {
+            w.Script("{\"connector.gameHandler.init\":[{\"code\":200,\"hallVer\":2,\"showNews\":true,\"hallConfig\":{\"advs\":[{\"type\":1,\"value\":\"\",\"action\":\"{\\\"type\\\":\\\"toast\\\",\\\"text\\\":\\\"advert clicked\\\"}\"}]}}]}");
+            PlayerPrefs.DeleteKey("Token");
+            AppContext.LoadScene("LoginScene");
+            Assert.True(w.LoginReady());
+            w.Do("click LoginScene/GuestButton");
+            Assert.True(w.Until(() => w.Scene == "HallScene"), w.Screen);
+            w.Shows("NoticeItem(Clone)/TextView: \"Season opens\"");
+            w.Do("click AdvertImage(Clone)");
+            w.Shows("advert clicked");
+        }
+
+        [Fact]
         public void ReferrerCodeIsBound()
         {
             PlayerPrefs.DeleteKey("parentId");

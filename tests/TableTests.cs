@@ -301,5 +301,25 @@ namespace Game.Tests
             w.Press("确定");
             Assert.True(w.Until(() => w.Scene == "HallScene"), w.Screen);
         }
+
+        [Fact]
+        public void ChowWithItsPoseAndAForcedKongAreSent()
+        {
+            Enter();
+            Push("Table.OnUpdatePokers", "{\"state\":2,\"playingId\":7,\"round\":3,\"roundTimeLeft\":15,\"leftPokerNum\":58,\"isWaiting\":true,\"waitforActionRound\":7," +
+                "\"waitforActions\":[{\"type\":101,\"poker\":44,\"pokers\":[42,43],\"pose\":[{\"poker\":44,\"pokers\":[41,42]}]}],\"players\":[{\"uid\":7,\"lastSentPoker\":44,\"sentPokers\":[44]}]}");
+            Assert.True(w.Until(() => w.Player.Find("WaitForAction/CHI_Normal") != null), w.Screen);
+            w.Do("click WaitForActionController.OnClickCreateChi");
+            w.Do("click SelectPokerGroupLayout/PokerWaitforActionView(Clone)");
+            w.Do("click SelectPokerPose1GroupLayout/PokerWaitforActionView(Clone)");
+            var chow = WaitAction("Table.Action.PlayAction");
+            Assert.Equal(101, (int)chow["type"]);
+            Assert.Equal(new[] { 0 }, chow["pose"].ToObject<int[]>());
+            Assert.Equal(7, (int)chow["round"]);
+
+            Push("Table.OnUpdatePokers", "{\"state\":2,\"playingId\":1001,\"round\":4,\"roundTimeLeft\":15,\"leftPokerNum\":57,\"isWaiting\":true,\"waitforActionRound\":8," +
+                "\"waitforActions\":[{\"type\":300,\"poker\":51,\"pokers\":[51,51,51]}],\"players\":[{\"uid\":8,\"lastSentPoker\":51,\"sentPokers\":[51]}]}");
+            Assert.True(w.Until(() => (int)Action("Table.Action.PlayAction")["type"] == 300), w.Screen);
+        }
     }
 }
