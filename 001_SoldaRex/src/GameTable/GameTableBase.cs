@@ -19,7 +19,7 @@ namespace SoldaRex.GameTable
 		private Dictionary<string, List<Action<JsonObject>>> mEventHandlers;
 		private Queue<GameTableMessage> mMessages;
 		/// <summary>
-		/// This lock guards only enqueueing. DequeueMessage and ResetMessage touch the queue
+		/// This lock guards enqueueing and DequeueMessage; ResetMessage touches the queue
 		/// without it.
 		/// </summary>
 		private object mLocker = new object();
@@ -430,7 +430,10 @@ namespace SoldaRex.GameTable
 			// The start time is recorded before the message is taken, which begins the watchdog's
 			// timeout window.
 			mBeginInvokeTime = DateTime.Now;
-			mCurrentMessage = mMessages.Dequeue();
+			lock (mLocker)
+			{
+				mCurrentMessage = mMessages.Dequeue();
+			}
 
 			if (!mIsDogRuning) 
 			{

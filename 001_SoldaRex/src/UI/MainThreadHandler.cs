@@ -111,7 +111,11 @@ namespace SoldaRex.UI
                 // order relative to queued work is not preserved.
                 if (!AppContext.IsMainThread)
                 {
-                    mHandler.mQueue.Enqueue(action);
+                    // Other threads enqueue while the main thread dequeues, so both take the lock.
+                    lock (mHandler.mQueue)
+                    {
+                        mHandler.mQueue.Enqueue(action);
+                    }
                     // Set even while draining: an entry added after the loop's last check would
                     // otherwise wait for the next one.
                     mHandler.mHasNewMessage = true;
@@ -181,7 +185,11 @@ namespace SoldaRex.UI
             {
                 try
                 {
-                    var action = mQueue.Dequeue();
+                    Action action;
+                    lock (mQueue)
+                    {
+                        action = mQueue.Dequeue();
+                    }
                     action?.Invoke();
                 }
                 catch (Exception ex)
