@@ -199,7 +199,10 @@ namespace SoldaRex.UI
                 // Yields one frame per action, so a burst of N queued actions takes N frames.
                 yield return 10;
             }
-            mQueue.TrimExcess();
+            lock (mQueue)
+            {
+                mQueue.TrimExcess();
+            }
             mIsInvoking = false;
             // A fresh coroutine waits for the next batch.
             StartCoroutine(InvokeMessage());
