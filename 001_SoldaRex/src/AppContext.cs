@@ -137,9 +137,9 @@ namespace SoldaRex
                     if (error == null)
                     {
                         var client = new SocketClient();
-                        client.Connect(host, port, CONNECT_TIMEOUT);
                         client.Pushed += OnPushed;
                         client.Disconnected += () => OnDisconnected(client);
+                        client.Connect(host, port, CONNECT_TIMEOUT);
                         var old = mClient;
                         mClient = client;
                         old?.Dispose();
