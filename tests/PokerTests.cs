@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("Player")]
     public class PokerTests
     {
         [Theory]

@@ -11,6 +11,7 @@ namespace Game.Tests
     /// <summary>
     /// The engine stand-in keeps one world a process: one server stand-in and one player, started
     /// at LoginScene, shared by every test of the "Player" collection, one test after another.
+    /// Every test that touches the engine (a tile loads its sprites) belongs to that collection.
     /// </summary>
     public sealed class World : IDisposable
     {
