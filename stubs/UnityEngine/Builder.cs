@@ -247,7 +247,7 @@ namespace UnityEngine
                     f.SetValue(c, o);
                 }
                 if (FieldClasses.TryGetValue($"{c.GetType().Name}.{f.Name}", out var fc) && f.GetValue(c) is GameObject fg)
-                    foreach (var x in new[] { Add(fg, FindType(fc)) }) Fill(x, root, depth + 1);
+                    Fill(Add(fg, FindType(fc)), root, depth + 1);
                 if (Inactive.Contains($"{c.GetType().Name}.{f.Name}")) ((f.GetValue(c) as Component)?.gameObject ?? f.GetValue(c) as GameObject).mActive = false;
             }
         }
