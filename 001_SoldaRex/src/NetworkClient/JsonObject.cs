@@ -27,11 +27,6 @@ namespace SoldaRex.NetworkClient
             Add(item.Key, item.Value);
         }
 
-        public static JsonObject Parse(string json)
-        {
-            return JsonConvert.DeserializeObject<JsonObject>(json);
-        }
-
         public override string ToString()
         {
             return mJson ?? JsonConvert.SerializeObject(this);
