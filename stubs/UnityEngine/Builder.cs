@@ -40,6 +40,7 @@ namespace UnityEngine
         public static readonly HashSet<string> Inactive = new HashSet<string>
         {
             "UIMessageBox.ButtonTemplateBlue", "UIMessageBox.ButtonTemplateYellow", "UIGameToastController.Template",
+            "GameTableController.AutoPlayLayout",
         };
         /// <summary>GameObject fields whose object carries a component ("Class.Field" → class).</summary>
         public static readonly Dictionary<string, string> FieldClasses = new Dictionary<string, string>
