@@ -58,6 +58,8 @@ namespace Game.Tests
             AppContext.NetworkStateChanged += onState;
             try
             {
+                // The gate fails the first attempt: one lost link still gives one relogin.
+                w.Script("{\"gate.gateHandler.entry\":[{\"code\":503},{\"code\":200}]}");
                 var before = w.Server.Requests.Length;
                 w.Server.DropClients();
                 Assert.True(w.Until(() => { lock (states) return states.Contains(NetworkState.Disconnected); }));
@@ -67,6 +69,9 @@ namespace Game.Tests
                 Assert.Equal(StatusCodes.Fail, reply.Code);
 
                 Assert.True(w.Until(() => Array.Exists(w.Server.Requests[before..], r => r.route == "connector.gameHandler.login" && (int)r.body["relogin"] == 1)));
+                w.Player.Run(4);
+                Assert.Single(w.Server.Requests[before..], r => r.route == "connector.gameHandler.login");
+                Assert.DoesNotContain(w.Server.Requests[before..], r => r.route == "hall.gameHandler.log");
                 Assert.Equal(NetworkState.Normal, AppContext.NetworkState);
                 Assert.Equal("HallScene", w.Scene);
             }

@@ -57,6 +57,7 @@ namespace Game.Tests
             Assert.Equal("8888", (string)w.Sent("hall.gameHandler.bindParentId")["code"]);
             w.Shows("恭喜！您已成功绑定邀请码！");
             w.Shows("bound");
+            Assert.True(w.Until(() => !w.Screen.Contains("LoadingWindow"), 3), w.Screen);
         }
 
         [Fact]

@@ -53,6 +53,7 @@ namespace Game.Tests
         {
             ToLogin();
             Assert.True(w.LoginReady());
+            w.Shows("LoginScene/BeianText: \"demo\"");
             w.Do("toggle LoginScene/Agreenment");
             w.Do("toggle LoginScene/Agreenment");
             Assert.Contains("LoginScene/GuestButton [button] (disabled)", w.Screen);

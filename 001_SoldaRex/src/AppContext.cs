@@ -149,7 +149,9 @@ namespace SoldaRex
                 {
                     error = $"无法连接服务器：{(ex is AggregateException ? ex.InnerException.Message : ex.Message)}";
                 }
-                SetNetworkState(error == null ? NetworkState.Normal : NetworkState.Disconnected);
+                // A failed attempt is no new loss of the link: the state goes back without the event, and the callback decides what follows.
+                if (error == null) SetNetworkState(NetworkState.Normal);
+                else mNetworkState = NetworkState.Disconnected;
                 callback?.Invoke(error);
             }) { IsBackground = true, Name = "AppContext.Connect" }.Start();
         }

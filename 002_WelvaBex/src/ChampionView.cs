@@ -29,7 +29,7 @@ public class ChampionView : MonoBehaviourBase
         {
             InvokeOnMainThread(() =>
             {
-                if (r.IsSuccess)
+                if (r.IsSuccess && !IsDestroy)
                 {
                     // mChampions stays null until the first successful fetch, and OnRankChanged
                     // relies on it being set.

@@ -38,6 +38,8 @@ public class UIWindow : MonoBehaviour
 	private Tweener _offsetTweener = null;
 	private Tweener _alphaTweener = null;
 	private Tweener _scaleTweener = null;
+	// A hide that comes while the show is still under way, kept until the show ends.
+	private bool _hideWhenShown = false;
 
 	void Start()
 	{
@@ -179,6 +181,9 @@ public class UIWindow : MonoBehaviour
 		}
 
 		UIWindowController.AddWindow(this);
+
+		if (_hideWhenShown)
+			HideWindow();
 	}
 
 
@@ -198,7 +203,10 @@ public class UIWindow : MonoBehaviour
 
 		// main proc
 		if (IsHidden)
+		{
+			_hideWhenShown = gameObject.activeSelf;
 			return;
+		}
 
 		gameObject.SetActive(true);
 

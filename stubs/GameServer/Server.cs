@@ -109,6 +109,8 @@ namespace GameServer
             lock (mCounts) { mCounts.TryGetValue(route, out n); mCounts[route] = n + 1; }
             var reply = (JObject)list[Math.Min(n, list.Count - 1)].DeepClone();
             if (reply["$push"] is JArray p) { pushes = p; reply.Remove("$push"); }
+            // A scripted gate answer that succeeds names this server, as the gate does.
+            if (route == EntryRoute && (int?)reply["code"] == 200 && reply["host"] == null) { reply["host"] = "127.0.0.1"; reply["port"] = Port; }
             return reply;
         }
 

@@ -43,6 +43,8 @@ namespace UnityEngine
             }
             Frame?.Invoke();
             foreach (var mb in Live()) if (mb.mStarted) Call(mb, "LateUpdate", null, false);
+            // WaitForEndOfFrame resumes at the end of the frame it was yielded in; one yielded here waits for the next.
+            foreach (var co in sAwake.SelectMany(mb => mb.mCoroutines).Where(co => co.mWait is WaitForEndOfFrame).ToArray()) if (!co.mDone) co.Step();
             foreach (var t in sTimers.Where(t => t.at <= Time.time).ToArray()) { sTimers.Remove(t); t.action(); }
             var destroy = sDestroy.ToArray();
             sDestroy.Clear();
@@ -196,7 +198,7 @@ namespace UnityEngine
         internal readonly IEnumerator mRoot;
         internal string mMethod;
         readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
-        object mWait;
+        internal object mWait;
         float mUntil;
         internal bool mDone;
 
@@ -217,6 +219,7 @@ namespace UnityEngine
                 case CustomYieldInstruction c: return !c.keepWaiting;
                 case Coroutine c: return c.mDone;
                 case AsyncOperation a: return a.isDone;
+                case WaitForEndOfFrame _: return false;
                 default: return true;
             }
         }

@@ -205,6 +205,7 @@ namespace WelvaBex.Scene.Login
 
             LoginLayout.SetActive(true);
             LoadingView.SetActive(false);
+            BeianText.text = info.BeianText;
 
             GuestButton.gameObject.SetActive(!info.NoGuest);
             // Chat-app login is offered only if the app is installed on the device.
