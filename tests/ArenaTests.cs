@@ -29,6 +29,7 @@ namespace Game.Tests
             w.Shows("ArenaItem(Clone)/TitleView: \"Daily Cup\"");
             w.Do("click ArenaTypeGroup/ArenaTypeItem(Clone)#2");
             w.Shows("ArenaItem(Clone)/TitleView: \"Weekly Cup\"");
+            Assert.Single(w.Screen.Split('\n'), l => l.EndsWith("Text: \"weekly\""));
 
             w.InHall();
             SoldaRex.GameActions.GameActionHandler.Analysis("{\"type\":\"arenaGame\",\"arenaType\":\"daily\"}");

@@ -57,10 +57,16 @@ namespace Game.Tests
         {
             w.Do("click HallController.OnFriendGameClick");
             w.Do("click SelectRoomWindow.OnCreateClick");
+            w.Do("click MaxStepGroup/CheckItem(Clone)#2");
+            w.Do("toggle CreateRoomWindow(Clone)/FourMarkView");
+            w.Do("toggle MinPointsGroup/MinPoints15");
+            w.Do("toggle Marks1");
             w.Do("click CreateRoomWindow.OnCreateClick");
             var create = w.Sent("hall.gameHandler.createGame");
-            Assert.Equal("8", (string)create["cardType"]);
-            Assert.Equal(10, (int)create["config"]["minPoints"]);
+            Assert.Equal("16", (string)create["cardType"]);
+            Assert.Equal(15, (int)create["config"]["minPoints"]);
+            Assert.Equal(0, (int)create["config"]["fourMark"]);
+            Assert.Equal(new[] { 1, 1, 1 }, create["config"]["marks"].ToObject<int[]>());
             SeatedAndDealt();
             w.Shows("TitleController/RoomId: \"123456\"");
             w.Shows("TitleController/Round: \"第 1/8 局\"");
@@ -113,9 +119,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InviteReachesThePhonesShellOnAndroid()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+            SoldaRex.PlatformBridge.PlatformManager.SetBridgeFactory(null);
+            try
+            {
+                Enter();
+                w.Do("click GameTableController.OnClickInvite");
+                Assert.Contains("Share(桂林字牌【房号:123456】, 我在示例桂林字牌玩3 players, 8 rounds，房号：123456，速度来加入！, " +
+                    "http://www.game-portal.example/Game_Detail.aspx?Id=4&roomId=123456, https://image.game-portal.example/glzp/icon/glzp_icon_128.png)", AndroidJavaObject.Shell);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+                SoldaRex.PlatformBridge.PlatformManager.SetBridgeFactory(null);
+            }
+        }
+
+        [Fact]
         public void ReadyIsSentAndShown()
         {
             Enter();
+            Assert.Null(w.Player.Find("GameTableScene/Players0/Ready"));
+            Assert.NotNull(w.Player.Find("GameTableScene/Players1/Ready"));
             w.Do("click GameTableController.OnReadyClick");
             Assert.Equal(1, (int)WaitAction("Table.Action.Ready")["state"]);
             Push("Table.Action.Ready", "{\"players\":[{\"uid\":1001,\"readyState\":1}]}");
@@ -134,6 +161,7 @@ namespace Game.Tests
             Push("Table.OnUpdatePokers", "{\"state\":2,\"playingId\":1001,\"round\":1,\"roundTimeLeft\":15,\"leftPokerNum\":59,\"isWaiting\":false," +
                 "\"players\":[{\"uid\":1001,\"pokers\":" + Hand20 + ",\"nextPoker\":81}]}");
             Assert.Equal(81, (int)WaitAction("Table.Action.SentPokers")["poker"]);
+            Assert.Null(w.Player.Find("WaitForAction/PENG_Normal"));
 
             w.Do("click GameTableController.OnPlayCard 12");
             Assert.True(w.Until(() => (int)Action("Table.Action.SentPokers")["poker"] == 12));
@@ -149,11 +177,14 @@ namespace Game.Tests
             Enter();
             Push("Table.OnUpdatePokers", "{\"state\":2,\"playingId\":7,\"round\":3,\"roundTimeLeft\":15,\"leftPokerNum\":58,\"isWaiting\":true,\"waitforActionRound\":5," +
                 "\"waitforActions\":[{\"type\":200,\"poker\":33,\"pokers\":[33,33]}],\"players\":[{\"uid\":7,\"lastSentPoker\":33,\"sentPokers\":[33]}]}");
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/Players1/PlayPoker/PlayPokerView")?.GetComponent<WelvaBex.UI.Pokers.PokerView>().Value.Code == 33), w.Screen);
+            Assert.Null(w.Player.Find("GameTableScene/Players0/PlayPoker/PlayPokerView"));
             Assert.True(w.Until(() => w.Player.Find("WaitForAction/PENG_Normal") != null), w.Screen);
             w.Do("click GameTableController.OnActionPengClick");
             var peng = WaitAction("Table.Action.PlayAction");
             Assert.Equal(200, (int)peng["type"]);
             Assert.Equal(5, (int)peng["round"]);
+            Assert.Null(w.Player.Find("WaitForAction/HU_Normal"));
 
             Push("Table.Action.PlayAction", "{\"leftPokerNum\":58,\"fixedPoker\":{\"uid\":1001,\"id\":1,\"type\":200,\"poker\":33,\"pokers\":[33,33],\"huNum\":3}}");
             Assert.True(w.Until(() => UnityEngine.Object.FindObjectOfType<GameTableController>().Players[0].HuNum == 3), w.Screen);

@@ -40,7 +40,12 @@ namespace UnityEngine
         public static readonly HashSet<string> Inactive = new HashSet<string>
         {
             "UIMessageBox.ButtonTemplateBlue", "UIMessageBox.ButtonTemplateYellow", "UIGameToastController.Template",
-            "GameTableController.AutoPlayLayout",
+            "GameTableController.AutoPlayLayout", "CreateRoomWindow.MainViews", "ArenaTypeItemView.HighlightView",
+            // Badges and action buttons that their controller's setters show only when the data changes them.
+            "PlayerController.Banker", "PlayerController.Master", "PlayerController.Ready", "PlayerController.Offline",
+            "PlayerController.Highlighting", "PlayerController.Winer", "PlayerController.TimeLeft",
+            "PlayPokerController.PlayPokerView", "PlayPokerController.BankerPokerView",
+            "WaitForActionController.CHI_Normal", "WaitForActionController.PENG_Normal", "WaitForActionController.HU_Normal", "WaitForActionController.GUO_Normal",
         };
         /// <summary>GameObject fields whose object carries a component ("Class.Field" → class).</summary>
         public static readonly Dictionary<string, string> FieldClasses = new Dictionary<string, string>
@@ -68,6 +73,29 @@ namespace UnityEngine
         public static readonly HashSet<string> ClearsOwnChildren = new HashSet<string> { "HandsPokerView", "OtherHandsPokerView" };
         /// <summary>Objects that sit in a container of their own ("Class.Field"; the code shows or hides the container).</summary>
         public static readonly HashSet<string> InContainer = new HashSet<string> { "ArenaPrizeView.RankTextView" };
+        /// <summary>Objects that sit inside another field's object of the same class ("Class.Field" → the container field), which the code shows or hides.</summary>
+        public static readonly Dictionary<string, string> Inside = new Dictionary<string, string>
+        {
+            { "ArenaRoomWindow.TicketNumView", "TicketView" }, { "ArenaRoomWindow.LongdouNumView", "LongdouView" },
+            { "ArenaTypeItemView.NormalText", "NormalView" }, { "ArenaTypeItemView.HighlightText", "HighlightView" },
+        };
+        /// <summary>
+        /// Option items a prefab holds ("Class.Field", "Class.Field[N]" for an array's element, or the class alone for its own
+        /// object): each spec is "Handler Id Id…"; an Id ending in '*' starts on, and Ids joined by '|' are one toggle group.
+        /// Each item is a CheckItem with that Id (or a Toggle where the handler takes one) whose toggle calls the class's
+        /// handler with the item; a field's object that is already such an item is the item itself.
+        /// </summary>
+        public static readonly Dictionary<string, string[]> Options = new Dictionary<string, string[]>
+        {
+            { "CreateRoomWindow", new[] { "OnAutoBuyCardChanged 1*" } },
+            { "CreateRoomWindow.FourMarkView", new[] { "OnFourMarkChanged 1*" } },
+            { "CreateRoomWindow.YiPaoShuangXiangView", new[] { "OnWinBySelfOnlyChanged 2" } },
+            // One panel a game type (GameType Default, King), its items on as OnClickPlayType's defaults for that type.
+            { "CreateRoomWindow.MainViews[0]", new[] { "OnMinPointsChanged 10*|15", "OnPointToScoreChanged 5*|10", "OnWinBySelfTypeChanged 1*|2",
+                "OnWinBySelfOnlyChanged 0|1*", "OnMarksChanged 0* 1 2*", "OnSpecialHuChanged 1*", "OnGameModeChanged 0*|1", "OnAgentChanged 1" } },
+            { "CreateRoomWindow.MainViews[1]", new[] { "OnMinPointsChanged 10|15*", "OnPointToScoreChanged 5*|10", "OnWinBySelfTypeChanged 1|2*",
+                "OnWinBySelfOnlyChanged 0|1*", "OnMarksChanged 0* 1 2*", "OnSpecialHuChanged 1*", "OnGameModeChanged 0*|1", "OnAgentChanged 1" } },
+        };
         /// <summary>Array fields whose length the scene fixes ("Class.Field" → length); others get one element.</summary>
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>
         {
@@ -112,7 +140,7 @@ namespace UnityEngine
 
         static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
         /// <summary>The game's components made for the scene or prefab being built: one object a class, referenced by every field of that class.</summary>
-        static readonly Dictionary<Type, Component> sMade = new Dictionary<Type, Component>();
+        static Dictionary<Type, Component> sMade = new Dictionary<Type, Component>();
         static readonly Dictionary<Type, Array> sMadeArrays = new Dictionary<Type, Array>();
 
         public static Type FindType(string name)
@@ -178,6 +206,7 @@ namespace UnityEngine
             Component main = cls == null ? null : Add(go, cls);
             foreach (var c in go.mComponents.ToArray()) Fill(c, go, 0);
             SetValues(go, name);
+            foreach (var c in go.GetComponentsInChildren<Component>(true)) AddOptions(c, go);
             return typeof(Component).IsAssignableFrom(type) ? main : go;
         }
 
@@ -217,6 +246,8 @@ namespace UnityEngine
                 var ft = f.FieldType;
                 if (typeof(UnityEventBase).IsAssignableFrom(ft) && f.GetValue(c) == null && !ft.IsAbstract) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
                 if (f.GetValue(c) is Object existing && existing != null) continue;
+                // A field of a type that its object also carries is that object's own component.
+                if (Companions.TryGetValue(c.GetType().Name, out var own) && own.Contains(ft.Name) && c.GetComponent(ft) is Component mine) { f.SetValue(c, mine); continue; }
                 if (ft.IsArray && IsObjectType(ft.GetElementType()))
                 {
                     if (f.GetValue(c) is Array a && a.Length > 0) continue;
@@ -225,7 +256,14 @@ namespace UnityEngine
                     var et = ft.GetElementType();
                     if (et.Assembly != typeof(Object).Assembly && sMadeArrays.TryGetValue(et, out var same) && same.Length == len) { f.SetValue(c, same); continue; }
                     var arr = Array.CreateInstance(et, len);
-                    for (int i = 0; i < len; i++) arr.SetValue(Make(et, $"{f.Name}{i}", c, root, depth, false), i);
+                    for (int i = 0; i < len; i++)
+                    {
+                        // Each element (a seat) holds its own objects, shared within it alone.
+                        var outer = sMade;
+                        sMade = new Dictionary<Type, Component>();
+                        arr.SetValue(Make(et, $"{f.Name}{i}", c, root, depth, false), i);
+                        sMade = outer;
+                    }
                     if (et.Assembly != typeof(Object).Assembly) sMadeArrays[et] = arr;
                     f.SetValue(c, arr);
                 }
@@ -249,7 +287,54 @@ namespace UnityEngine
                 }
                 if (FieldClasses.TryGetValue($"{c.GetType().Name}.{f.Name}", out var fc) && f.GetValue(c) is GameObject fg)
                     Fill(Add(fg, FindType(fc)), root, depth + 1);
-                if (Inactive.Contains($"{c.GetType().Name}.{f.Name}")) ((f.GetValue(c) as Component)?.gameObject ?? f.GetValue(c) as GameObject).mActive = false;
+                if (Inactive.Contains($"{c.GetType().Name}.{f.Name}"))
+                    foreach (var o in f.GetValue(c) is Array all ? all.Cast<object>() : new[] { f.GetValue(c) }) ((o as Component)?.gameObject ?? o as GameObject).mActive = false;
+            }
+            foreach (var f in Fields(c.GetType()))
+                if (Inside.TryGetValue($"{c.GetType().Name}.{f.Name}", out var box) && f.GetValue(c) is Object inner && c.GetType().GetField(box)?.GetValue(c) is Object outer)
+                {
+                    var t = (inner as Component)?.transform ?? ((GameObject)inner).transform;
+                    var to = (outer as Component)?.transform ?? ((GameObject)outer).transform;
+                    t.mParent.mChildren.Remove(t);
+                    t.mParent = to;
+                    to.mChildren.Add(t);
+                }
+        }
+
+        /// <summary>Adds the option items that the Options table gives for a component's class and its fields.</summary>
+        static void AddOptions(Component c, GameObject root)
+        {
+            foreach (var option in Options.Where(o => o.Key == c.GetType().Name || o.Key.StartsWith(c.GetType().Name + ".")))
+            {
+                var at = c.gameObject;
+                if (option.Key.Contains('.'))
+                {
+                    var field = option.Key.Substring(option.Key.IndexOf('.') + 1);
+                    var index = field.EndsWith("]") ? int.Parse(field.Substring(field.IndexOf('[') + 1).TrimEnd(']')) : -1;
+                    var v = c.GetType().GetField(index < 0 ? field : field.Substring(0, field.IndexOf('['))).GetValue(c);
+                    if (v is Array a) v = a.GetValue(index);
+                    at = (v as Component)?.gameObject ?? (GameObject)v;
+                }
+                foreach (var spec in option.Value.Select(x => x.Split(' ')))
+                {
+                    var type = c.GetType().GetMethod(spec[0]).GetParameters()[0].ParameterType;
+                    var name = spec[0].Substring(2, spec[0].Length - 2 - "Changed".Length);
+                    foreach (var ids in spec.Skip(1).Select(x => x.Split('|')))
+                    {
+                        var parent = at.transform;
+                        UI.ToggleGroup group = null;
+                        if (ids.Length > 1) parent = (group = (UI.ToggleGroup)Make(typeof(UI.ToggleGroup), name + "Group", at.transform, root, 1, false)).transform;
+                        foreach (var id in ids)
+                        {
+                            var item = at.GetComponent(type) ?? (Component)Make(type, spec.Length > 2 || ids.Length > 1 ? name + id.TrimEnd('*') : name, parent, root, 1, false);
+                            type.GetField("Id")?.SetValue(item, id.TrimEnd('*'));
+                            var toggle = item.GetComponent<UI.Toggle>();
+                            toggle.isOn = id.EndsWith("*");
+                            toggle.group = group;
+                            toggle.onValueChanged.AddPersistentListener(c, spec[0], item);
+                        }
+                    }
+                }
             }
         }
 

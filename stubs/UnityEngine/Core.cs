@@ -93,8 +93,8 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         internal static void RaiseLog(string text, string stack, LogType type) => logMessageReceived?.Invoke(text, stack, type);
-        /// <summary>The stand-in's platform: a desktop player.</summary>
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        /// <summary>The stand-in's platform: a desktop player, or the one the setting UNITY_PLATFORM names (Android: the phone's shell in Android.cs).</summary>
+        public static RuntimePlatform platform => Enum.TryParse<RuntimePlatform>(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), out var p) ? p : RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
         public static bool isMobilePlatform => false;
         public static bool isFocused { get; internal set; } = true;

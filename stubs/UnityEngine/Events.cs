@@ -27,7 +27,7 @@ namespace UnityEngine.Events
         internal void CopyPersistent(UnityEventBase src, Func<Object, Object> map)
         {
             mPersistent.Clear();
-            foreach (var p in src.mPersistent) mPersistent.Add((map(p.target), p.method, p.args));
+            foreach (var p in src.mPersistent) mPersistent.Add((map(p.target), p.method, p.args.Select(a => a is Object o ? map(o) : a).ToArray()));
         }
 
         protected void Raise(params object[] args)

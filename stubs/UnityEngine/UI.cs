@@ -107,7 +107,7 @@ namespace UnityEngine.UI
     {
         public bool allowSwitchOff;
         internal void NotifyToggleOn(Toggle on) { foreach (var t in Toggles().Where(t => t != on && t.isOn)) { t.group = null; t.isOn = false; t.group = this; } }
-        IEnumerable<Toggle> Toggles() => EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<Toggle>(true)).Where(t => t.group == this);
+        IEnumerable<Toggle> Toggles() => EngineLoop.Roots.ToArray().SelectMany(r => r.GetComponentsInChildren<Toggle>(true)).Where(t => t.group == this).ToArray();
         public IEnumerable<Toggle> ActiveToggles() => Toggles().Where(t => t.isOn && t.isActiveAndEnabled);
         public bool AnyTogglesOn() => ActiveToggles().Any();
         public void SetAllTogglesOff() { foreach (var t in Toggles()) { var g = t.group; t.group = null; t.isOn = false; t.group = g; } }

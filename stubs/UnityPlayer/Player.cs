@@ -147,9 +147,12 @@ namespace UnityPlayer
                 handler.OnPointerClick(new PointerEventData(null));
                 return Settle();
             }
-            // CLASS.METHOD [ARG]: a component's public handler, as a prefab's button would call it.
+            // CLASS.METHOD[#N] [ARG]: a component's public handler (of the Nth live one), as a prefab's button would call it.
+            var n = 1;
+            var hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
             var dot = path.LastIndexOf('.');
-            var comp = dot < 0 ? null : Live().SelectMany(g => g.GetComponents<MonoBehaviour>()).FirstOrDefault(m => m.GetType().Name == path.Substring(0, dot) && m.isActiveAndEnabled);
+            var comp = dot < 0 || n < 1 ? null : Live().SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(m => m.GetType().Name == path.Substring(0, dot) && m.isActiveAndEnabled).Skip(n - 1).FirstOrDefault();
             var method = comp?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .FirstOrDefault(m => m.Name == path.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1));
             if (method == null) return $"no object {path}";
@@ -186,6 +189,7 @@ namespace UnityPlayer
             }) { IsBackground = true }.Start();
 
             var player = new Player();
+            Application.urlOpened += url => Console.WriteLine($"[url] {url}");
             player.Start();
             player.Run(1);
             Console.WriteLine(player.Screen());
