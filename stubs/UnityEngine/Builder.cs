@@ -294,10 +294,7 @@ namespace UnityEngine
                 if (Inside.TryGetValue($"{c.GetType().Name}.{f.Name}", out var box) && f.GetValue(c) is Object inner && c.GetType().GetField(box)?.GetValue(c) is Object outer)
                 {
                     var t = (inner as Component)?.transform ?? ((GameObject)inner).transform;
-                    var to = (outer as Component)?.transform ?? ((GameObject)outer).transform;
-                    t.mParent.mChildren.Remove(t);
-                    t.mParent = to;
-                    to.mChildren.Add(t);
+                    t.SetParent((outer as Component)?.transform ?? ((GameObject)outer).transform, false);
                 }
         }
 

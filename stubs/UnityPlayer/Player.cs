@@ -69,12 +69,19 @@ namespace UnityPlayer
         static GameObject[] Live() =>
             SceneManager.GetActiveScene().isLoaded ? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).ToArray() : new GameObject[0];
 
-        /// <summary>Finds an active object by its path, or by the end of its path; PATH#N takes the Nth of those that share it.</summary>
-        public GameObject Find(string path)
+        /// <summary>Takes a trailing #N off the path: which of several it names (1 without one).</summary>
+        static int Nth(ref string path)
         {
             var n = 1;
             var hash = path.LastIndexOf('#');
             if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
+            return n;
+        }
+
+        /// <summary>Finds an active object by its path, or by the end of its path; PATH#N takes the Nth of those that share it.</summary>
+        public GameObject Find(string path)
+        {
+            var n = Nth(ref path);
             var exact = Live().Where(g => PathOf(g.transform) == path).ToArray();
             var found = exact.Length > 0 ? exact : Live().Where(g => PathOf(g.transform).EndsWith("/" + path)).ToArray();
             return n >= 1 && n <= found.Length ? found[n - 1] : null;
@@ -148,9 +155,7 @@ namespace UnityPlayer
                 return Settle();
             }
             // CLASS.METHOD[#N] [ARG]: a component's public handler (of the Nth live one), as a prefab's button would call it.
-            var n = 1;
-            var hash = path.LastIndexOf('#');
-            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
+            var n = Nth(ref path);
             var dot = path.LastIndexOf('.');
             var comp = dot < 0 || n < 1 ? null : Live().SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(m => m.GetType().Name == path.Substring(0, dot) && m.isActiveAndEnabled).Skip(n - 1).FirstOrDefault();
             var method = comp?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
