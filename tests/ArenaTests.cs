@@ -91,6 +91,35 @@ namespace Game.Tests
             w.Shows("Group/ChampionItem(Clone)/NickNameView: \"Erin\"");
             w.Do("click ChampionItemView.OnClickShowMoreInfo");
             Assert.True(w.Until(() => w.Player.Find("HallScene/ChampionInfoWindow(Clone)") != null), w.Screen);
+
+            // A push before the hall's first fetch has succeeded.
+            w.Script("{\"hall.gameHandler.getIndexChampions\":[{\"code\":500,\"errMsg\":\"busy\"}]}");
+            AppContext.LoadScene("HallScene");
+            Assert.True(w.Until(() => w.Server.Requests.Skip(w.Mark).Any(r => r.route == "hall.gameHandler.getIndexChampions")), w.Screen);
+            w.Player.Run(1);
+            w.Server.Push("arena.indexChampions", JArray.Parse("[{\"id\":4,\"arenaId\":4,\"arenaName\":\"Weekly Cup\",\"rank\":1,\"uid\":10,\"nickName\":\"Frank\",\"dateTime\":\"2026-12-04\"}]"));
+            w.Shows("Group/ChampionItem(Clone)/NickNameView: \"Frank\"");
+        }
+
+        [Fact]
+        public void ArenaRoomTakesNoPushesBeforeItsEntryAnswers()
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+            w.Script("{\"hall.arenaHandler.entry\":[{\"code\":500,\"errMsg\":\"closed\"}]}");
+            Application.logMessageReceived += onLog;
+            try
+            {
+                w.Do("click HallController.OnAreaGameClick");
+                w.Shows("ArenaItem(Clone)/TitleView: \"Daily Cup\"");
+                w.Do("click ArenaItemView.OnClick");
+                w.Shows("closed");
+                w.Server.Push("arena.count", JObject.Parse("{\"arenaId\":3,\"onlineText\":\"31 online\"}"));
+                w.Server.Push("arena.indexChampions", JArray.Parse("[{\"id\":2,\"arenaId\":3,\"rank\":1,\"uid\":9,\"nickName\":\"Dave\",\"dateTime\":\"2026-12-02\"}]"));
+                w.Player.Run(1);
+            }
+            finally { Application.logMessageReceived -= onLog; }
+            Assert.Empty(errors);
         }
 
         [Fact]
@@ -127,8 +156,14 @@ namespace Game.Tests
         public void ArenaTableFollowsPromotionProgressAndContinues()
         {
             PlayARound(3);
-            w.Server.Push("arena.msg.awaiting", JObject.Parse("{\"arenaId\":3,\"text\":\"请等待其他桌结束\",\"waitRankText\":\"当前排名 2\",\"round\":1,\"scores\":[{\"uid\":1001,\"nickName\":\"Alice\",\"score\":12}]}"));
+            w.Server.Push("arena.msg.awaiting", JObject.Parse("{\"arenaId\":3,\"text\":\"请等待其他桌结束\",\"waitRankText\":\"当前排名 2\",\"round\":1,\"scores\":[{\"uid\":1001,\"nickName\":\"Alice\",\"score\":12},{\"uid\":7,\"nickName\":\"Bob\",\"score\":-3}]}"));
             w.Shows("请等待其他桌结束");
+            w.Shows("RankViews1/NickNameView: \"Bob\"");
+            // Fewer players, and a score of the other sign: each slot shows one score at most.
+            w.Server.Push("arena.msg.awaiting", JObject.Parse("{\"arenaId\":3,\"text\":\"请等待其他桌结束\",\"round\":1,\"scores\":[{\"uid\":1001,\"nickName\":\"Alice\",\"score\":-5}]}"));
+            Assert.True(w.Until(() => w.Player.Find("RankViews0/LoseScoreView") != null), w.Screen);
+            Assert.Null(w.Player.Find("RankViews0/WinScoreView"));
+            Assert.Null(w.Player.Find("RankViews1/LoseScoreView"));
             w.Server.Push("arena.msg.promoted", JObject.Parse("{\"arenaId\":3,\"text\":\"恭喜晋级下一轮\"}"));
             w.Shows("恭喜晋级下一轮");
             w.Server.Push("arena.msg.eliminated", JObject.Parse("{\"arenaId\":3,\"text\":\"很遗憾，您已被淘汰\"}"));

@@ -166,6 +166,10 @@ namespace Game.Tests
         {
             w.Do("click PlayerInfoView.OnAvatarClick");
             w.Do("click PlayerInfoWindow.OnBindPhoneClick");
+            Assert.True(w.Player.Find("BindPhoneWindow(Clone)").GetComponentInChildren<Canvas>().sortingOrder > w.Player.Find("PlayerInfoWindow(Clone)").GetComponentInChildren<Canvas>().sortingOrder);
+            w.Do("type BindPhoneWindow(Clone)/PhoneInputView 138123456789");
+            w.Do("click BindPhoneWindow.OnSendVerifyCodeClick");
+            w.Shows("手机号格式不正确");
             w.Do("type BindPhoneWindow(Clone)/PhoneInputView 13812345678");
             w.Do("click BindPhoneWindow.OnSendVerifyCodeClick");
             w.Shows("获取验证码(59)");

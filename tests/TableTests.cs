@@ -149,8 +149,34 @@ namespace Game.Tests
             Assert.True(w.Until(() => w.Player.Find("GameTableScene/Players0/Ready") != null), w.Screen);
         }
 
-        int[] Hand() => UnityEngine.Object.FindObjectsOfType<WelvaBex.UI.Pokers.PokerView>()
-            .Where(v => v.transform.IsChildOf(w.Player.Find("GameTableScene/HandsPokerView").transform)).Select(v => v.Value.Code).ToArray();
+        [Fact]
+        public void UnreadableReadyAndChatMessagesEndAtOnce()
+        {
+            Enter();
+            Push("Table.Action.Ready", "{\"players\":5}");
+            Push("Table.Action.Chat", "{\"uid\":\"x\"}");
+            Assert.True(w.Until(() => w.Server.Requests.Skip(w.Mark).Any(r => (string)r.body["action"] == "Table.Action.MsgHandled" && (int)r.body["msgId"] == 3), 5), w.Screen);
+        }
+
+        [Fact]
+        public void SpectatorFollowsPlayerUpdatesInTheServerOrder()
+        {
+            var enter = (JObject)World.Demo["game.gameHandler.action#Table.Action.Enter"][0].DeepClone();
+            var init = enter["$push"][0]["body"];
+            init["seats"] = new JArray(7, 8, 9);
+            init["players"][0]["uid"] = 9;
+            init["players"][0]["nickName"] = "Dave";
+            init["players"] = new JArray(init["players"][1], init["players"][2], init["players"][0]);
+            w.Script(new JObject { ["game.gameHandler.action#Table.Action.Enter"] = new JArray(enter) }.ToString());
+            SoldaRex.GameActions.GameActionHandler.Analysis(Goto);
+            w.Shows("Players1/NameText: \"Carol\"");
+            mMsgId = 1;
+            Push("Table.OnUpdatePlayers", "{\"players\":[{\"uid\":7,\"nickName\":\"Bobby\"},{\"uid\":8,\"nickName\":\"Carol\"},{\"uid\":9,\"nickName\":\"Dave\"}]}");
+            w.Shows("Players0/NameText: \"Bobby\"");
+        }
+
+        int[] Hand(string view = "HandsPokerView") => UnityEngine.Object.FindObjectsOfType<WelvaBex.UI.Pokers.PokerView>()
+            .Where(v => v.transform.IsChildOf(w.Player.Find("GameTableScene/" + view).transform)).Select(v => v.Value.Code).ToArray();
 
         const string Hand20 = "[11,12,13,21,22,23,31,32,33,41,42,43,51,52,53,61,62,63,71,72]";
 
@@ -312,6 +338,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RoundWhoseWinnerHasNoMarksGoesStraightToItsResult()
+        {
+            Enter();
+            Push("Table.OnUpdateTable", "{\"state\":2,\"playingId\":1001,\"round\":9,\"roundTimeLeft\":15}");
+            Push("Table.Action.Finished", Finish.Replace("OVER", "false").Replace("\"marks\":[{\"code\":91,\"num\":1}]", "\"marks\":[]")
+                .Replace("{\"uid\":7,\"currScore\":-6,\"score\":-6}", "{\"uid\":7,\"currScore\":-6,\"score\":-6,\"marks\":[{\"code\":92,\"num\":1}]}"));
+            Assert.True(w.Until(() => w.Player.Find("GameTableScene/GameResultWindow(Clone)") != null, 10), w.Screen);
+        }
+
+        [Fact]
         public void RecordedGameIsReplayedWithItsControls()
         {
             w.Do("click HallController.OnHistoryClick");
@@ -325,12 +361,35 @@ namespace Game.Tests
             w.Shows("X 2");
             w.Do("click GameTableRecController.DoSlowForward");
             w.Shows("X 1");
-            w.Do("click GameTableRecController.DoPlayOrStop");
+            var rec = UnityEngine.Object.FindObjectOfType<GameTableRecController>();
+            Assert.True(w.Until(() => !rec.PlayButton.activeSelf), w.Screen);
             w.Do("click GameTableRecController.RecRestStart");
-            w.Shows("Players0/ScoreText: \"0\"");
+            Assert.True(rec.PlayButton.activeSelf);
+            Assert.True(w.Until(() => !rec.PlayButton.activeSelf), w.Screen);
+            Assert.Contains("Players0/ScoreText: \"12\"", w.Screen);
+            w.Do("click GameTableRecController.DoPlayOrStop");
+            Assert.True(rec.PlayButton.activeSelf);
             w.Do("click TitleController.OnClickExitCamera");
             w.Press("确定");
             Assert.True(w.Until(() => w.Scene == "HallScene"), w.Screen);
+        }
+
+        [Fact]
+        public void ReplayWithoutTheViewerAndWithAnEmptySeatDealsEveryHand()
+        {
+            var reply = (JObject)World.Demo["hall.gameHandler.getCamera"][0].DeepClone();
+            var camera = reply["camera"];
+            var players = (JArray)camera["players"];
+            camera["players"] = new JArray(players[1], new JObject { ["uid"] = 0 }, players[2]);
+            camera["seats"] = new JArray(7, 0, 8);
+            camera["bankerId"] = 7;
+            camera["bankerPoker"] = 75;
+            camera["messages"] = new JArray();
+            w.Script(new JObject { ["hall.gameHandler.getCamera"] = new JArray(reply) }.ToString());
+            w.Do("click HallController.OnHistoryClick");
+            w.Shows("房号:123456");
+            w.Do("click HistoryItemView.OnCameraClick");
+            Assert.True(w.Until(() => Hand().Contains(14) && Hand("OtherHandsPokerView1").Contains(17)), w.Screen);
         }
 
         [Fact]
@@ -338,10 +397,15 @@ namespace Game.Tests
         {
             Enter();
             Push("Table.OnUpdatePokers", "{\"state\":2,\"playingId\":7,\"round\":3,\"roundTimeLeft\":15,\"leftPokerNum\":58,\"isWaiting\":true,\"waitforActionRound\":7," +
-                "\"waitforActions\":[{\"type\":101,\"poker\":44,\"pokers\":[42,43],\"pose\":[{\"poker\":44,\"pokers\":[41,42]}]}],\"players\":[{\"uid\":7,\"lastSentPoker\":44,\"sentPokers\":[44]}]}");
+                "\"waitforActions\":[{\"type\":101,\"poker\":44,\"pokers\":[45,46],\"pose\":[{\"poker\":44,\"pokers\":[41,42],\"pose\":[{\"poker\":44,\"pokers\":[43,45]}]}]}," +
+                "{\"type\":101,\"poker\":44,\"pokers\":[42,43],\"pose\":[{\"poker\":44,\"pokers\":[41,42]}]}],\"players\":[{\"uid\":7,\"lastSentPoker\":44,\"sentPokers\":[44]}]}");
             Assert.True(w.Until(() => w.Player.Find("WaitForAction/CHI_Normal") != null), w.Screen);
             w.Do("click WaitForActionController.OnClickCreateChi");
             w.Do("click SelectPokerGroupLayout/PokerWaitforActionView(Clone)");
+            w.Do("click SelectPokerPose1GroupLayout/PokerWaitforActionView(Clone)");
+            Assert.NotNull(w.Player.Find("SelectPokerPose2GroupLayout/PokerWaitforActionView(Clone)"));
+            w.Do("click SelectPokerGroupLayout/PokerWaitforActionView(Clone)#2");
+            Assert.Null(w.Player.Find("SelectPokerPose2GroupLayout/PokerWaitforActionView(Clone)"));
             w.Do("click SelectPokerPose1GroupLayout/PokerWaitforActionView(Clone)");
             var chow = WaitAction("Table.Action.PlayAction");
             Assert.Equal(101, (int)chow["type"]);

@@ -438,8 +438,12 @@ namespace SoldaRex
                 if (!mAudioClips.TryGetValue(key, out clip))
                 {
                     Debug.LogWarning($"播放音效失败：尚未预加载声音资源[{key}]");
-                    // On this path onCompleted is never called, and the GameObject just created
-                    // stays under the manager.
+                    // Nothing plays: a one-shot object goes at once and the waiter is called.
+                    if (!cache)
+                    {
+                        Destroy(go);
+                    }
+                    onCompleted?.Invoke();
                     return;
                 }
                 // 将声音资源绑定到 AudioSource 组件

@@ -275,7 +275,7 @@ namespace SoldaRex
 
         /// <summary>
         /// The text is parsed as a double and truncated toward zero. "3.7" gives 3 and "-3.7" gives
-        /// -3, and a failed parse gives defaultValue.
+        /// -3, and a failed parse or a number beyond int gives defaultValue.
         /// </summary>
         public static int ToInt(this string input, int defaultValue)
         {
@@ -285,7 +285,7 @@ namespace SoldaRex
             }
 
             double num;
-            if (!double.TryParse(input, out num))
+            if (!double.TryParse(input, out num) || num > int.MaxValue || num < int.MinValue)
             {
                 num = defaultValue;
             }

@@ -34,7 +34,7 @@ namespace SoldaRex
 
         public static bool IsPhoneNumber(this string phone)
         {
-            return !phone.IsNullOrBlank() && phone.IsMatch("^1[3-9][0-9]{9}");
+            return !phone.IsNullOrBlank() && phone.IsMatch("^1[3-9][0-9]{9}$");
         }
 
         public static bool IsMatch(this string input, string pattern)

@@ -13,10 +13,10 @@ namespace SoldaRex
     internal sealed class GlobalValue<T> : GlobalValue
     {
         /// <summary>
-        /// Hides the base Value instead of overriding it, so reading through a GlobalValue
-        /// reference returns the base property and not this one.
+        /// Keeps its value in the base Value, so reading through a GlobalValue reference returns
+        /// the same value.
         /// </summary>
-        public new T Value { get; set; }
+        public new T Value { get { return base.Value == null ? default(T) : (T)base.Value; } set { base.Value = value; } }
 
     }
 }

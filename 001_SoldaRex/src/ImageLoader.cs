@@ -183,10 +183,16 @@ namespace SoldaRex
                     if (!isLocal)
                     {
                         // Only downloaded images are written to disk, as PNG whatever their source
-                        // format. A write failure throws and ends the coroutine before the
-                        // callback runs.
-                        byte[] bytes = texture.EncodeToPNG();
-                        File.WriteAllBytes(path, bytes);
+                        // format. A write failure is logged and the image is still kept in memory.
+                        try
+                        {
+                            byte[] bytes = texture.EncodeToPNG();
+                            File.WriteAllBytes(path, bytes);
+                        }
+                        catch (Exception ex)
+                        {
+                            Debug.LogWarning($"缓存图片失败[{url}]：{ex.Message}");
+                        }
                     }
                     yield return www;
                     lock (mCache)

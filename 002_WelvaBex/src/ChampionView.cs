@@ -14,7 +14,7 @@ using WelvaBex.UI.Window;
 public class ChampionView : MonoBehaviourBase
 {
     public GameObject Group;
-    private List<ChampionInfo> mChampions;
+    private List<ChampionInfo> mChampions = new List<ChampionInfo>();
 
     private void Start()
     {
@@ -31,8 +31,7 @@ public class ChampionView : MonoBehaviourBase
             {
                 if (r.IsSuccess && !IsDestroy)
                 {
-                    // mChampions stays null until the first successful fetch, and OnRankChanged
-                    // relies on it being set.
+                    // A successful fetch replaces what rank changes gathered before it.
                     mChampions = r.Champions.ToList();
                     StartCoroutine(Bind(mChampions));
                 }

@@ -1108,9 +1108,9 @@ public class GameTableController : GameTableSceneController<GameTable>
             for (int i = 0, length = info.Players.Length; i < length; i++)
             {
                 // Applies the same rotation as UpdatePlayerSeatIndex, so playersInfo[i] lines up
-                // with CurrentTable.Players[i]. If mMeIndex is still -1 here, (-1 + 0) % length
-                // gives -1 and the indexer throws, so this relies on GetMeIndex finding a seat.
-                playersInfo.Add(info.Players[(mMeIndex + i) % length]);
+                // with CurrentTable.Players[i]. Without a seat (mMeIndex -1) the server order is
+                // kept, as UpdatePlayerSeatIndex keeps it.
+                playersInfo.Add(info.Players[(Math.Max(mMeIndex, 0) + i) % length]);
             }
             
             for (int i = 0; i < CurrentTable.Players.Length; i++)
@@ -1143,10 +1143,9 @@ public class GameTableController : GameTableSceneController<GameTable>
                     tp.Score = pInfo.Score;
                     tp.AutoPlay = pInfo.AutoPlay;
                 }
-                // tp still points at the old object when the seat was replaced above, so in that
-                // case the auto-play flag is read from the previous occupant.
-                if (tp.Id == AppContext.CurrentPlayer.Id)
-                    isAutoPlay = tp.AutoPlay;
+                // The seat's current occupant, which may have been replaced above.
+                if (CurrentTable.Players[i].Id == AppContext.CurrentPlayer.Id)
+                    isAutoPlay = CurrentTable.Players[i].AutoPlay;
             }
         }
         UpdatePlayerView();
@@ -1240,8 +1239,7 @@ public class GameTableController : GameTableSceneController<GameTable>
     protected override void OnActionReady(GameTableMessage message)
     {
         ReadyInfo info = message.To<ReadyInfo>();
-        // message.To can return null here, and it is used without a check.
-        if (info.Id != CurrentTable.Id || info.Players == null)
+        if (info == null || info.Id != CurrentTable.Id || info.Players == null)
         {
             message.EndInvoked();
             return;
@@ -1274,7 +1272,7 @@ public class GameTableController : GameTableSceneController<GameTable>
     protected override void OnActionChat(GameTableMessage message)
     {
         ChatInfo info = message.To<ChatInfo>();
-        if (info.Id != CurrentTable.Id)
+        if (info == null || info.Id != CurrentTable.Id)
         {
             message.EndInvoked();
             return;
@@ -1340,8 +1338,8 @@ public class GameTableController : GameTableSceneController<GameTable>
         {
             if(item.Id == AppContext.CurrentPlayer.Id)
             {
-                // Marks auto-play only for the local player. A message about another player leaves
-                // the view unchanged.
+                // The message names no player: it is about the local player, when seated. A
+                // spectator's view is unchanged.
                 isAutoPlay = item.AutoPlay = true;
                 break;
             }
@@ -1821,6 +1819,8 @@ public class GameTableController : GameTableSceneController<GameTable>
         CurrentTable.SendAction("Table.Action.CancelAuto", null,
             r => InvokeOnMainThread(() =>
             {
+                if (!r.IsSuccess)
+                    return;
                 Players[0].PlayerInfo.AutoPlay = false;
                 HandsPokerView.CanInputEnable = true;
                 AutoPlayLayout.SetActive(false);

@@ -77,11 +77,13 @@ public class GameTableRecController : MonoBehaviourBase {
 	}
 
 	/// <summary>
-	/// Rewinds the replay. It resets the draw pile and the message index, redeals the hands and
-	/// shows the banker card. Then it subtracts each player's final-round CurrentScore to restore
-	/// their scores from before the round.
+	/// Rewinds the replay. It stops playback, resets the draw pile and the message index, redeals
+	/// the hands and shows the banker card. If the finish added the final-round CurrentScore, it
+	/// is subtracted to restore the scores from before the round.
 	/// </summary>
 	public void RecRestStart () {
+		IsPlaying = false;
+		CancelInvoke ("CameraPlay");
 		_PokerLeft = PokerLeft;
 		CurrentRound = 0;
 		ClearTableView ();
@@ -97,11 +99,13 @@ public class GameTableRecController : MonoBehaviourBase {
 				var playerController = Players[GetIndexOfPlayer(player.Id)];
 				// This reverses the addition made in GameFinish, so replaying the round does not
 				// count its score twice.
-				player.Score -= finishPlayer.CurrentScore;
+				if (mScoresAdded)
+					player.Score -= finishPlayer.CurrentScore;
 				playerController.IsBanker = player.Id == mCameraInfo.BankerId;
 				playerController.ScoreText.text = player.Score.ToString ();
 				playerController.HuNum = 0;
 			}
+			mScoresAdded = false;
 			StartCoroutine(Wait(2, () => {
 				IsFinish = false;
 				IsPlaying = true;
@@ -157,6 +161,8 @@ public class GameTableRecController : MonoBehaviourBase {
 	private int CurrentRound = 0;
 	private bool _isPlaying = false;
 	private bool IsFinish = false;
+	// Set once GameFinish has added the round's scores, so a rewind takes them off only then.
+	private bool mScoresAdded = false;
 	private float WaitingTime;
 	private PokerView _currentPokerView;
 	private int _currentPokerOwner;
@@ -256,12 +262,12 @@ public class GameTableRecController : MonoBehaviourBase {
 	}
 
 	/// <summary>
-	/// A null player, an empty hand or an id of 0 stops the whole loop, not just that seat.
+	/// A null player, an empty hand or an id of 0 skips that seat.
 	/// </summary>
 	private void InitPokerView () {
 		foreach (var player in mCameraInfo.Players) {
 			if (player == null || DataValidator.IsNullOrBlank<Poker> (player.Pokers) || player.Id == 0) {
-				return;
+				continue;
 			}
 			var mPokers = new List<Poker> ();
 			mPokers = player.Pokers.ToList ();
@@ -272,11 +278,11 @@ public class GameTableRecController : MonoBehaviourBase {
 					mPokers.TrimExcess ();
 				}
 			}
-			if (player.Id == AppContext.CurrentPlayer.Id) {
+			if (GetIndexOfPlayer (player.Id) == 0) {
 				InitMePokers (player, mPokers);
 			} else {
 				// Other seats are offset by one, because index 0 is the viewer's own seat after
-				// the rotation.
+				// the rotation, or the first seat when the viewer has none.
 				OtherHandsPokerView [GetIndexOfPlayer (player.Id) - 1].Init (mPokers);
 			}
 		}
@@ -295,9 +301,9 @@ public class GameTableRecController : MonoBehaviourBase {
 		var Banker = GetIndexOfPlayer (mCameraInfo.BankerId);
 		if (Banker != -1) {
 			Players [Banker].ShowBankerPoker (mCameraInfo.BankerPoker, () => {
-				if (mCameraInfo.BankerId == AppContext.CurrentPlayer.Id) {
+				if (Banker == 0) {
 					//自身为庄
-					var banker = GameManager.FindPlayerById (mCameraInfo.Players, AppContext.CurrentPlayer.Id);
+					var banker = GameManager.FindPlayerById (mCameraInfo.Players, mCameraInfo.BankerId);
 					HandsPokerView.Init (banker.Pokers);
 				} else {
 					//庄家为他人
@@ -377,7 +383,7 @@ public class GameTableRecController : MonoBehaviourBase {
 	/// 删除人物手里的牌
 	/// </summary>
 	private void RemoveHandsPoker (int uid, Poker poker) {
-		if (uid == AppContext.CurrentPlayer.Id) {
+		if (GetIndexOfPlayer (uid) == 0) {
 			HandsPokerView.Remove (poker);
 			return;
 		}
@@ -397,37 +403,39 @@ public class GameTableRecController : MonoBehaviourBase {
 
 	/// <summary>
 	/// If another card is on display, it is animated away first, and WaitingTime extends the next
-	/// delay: 2.7s for a king, 1.2s otherwise. A drawn king is then added to the hand.
+	/// delay: 2.7s for a king, 1.2s otherwise. Then the pile count is lowered and a drawn king is
+	/// added to the hand.
 	/// </summary>
 	private void DrawPoker (int uid, Poker poker) {
 		PlayerController player;
 		player = Players [GetIndexOfPlayer (uid)];
 		player.PlayPoker.Bind (poker);
+		Action drawn = delegate() {
+			// The count is lowered first and then shown.
+			PokerLeftController.Show (--_PokerLeft);
+			if (poker.IsKing) {
+				//摸到王加手牌
+				player.PlayPoker.ResetKingPoker (delegate () {
+					if(GetIndexOfPlayer (uid) == 0) {
+						HandsPokerView.AddBankerPoker(poker);
+					} else {
+						OtherHandsPokerView [GetIndexOfPlayer (uid) - 1].AddBankerPoker (poker);
+					}
+				});
+			}
+		};
 
 		if (_currentPokerOwner > 0) {
 			WaitingTime = poker.IsKing ? 2.7f : 1.2f;
 			Players[GetIndexOfPlayer(_currentPokerOwner)].PlayPoker.ResetPoker (null, delegate () {
 				GameManager.PlayAudio (poker, player.Gender);
 				SetCurrentPokerView (uid, player.PlayPoker.PlayPokerView);
-				player.PlayPoker.Play(true, delegate() {
-					// Post-decrement: the count is shown first and only then lowered.
-					PokerLeftController.Show (_PokerLeft--);
-					if (poker.IsKing) {
-						//摸到王加手牌
-						player.PlayPoker.ResetKingPoker (delegate () {
-							if(uid == AppContext.CurrentPlayer.Id) {
-								HandsPokerView.AddBankerPoker(poker);
-							} else {
-								OtherHandsPokerView [GetIndexOfPlayer (uid) - 1].AddBankerPoker (poker);
-							}
-						});
-					}
-				});
+				player.PlayPoker.Play(true, drawn);
 			}, _currentPokerView);
 		} else {
 			SetCurrentPokerView (uid, player.PlayPoker.PlayPokerView);
 			GameManager.PlayAudio (poker, player.Gender);
-			player.PlayPoker.Play(true, null);
+			player.PlayPoker.Play(true, drawn);
 		}
 	}
 
@@ -445,7 +453,7 @@ public class GameTableRecController : MonoBehaviourBase {
 			Poses = message.Pose,
 			IsDoubleGang = message.DoubleGang
 		};
-			if (message.Id == AppContext.CurrentPlayer.Id) {
+			if (GetIndexOfPlayer (message.Id) == 0) {
 				HandsPokerView.Remove (Action.Pokers);
 				if (!DataValidator.IsNullOrBlank<Pose> (Action.Poses)) {
 					foreach (var Pose in Action.Poses) {
@@ -528,6 +536,7 @@ public class GameTableRecController : MonoBehaviourBase {
 							var player1Controller = Players [GetIndexOfPlayer (player1.Id)];
 							player1Controller.ScoreText.text = player1.Score.ToString ();
 						}
+						mScoresAdded = true;
 						StartCoroutine (Wait (1, () => {
 							UIWindowController.SetWindowState ("DrawScoreWindow", UIWindowState.Hide);
 							UIWindowController.CreateWindow ("GameResultWindow", windowData);

@@ -42,8 +42,8 @@ public class Gradient : BaseMeshEffect
         {
             vh.PopulateUIVertex(ref vertex, i);
             // Maps the bottom edge to the bottom color and the top edge to the top color. A
-            // zero-height mesh divides by zero here.
-            vertex.color = Color32.Lerp(bottom, top, (vertex.position.y - bottomY) / uiHeight);
+            // zero-height mesh takes the bottom color.
+            vertex.color = Color32.Lerp(bottom, top, uiHeight == 0 ? 0 : (vertex.position.y - bottomY) / uiHeight);
             vh.SetUIVertex(vertex, i);
         }
     }

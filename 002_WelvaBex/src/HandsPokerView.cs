@@ -57,11 +57,11 @@ public class HandsPokerView : MonoBehaviour
     {
         if (CanInputEnable)
         {
-            // Once the wait-for-action object is shown, input is switched off and stays off until
-            // CanInputEnable is set again.
+            // Once the wait-for-action object is shown, input is switched off, dropping any drag,
+            // and stays off until CanInputEnable is set again.
             if (WaitForAction.gameObject.activeSelf)
             {
-                _inputEnable = false;
+                CanInputEnable = false;
             }
             else
             {
@@ -443,7 +443,7 @@ public class HandsPokerView : MonoBehaviour
         RectTransformUtility.ScreenPointToLocalPointInRectangle
         (
             Root.transform as RectTransform,
-            Input.mousePosition,
+            screenPosition,
             Root.worldCamera,
             out localPoint
         );
@@ -614,9 +614,10 @@ public class HandsPokerView : MonoBehaviour
         {
             // Walks the groups from the right. Each single-card group is offered the card. The
             // first group with any other count stops the walk and gets a new group instead. If
-            // every group holds one card and all refuse it, or there are no groups at all, input
-            // stays disabled.
-            for (int i = mGroups.Count - 1; i >= 0; i--)
+            // every group holds one card and all refuse it, or there are no groups at all, the
+            // card gets a new group too.
+            int i = mGroups.Count - 1;
+            for (; i >= 0; i--)
             {
                 if (mGroups[i].Group.Count == 1)
                 {
@@ -633,6 +634,11 @@ public class HandsPokerView : MonoBehaviour
                     CanInputEnable = true;
                     break;
                 }
+            }
+            if (i < 0)
+            {
+                StartCoroutine(Add(new PokerGroup(bankerPoker)));
+                CanInputEnable = true;
             }
         }
     }

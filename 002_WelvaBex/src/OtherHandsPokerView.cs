@@ -110,7 +110,8 @@ public class OtherHandsPokerView : MonoBehaviour
         else
         {
             //找一个能添加的进去
-            for (int i = mGroups.Count - 1; i >= 0; i--)
+            int i = mGroups.Count - 1;
+            for (; i >= 0; i--)
             {
                 if (mGroups[i].Group.Count == 1)
                 {
@@ -126,6 +127,9 @@ public class OtherHandsPokerView : MonoBehaviour
                     break;
                 }
             }
+            // No group took it, or there is none: the card gets its own group.
+            if (i < 0)
+                StartCoroutine(Add(new PokerGroup(bankerPoker)));
         }
     }
 

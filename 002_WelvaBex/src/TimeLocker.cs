@@ -38,11 +38,10 @@ public class TimeLocker
 
     public bool IsExpired
     {
-        // A paused timer still expires, because this check ignores IsRunning. The pause only
-        // counts once Resume is called.
+        // A paused timer is checked at the moment it paused, so it does not expire while paused.
         get
         {
-            if (DateTime.Now < this.ExpiredTime)
+            if ((this.IsRunning ? DateTime.Now : this._pauseTime) < this.ExpiredTime)
             {
                 return false;
             }

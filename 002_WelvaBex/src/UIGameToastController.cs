@@ -87,11 +87,16 @@ public class UIGameToastController : MonoBehaviour
     public void OnDisable()
     {
         _toastControllers.Remove(this);
+        // Deactivation stops the popup coroutine.
+        _isTweening = false;
     }
 
     public void OnEnable()
     {
         _toastControllers.Add(this);
+        // Notices queued before a deactivation are shown now.
+        if (_toastDatas.Count > 0)
+            BeginPopupToast();
     }
 
     private IEnumerator PopupToast()

@@ -223,7 +223,8 @@ public class UIRecordSign : MonoBehaviour
 
   private void OnUploaded(bool success, string fileId, string filePath, double duration)
   {
-    if (SendVoiceMessage != null)
+    // Only an uploaded file has an id to send.
+    if (success && SendVoiceMessage != null)
       {
         SendVoiceMessage(fileId, duration);
       }

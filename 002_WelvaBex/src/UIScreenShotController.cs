@@ -38,7 +38,6 @@ public class UIScreenShotController : MonoBehaviour
         showCamera.targetTexture = rt;
         showCamera.Render();
         // The camera target is cleared so the camera renders to the screen again.
-        // RenderTexture.active is left pointing at rt.
         showCamera.targetTexture = null;
 
         RenderTexture.active = rt;
@@ -52,6 +51,10 @@ public class UIScreenShotController : MonoBehaviour
         tex.SetPixels32(colors);
         tex.Apply();
         byte[] buf = tex.EncodeToJPG();
+        // Both textures are released once the bytes are taken.
+        RenderTexture.active = null;
+        Destroy(rt);
+        Destroy(tex);
 
         // An existing file with the same name is overwritten.
         var path = Path.Combine(RootPath + Path.AltDirectorySeparatorChar, _name + ".jpg");
@@ -69,13 +72,13 @@ public class UIScreenShotController : MonoBehaviour
         {
             if (WidthLimit > 0 && width * scale > WidthLimit)
             {
-                // This computes a factor from the already-scaled size. With Scale=1 and width 1920
-                // against limit 960, scale becomes 0.5.
-                scale = WidthLimit / (width * scale);
+                // The scale shrinks by the factor the scaled size is over. With Scale=1 and width
+                // 1920 against limit 960, scale becomes 0.5.
+                scale *= WidthLimit / (width * scale);
             }
             if (HeightLimit > 0 && height * scale > HeightLimit)
             {
-                scale = HeightLimit / (height * scale);
+                scale *= HeightLimit / (height * scale);
             }
         }
         var path = this.ShotThumb(scale, targetKey, width, height);

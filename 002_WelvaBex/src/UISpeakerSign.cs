@@ -24,8 +24,8 @@ public class UISpeakerSign : MonoBehaviour
     {
         if(_duration > 0f)
         {
-            // Counts down by the fixed step each frame, not by the frame's own delta.
-            _duration -= Time.fixedDeltaTime;
+            // Counts down by the frame's own delta.
+            _duration -= Time.deltaTime;
         }
         else
         {

@@ -237,7 +237,8 @@ public class UIWindow : MonoBehaviour
 			_alphaTweener = DOTween.ToAlpha(() => Mask.color, x => Mask.color = x, 0, Duration * 0.1f)
 				.OnComplete(() =>
 				{
-					WindowCanva.gameObject.transform.DOScale(0, Duration * 0.4f).OnComplete(HideFinished);
+					// Kept, so a show that comes before it ends stops it.
+					_scaleTweener = WindowCanva.gameObject.transform.DOScale(0, Duration * 0.4f).OnComplete(HideFinished);
 				});
 		}
 
@@ -377,13 +378,12 @@ public class UIWindowController : MonoBehaviour
 			yield break;
 
 		var localPostion = window.gameObject.transform.localPosition;
-		Vector3 localScale = default(Vector3);
+		Vector3 localScale = window.gameObject.transform.localScale;
 		// Passing false keeps local values rather than world ones. Position is still restored
 		// explicitly afterwards.
 		window.gameObject.transform.SetParent(this.transform, false);
 		window.gameObject.transform.localPosition = localPostion;
-		// Scale starts at zero here (default Vector3). The show tween leaves it, and the DOScale
-		// to 1 inside ShowWindow brings it back to full size.
+		// The window keeps its own scale; the show tweens on its canvas start from it.
 		window.gameObject.transform.localScale = localScale;
 		yield return new WaitForEndOfFrame();
 		window.gameObject.SendMessage("SetWindowData", msg, SendMessageOptions.DontRequireReceiver);
@@ -392,7 +392,7 @@ public class UIWindowController : MonoBehaviour
 
 		// Start above the highest sorting order among all canvases under the controller. A
 		// positive CustomDepth overrides this and is not saved as the shared depth.
-		int panelDepth = this.GetComponentsInChildren<Canvas>().Max(p => p.sortingOrder);
+		int panelDepth = this.GetComponentsInChildren<Canvas>().Max(p => p.sortingOrder) + 1;
 		if (msg.CustomDepth > 0)
 		{
 			panelDepth = msg.CustomDepth;

@@ -19,8 +19,7 @@ namespace SoldaRex.GameTable
 		private Dictionary<string, List<Action<JsonObject>>> mEventHandlers;
 		private Queue<GameTableMessage> mMessages;
 		/// <summary>
-		/// This lock guards enqueueing and DequeueMessage; ResetMessage touches the queue
-		/// without it.
+		/// This lock guards the queue: enqueueing, DequeueMessage and ResetMessage.
 		/// </summary>
 		private object mLocker = new object();
 		private bool mMessgeInvoking = false;
@@ -116,15 +115,17 @@ namespace SoldaRex.GameTable
 						if ((DateTime.Now - mBeginInvokeTime).TotalSeconds >= MessageInvokingTimeout)
 						{
 							Debug.LogWarning(string.Format("消息[{0}]处理超时，请确保是否调用了消息的 EndInvoked() 方法", mCurrentMessage != null ? mCurrentMessage.Type : "未知"));
-							if (mCurrentMessage != null) 
+							var message = mCurrentMessage;
+							if (message != null) 
 							{
 								// EndInvoked runs on the watchdog thread, so the MsgHandled send
 								// and Dispose also happen off the main thread.
-								mCurrentMessage.EndInvoked();
+								message.EndInvoked();
 							}
 							// This is set again in case EndInvoked found no subscriber because the
-							// handler had already unsubscribed.
-							mMessgeInvoking = false;
+							// handler had already unsubscribed, unless the next message is already out.
+							if (mCurrentMessage == message)
+								mMessgeInvoking = false;
 						}
 					}
 				}
@@ -397,8 +398,10 @@ namespace SoldaRex.GameTable
 				}
 			}
 			target.Invoked -= OnEndInvokedMessage;
-			// Clearing this flag lets the next DequeueMessage hand out the following message.
-			mMessgeInvoking = false;
+			// Clearing this flag lets the next DequeueMessage hand out the following message. A
+			// message handed out before a reset ends without touching the one now running.
+			if (target == mCurrentMessage)
+				mMessgeInvoking = false;
 			// Passing dispose=false keeps the body usable after EndInvoked. The caller then owns
 			// its cleanup.
 			if (dispose)
@@ -601,9 +604,12 @@ namespace SoldaRex.GameTable
 		public void ResetMessage()
 		{
 			this.HasNewMessage = false;
-			mMessages.Clear();
-			// TrimExcess frees the queue's storage, which may have grown during a burst.
-			mMessages.TrimExcess();
+			lock (mLocker)
+			{
+				mMessages.Clear();
+				// TrimExcess frees the queue's storage, which may have grown during a burst.
+				mMessages.TrimExcess();
+			}
 			mMessgeInvoking = false;
 			mIsPaused = false;
 		}

@@ -42,8 +42,9 @@ namespace SoldaRex.UI
             Vector2 localPoint;
             localPoint = new Vector2();
             // If the point cannot be mapped into the canvas, the frame is skipped and the panel
-            // keeps its previous position.
-            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(Canvas, pos, eventData.enterEventCamera, out localPoint))
+            // keeps its previous position. The press camera stays set while the pointer is off
+            // the element.
+            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(Canvas, pos, eventData.pressEventCamera, out localPoint))
             {
                 mTargetTransform.anchoredPosition = mOffset + localPoint;
             }

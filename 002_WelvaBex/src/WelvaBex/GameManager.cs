@@ -359,10 +359,8 @@ public class GameToastData : IGameAction
         LifeTime = duration;
         Content = content;
     }
-    /// <summary>
-    /// Does not chain to the default constructor, so TargetControllerId stays 0 rather than -1.
-    /// </summary>
     public GameToastData(string content, float duration)
+        : this()
     {
         LifeTime = duration;
         Content = content;

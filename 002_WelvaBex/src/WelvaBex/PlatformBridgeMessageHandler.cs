@@ -82,9 +82,8 @@ namespace WelvaBex
         /// </summary>
         public void OnLocationChanged(string json)
         {
-            // Returns early only when the JSON is blank and no player is signed in. Blank JSON
-            // with a player still reaches parsing, and a null result stops there.
-            if (json.IsNullOrBlank() && AppContext.CurrentPlayer == null)
+            // Returns early when the JSON is blank or no player is signed in.
+            if (json.IsNullOrBlank() || AppContext.CurrentPlayer == null)
                 return;
             var loc = json.FromJson<LocationInfo>();
             if (loc == null)

@@ -57,8 +57,8 @@ namespace WelvaBex.Scene
                 }
             });
 
-            // mVoiceManager is only created inside this branch.
-            if (mVoiceManager != null)
+            // mVoiceManager is created here when it does not exist yet.
+            if (mVoiceManager == null)
             {
                 var settings = AppContext.GetValue<GameSettings>("Game.Settings", null);
                 mVoiceManager = SoldaRex.Voice.VoiceManager.CreateInstance(settings.VoiceAppId, settings.VoiceAppKey, "open");

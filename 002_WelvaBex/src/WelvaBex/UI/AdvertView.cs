@@ -96,6 +96,7 @@ namespace WelvaBex.UI
             // The content is moved by the negative of the item's local y, so that item lines up at
             // the viewport origin.
             Startcenter.y = -AdvertImageViews[CurrentIndex].gameObject.transform.localPosition.y;
+            IsTweening = true;
             var tween = DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, Startcenter, 0.5f)
                 .OnComplete(() =>
                 {
@@ -118,6 +119,7 @@ namespace WelvaBex.UI
             index = GetIndex(index);
             CurrentIndex = index;
             Startcenter.y = -AdvertImageViews[index].gameObject.transform.localPosition.y;
+            IsTweening = true;
             var tween = DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, Startcenter, 0.5f)
                 .OnComplete(() =>
                 {

@@ -39,11 +39,9 @@ namespace WelvaBex.UI
 
         protected virtual void Awake()
         {
-            // ScrollView is read here before the null check below, so a missing ScrollView fails
-            // on this line.
-            mContentView = ScrollView.content ;
             if (ScrollView != null)
             {
+                mContentView = ScrollView.content ;
                 mViewHeight = ScrollView.GetComponent<RectTransform>().rect.height;
             }
             else

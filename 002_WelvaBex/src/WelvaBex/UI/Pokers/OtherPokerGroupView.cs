@@ -50,6 +50,7 @@ namespace WelvaBex.UI.Pokers
         public void UpdateView()
         {
             this.PokersView.ClearChild();
+            mPokersView.Clear();
 
             // A same-card group marks every card it shows as Homology.
             var state = this.mGroup.IsHomology ? PokerViewState.Locked : PokerViewState.Normal;

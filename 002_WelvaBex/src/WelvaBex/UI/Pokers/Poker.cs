@@ -77,7 +77,8 @@ namespace WelvaBex.UI.Pokers
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Built from what Equals compares, so equal cards hash alike.
+            return Number * 31 + (int)Type;
         }
 
         public override string ToString()

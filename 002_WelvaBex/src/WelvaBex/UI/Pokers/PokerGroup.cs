@@ -32,7 +32,7 @@ namespace WelvaBex.UI.Pokers
         public Poker this[int index]
         {
             get { return mPokers[index]; }
-            set { mPokers[index] = value; }
+            set { mPokers[index] = value; OnPokerChanged(); }
         }
 
         public int Count
@@ -77,8 +77,8 @@ namespace WelvaBex.UI.Pokers
             {
                 return false;
             }
-            // A same-card group below three cards only takes one card with a matching ValueNumber.
-            if (IsHomology && mPokers.Count != 3)
+            // A same-card group of three only takes one card with a matching ValueNumber.
+            if (IsHomology && mPokers.Count == 3)
             {
                 if (pokers.Length != 1 || pokers[0].ValueNumber != mPokers[0].ValueNumber)
                 {

@@ -81,8 +81,8 @@ namespace WelvaBex.UI.Pokers
         }
 
         /// <summary>
-        /// Moving to the same group fails. If the target rejects the card, it has already been
-        /// removed from this group and is not returned to it.
+        /// Moving to the same group fails. If the target rejects the card, it goes back to this
+        /// group.
         /// </summary>
         public bool MovePokerViewToOther(PokerView _selectedPokerView, PokerGroupView desPokergGoupView)
         {
@@ -98,6 +98,7 @@ namespace WelvaBex.UI.Pokers
                 UpdateView();
                 return true;
             }
+            mGroup.AddPokers(_selectedPokerView.Value);
             return false;
         }
 
@@ -111,7 +112,7 @@ namespace WelvaBex.UI.Pokers
         /// </summary>
         internal void SetCenterPosition(Vector3 position)
         {
-            var deltaPos = transform.position - GetCenterPosition();
+            var deltaPos = transform.localPosition - GetCenterPosition();
             transform.localPosition = position + deltaPos;
         }
 

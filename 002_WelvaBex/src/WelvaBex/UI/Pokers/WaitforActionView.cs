@@ -65,9 +65,9 @@ namespace WelvaBex.UI.Pokers {
         }
 
         private void UpdateView(Poker poker) {
-            // Old tiles are removed here, but mPokerViewGroup keeps their entries, so the list
-            // grows with each Bind.
+            // Old tiles are removed here, and so are their entries.
             this.PokersView.ClearChild(null);
+            this.mPokerViewGroup.Clear();
             for (int i = 0; i < this.mGroup.Count; i++) {
                 GameObject gameObject = Instantiate<GameObject>(Resources.Load("Prefabs/Pokers/PokerView") as GameObject);
                 PokerView component = gameObject.GetComponent<PokerView>();

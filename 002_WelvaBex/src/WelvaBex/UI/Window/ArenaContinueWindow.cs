@@ -73,6 +73,7 @@ namespace WelvaBex.UI.Window {
                 // and again on the main thread.
                 if (!base.IsDestroy) {
                     base.InvokeOnMainThread(delegate {
+                        if (base.IsDestroy) return;
                         this.LoadingView.SetActive(false);
                         if (!r.IsSuccess) {
                             // The error box appears only while the window is active, so a hidden

@@ -36,14 +36,15 @@ namespace WelvaBex.UI.Window {
                 if (PromotionProgressInfo.IsDingDing(info.ArenaChannel) || PromotionProgressInfo.IsShangJia(info.ArenaChannel)) {
                     this.ContinueBtn.SetActive(false);
                 }
-                // Rank 1 shows the champion art. Other ranks show the rank text by toggling its
-                // parent, so the rank text itself stays hidden after a null Bind.
+                // Rank 1 shows the champion art. Other ranks show the rank text and its parent,
+                // which a null Bind may have hidden.
                 if (info.Rank == 1) {
                     this.ChampionView.gameObject.SetActive(true);
                     this.RankTextView.gameObject.transform.parent.gameObject.SetActive(false);
                 } else {
                     this.ChampionView.gameObject.SetActive(false);
                     this.RankTextView.gameObject.transform.parent.gameObject.SetActive(true);
+                    this.RankTextView.gameObject.SetActive(true);
                     this.RankTextView.text = info.RankText;
                 }
                 // These turn on the views that a previous null Bind turned off.

@@ -260,7 +260,8 @@ namespace WelvaBex.UI.Window
         /// <param name="array"></param>
         private void OnRankChanged(ChampionInfo[] array)
         {
-            if (array.IsNullOrBlank())
+            // Before Entry answers there is no detail yet; its answer brings the champions.
+            if (array.IsNullOrBlank() || this.mDetail == null)
             {
                 return;
             }
@@ -295,8 +296,9 @@ namespace WelvaBex.UI.Window
         /// </summary>
         private void OnArenaInfoChanged(ArenaChangedInfo info)
         {
-            // Only updates for the arena shown here are applied.
-            if (info.ArenaId != this.ArenaInfo.Id)
+            // Only updates for the arena shown here are applied, once Entry has answered with its
+            // own count.
+            if (info.ArenaId != this.ArenaInfo.Id || this.mDetail == null)
             {
                 return;
             }

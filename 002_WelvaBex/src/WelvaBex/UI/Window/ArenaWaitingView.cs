@@ -20,25 +20,29 @@ namespace WelvaBex.UI.Window
         /// </summary>
         public void Bind(WaitforPromotionPlayerInfo info)
         {
-            // A null player clears avatar and name so an unused rank slot looks empty.
+            // A null player clears avatar, name and score so an unused rank slot looks empty.
             if (info == null)
             {
                 this.AvatarView.overrideSprite = null;
                 this.NickNameView.text = null;
+                this.WinScoreView.gameObject.SetActive(false);
+                this.LoseScoreView.gameObject.SetActive(false);
                 return;
             }
 
             ImageLoader.Load(this.AvatarView, info.Avatar);
             this.NickNameView.text = info.NickName;
             // Zero and above use the win number view, negatives the lose view; only the chosen
-            // view is switched on here.
+            // view is shown.
             if (info.Score >= 0)
             {
                 this.WinScoreView.gameObject.SetActive(true);
+                this.LoseScoreView.gameObject.SetActive(false);
                 this.WinScoreView.CurrentNum = info.Score;
             }
             else
             {
+                this.WinScoreView.gameObject.SetActive(false);
                 this.LoseScoreView.gameObject.SetActive(true);
                 this.LoseScoreView.CurrentNum = info.Score;
             }
@@ -69,6 +73,7 @@ namespace WelvaBex.UI.Window
                 TipsTextView.text = tipsText;
                 InfoTextView.text = null;
                 WaitforRankingView.text = "等待系统确定本桌排名......";
+                WaitforRankingView.gameObject.SetActive(true);
                 RankGroupView.SetActive(false);
                 return;
             }

@@ -24,6 +24,7 @@ namespace WelvaBex.UI.Window
         private ArenaTypeItemView mArenaTypePrefab;
         private ArenaItemView mArenaItemPrefab;
         private ArenaTypeItemView mCurrentType;
+        private Coroutine mBindAreaItems;
 
         private OpenArenaParamInfo mParamInfo;
 
@@ -242,7 +243,10 @@ namespace WelvaBex.UI.Window
             // Falls back to the config Name when no Title is set.
             TitleView.text = obj.Config.Title ?? obj.Config.Name;
 
-            StartCoroutine(BindAreaItems(obj.Config.Arenas));
+            // The list of an earlier type may still be filling; it stops here.
+            if (mBindAreaItems != null)
+                StopCoroutine(mBindAreaItems);
+            mBindAreaItems = StartCoroutine(BindAreaItems(obj.Config.Arenas));
         }
 
         private void OnArenaItemClick(ArenaItemView obj)

@@ -38,6 +38,9 @@ namespace WelvaBex.UI.Window
         {
             PhoneInputView.text = null;
             VerifyCodeInputView.text = null;
+            // A countdown that closing the window stopped goes on from where it was.
+            if (mCountDownCoroutine != null)
+                mCountDownCoroutine = StartCoroutine(CountDown());
         }
 
         public void OnSendVerifyCodeClick()

@@ -88,6 +88,7 @@ namespace WelvaBex.UI.Window
         public Transform GroupView;
 
         private BuyLongdouItemView mPrefab;
+        private IEnumerator mBindItems;
 
         // Use this for initialization
         void Start()
@@ -102,6 +103,9 @@ namespace WelvaBex.UI.Window
         protected override void OnDestroy()
         {
             GameManager.ReLoginSuccess -= BindView;
+            // The list filling on the shared handler ends with the window.
+            if (mBindItems != null)
+                MainThreadHandler.StopTheCoroutine(mBindItems);
             base.OnDestroy();
         }
 
@@ -116,9 +120,12 @@ namespace WelvaBex.UI.Window
                 return;
             }
 
-            // Runs on the shared main-thread handler rather than this component, so the coroutine
-            // is not tied to this window's lifetime.
-            MainThreadHandler.StartNewCoroutine(BindItems(config.LongdouConfigs));
+            // Runs on the shared main-thread handler rather than this component, so hiding the
+            // window does not stop it; a rebind stops the earlier fill, and so does OnDestroy.
+            if (mBindItems != null)
+                MainThreadHandler.StopTheCoroutine(mBindItems);
+            mBindItems = BindItems(config.LongdouConfigs);
+            MainThreadHandler.StartNewCoroutine(mBindItems);
         }
 
         private IEnumerator BindItems(IList<LongdouConfig> list)

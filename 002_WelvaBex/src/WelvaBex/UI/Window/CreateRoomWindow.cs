@@ -135,7 +135,7 @@ namespace WelvaBex.UI.Window
         {
             mGameSettings = AppContext.GetValue<GameSettings>("Game.Settings", null);
             // Re-resolves the selected round option against the reloaded settings; mCurrentItem is
-            // set only after the user changes a choice.
+            // the default option until the user changes it.
             OnMaxStepValueChanged(mCurrentItem);
         }
 
@@ -167,6 +167,7 @@ namespace WelvaBex.UI.Window
                 if (index++ == 0)
                 {
                     item.Checked = true;
+                    mCurrentItem = item;
                     OnCardConfigChanged(config);
                 }
             }

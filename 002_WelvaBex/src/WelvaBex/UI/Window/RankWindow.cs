@@ -24,6 +24,7 @@ namespace WelvaBex.UI.Window
         private RanklItemView mRankTopPrefab;
 
         private ArenaTypeItemView mCurrentType;
+        private Coroutine mBindRankItems;
 
         private void Awake()
         {
@@ -137,7 +138,10 @@ namespace WelvaBex.UI.Window
                 this.mCurrentType.IsHighlight = false;
             this.mCurrentType = obj;
             this.mCurrentType.IsHighlight = true;
-            this.StartCoroutine(this.BindRankItems(obj.TopInfo.Ranks, obj.TopInfo.MyRanks));
+            // The list of an earlier tab may still be filling; it stops here.
+            if (this.mBindRankItems != null)
+                this.StopCoroutine(this.mBindRankItems);
+            this.mBindRankItems = this.StartCoroutine(this.BindRankItems(obj.TopInfo.Ranks, obj.TopInfo.MyRanks));
         }
     }
 }

@@ -44,7 +44,7 @@ namespace WelvaBex.UI.Window
     {
       var config = AppContext.GetValue<GameSettings>("Game.Settings");
       // Without share settings the loading view is hidden and mShareInfo stays null, and OnClick
-      // still reads it.
+      // only reports it.
       if(config == null || config.ShareInfo == null)
       {
         LoadingView.SetActive(false);
@@ -70,6 +70,11 @@ namespace WelvaBex.UI.Window
     public void OnClick()
     {
       GameManager.PlayButtonSFX();
+      if (mShareInfo == null)
+      {
+        UIGameToastController.AddToast(new GameToastData("分享下载配置信息不存在"));
+        return;
+      }
       // When no image URL is configured, a fixed icon URL is shared instead.
       PlatformManager.Current.Share(mShareInfo.Name, mShareInfo.Text, mShareInfo.Url, mShareInfo.ImageUrl ?? "https://image.example/app/icon/app_icon_128.png");
     }

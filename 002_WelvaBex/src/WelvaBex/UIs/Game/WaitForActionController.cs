@@ -252,7 +252,10 @@ namespace WelvaBex.UIs.Game
         public void OnClickCreatePoese1(WaitforActionView actionView)
         {
             CurrentSelectActionChi = actionView;
+            // The deeper rows may still show an earlier candidate's options.
             HideLayout(SelectPokerPose1GroupLayout);
+            HideLayout(Row2);
+            HideLayout(SelectPokerPose2GroupLayout);
             var action = actionView.mWaitforAction;
             var childs = action.Poses;
             if (childs.IsNullOrBlank())

@@ -39,8 +39,11 @@ namespace WelvaBex.Window.GameTable
                 Players[i].Bind(datas[i]);
             }
 
-            if (this.datas != null)
+            // None of the winners has marks: nothing animates and the callback runs at once.
+            if (!this.datas.IsNullOrBlank())
                 Animation(msg.CallBack);
+            else if (msg.CallBack != null)
+                msg.CallBack();
         }
 
 
