@@ -30,6 +30,12 @@ namespace Game.Tests
             w.Do("click ArenaTypeGroup/ArenaTypeItem(Clone)#2");
             w.Shows("ArenaItem(Clone)/TitleView: \"Weekly Cup\"");
             Assert.Single(w.Screen.Split('\n'), l => l.EndsWith("Text: \"weekly\""));
+            // Two tabs clicked within a frame: only the last one's list is built.
+            var tabs = UnityEngine.Object.FindObjectsOfType<WelvaBex.UI.Window.ArenaTypeItemView>();
+            tabs[0].OnClick();
+            tabs[1].OnClick();
+            w.Player.Run(1);
+            Assert.Single(w.Screen.Split('\n'), l => l.Contains("ArenaItem(Clone)/TitleView"));
 
             w.InHall();
             SoldaRex.GameActions.GameActionHandler.Analysis("{\"type\":\"arenaGame\",\"arenaType\":\"daily\"}");
