@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using SoldaRex;
@@ -79,6 +80,19 @@ namespace Game.Tests
             {
                 AppContext.NetworkStateChanged -= onState;
             }
+        }
+
+        [Fact]
+        public void FailedReloginShowsItsOwnErrorAndRetries()
+        {
+            w.Script("{\"connector.gameHandler.login\":[{\"code\":500,\"errMsg\":\"account locked\"}]}");
+            w.Server.DropClients();
+            w.Shows("account locked", 20);
+            w.Load(World.Demo);
+            w.Press("重试");
+            Assert.True(w.Until(() => w.Server.Requests.Skip(w.Mark).Any(r => r.route == "connector.gameHandler.login")), w.Screen);
+            Assert.True(w.Until(() => !w.Screen.Contains("account locked")), w.Screen);
+            Assert.Equal("HallScene", w.Scene);
         }
     }
 }
