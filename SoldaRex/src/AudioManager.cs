@@ -24,7 +24,7 @@ namespace SoldaRex
         private List<GameObject> mCacheSFX;
         private bool mEnabledBackgroundMusic;
         private bool mEnabledSFX;
-        private float mBackgrounMusicVolume = 1;
+        private float mBackgroundMusicVolume = 1;
         private float mSFXVolume = 1;
 
         /// <summary>
@@ -122,12 +122,12 @@ namespace SoldaRex
         /// </summary>
         public static float BackgroundMusicVolume
         {
-            get { return Manager.mBackgrounMusicVolume; }
+            get { return Manager.mBackgroundMusicVolume; }
             // The value is passed straight to AudioSource.volume with no clamping; Unity itself
             // keeps it within 0 to 1.
             set
             {
-                Manager.mBackgrounMusicVolume = value;
+                Manager.mBackgroundMusicVolume = value;
                 if (Manager.mBackgroundMusicSource != null)
                 {
                     Manager.mBackgroundMusicSource.volume = value;
@@ -359,9 +359,9 @@ namespace SoldaRex
             {
                 mBackgroundMusicSource.Stop();
             }
-            if (mBackgroundMusicSource.volume != mBackgrounMusicVolume)
+            if (mBackgroundMusicSource.volume != mBackgroundMusicVolume)
             {
-                mBackgroundMusicSource.volume = mBackgrounMusicVolume;
+                mBackgroundMusicSource.volume = mBackgroundMusicVolume;
             }
 
             AudioClip clip = null;

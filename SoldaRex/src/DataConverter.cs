@@ -129,10 +129,10 @@ namespace SoldaRex
             DateTime? result;
             try
             {
-                DateTime de;
-                if (DateTime.TryParse(input, out de))
+                DateTime date;
+                if (DateTime.TryParse(input, out date))
                 {
-                    result = de;
+                    result = date;
                 }
                 else
                 {
@@ -184,13 +184,13 @@ namespace SoldaRex
                 return defaultValue;
             }
 
-            DateTime de;
-            if (!DateTime.TryParse(input, out de))
+            DateTime date;
+            if (!DateTime.TryParse(input, out date))
             {
-                de = defaultValue;
+                date = defaultValue;
             }
 
-            return de;
+            return date;
         }
 
         public static DateTime ToDateTime(this string input, string format)

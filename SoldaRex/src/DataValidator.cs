@@ -184,11 +184,11 @@ namespace SoldaRex
                 sum += IDNUMBER_WI[i] * nums[i].ToInt();
             }
 
-            int yu;
+            int remainder;
             // The weighted sum modulo 11 selects the expected last character. Comparing in lower
             // case lets "X" and "x" both match.
-            Math.DivRem(sum, 11, out yu);
-            if (IDNUMBER_VERIFY_CODE[yu] != idNumber.Substring(17, 1).ToLower())
+            Math.DivRem(sum, 11, out remainder);
+            if (IDNUMBER_VERIFY_CODE[remainder] != idNumber.Substring(17, 1).ToLower())
             {
                 return false;
             }

@@ -27,7 +27,7 @@ namespace SoldaRex
         /// 销毁当前对象
         /// </summary>
         /// <param name="gameobject">当前 GameObject</param>
-        public static void Destory(this GameObject gameobject)
+        public static void Destroy(this GameObject gameobject)
         {
             if (gameobject == null)
             {

@@ -75,7 +75,7 @@ public class DealPokerAnimation : MonoBehaviour {
                             () => poker.color,
                             x => poker.color = x,
                             0, DISAPPEAR_TIME).OnComplete(() => {
-                                UIExtensions.Destory(poker.gameObject);
+                                UIExtensions.Destroy(poker.gameObject);
                             });
                 });
 

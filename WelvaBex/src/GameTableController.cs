@@ -1747,7 +1747,7 @@ public class GameTableController : GameTableSceneController<GameTable>
         WelvaBex.GameManager.PlayButtonSFX();
 
         UIWindowController.SetWindowState("MessageBox", UIWindowState.Hide);
-        CurrentTable.Contine(Info =>
+        CurrentTable.Continue(Info =>
         {
             if (Info.IsSuccess)
             {

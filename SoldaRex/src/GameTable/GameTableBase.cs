@@ -22,11 +22,11 @@ namespace SoldaRex.GameTable
 		/// This lock guards the queue: enqueueing, DequeueMessage and ResetMessage.
 		/// </summary>
 		private object mLocker = new object();
-		private bool mMessgeInvoking = false;
+		private bool mMessageInvoking = false;
 		private DateTime mBeginInvokeTime;
 		private GameTableMessage mCurrentMessage;
 		private Thread mWatchDog;
-		private bool mIsDogRuning = false;
+		private bool mIsDogRunning = false;
 		private bool mIsDisposed = false;
 		private bool mIsPaused = false;
 
@@ -78,7 +78,7 @@ namespace SoldaRex.GameTable
 		/// </summary>
 		internal bool IsMessageInvoking
 		{
-			get { return mMessgeInvoking; }
+			get { return mMessageInvoking; }
 		}
 
 		/// <summary>
@@ -97,7 +97,7 @@ namespace SoldaRex.GameTable
 			mEventHandlers = new Dictionary<string, List<Action<JsonObject>>>();
 			BindDefaultEvents();
 			mIsDisposed = false;
-			mIsDogRuning = false;
+			mIsDogRunning = false;
 			// The watchdog thread is created here but started only by the first DequeueMessage, so
 			// a table that never processes a message never starts a thread.
 			mWatchDog = new Thread(() =>
@@ -108,7 +108,7 @@ namespace SoldaRex.GameTable
 					System.Threading.Thread.Sleep(1000);
 					// A pause after a disconnect stops the timeout, so a message held across a
 					// reconnect is not ended by force.
-					if (!mIsPaused && mMessgeInvoking) 
+					if (!mIsPaused && mMessageInvoking) 
 					{
 						// With the 10 second timeout and the 1 second sleep, a stuck handler is
 						// ended after about 10 to 11 seconds.
@@ -125,7 +125,7 @@ namespace SoldaRex.GameTable
 							// This is set again in case EndInvoked found no subscriber because the
 							// handler had already unsubscribed, unless the next message is already out.
 							if (mCurrentMessage == message)
-								mMessgeInvoking = false;
+								mMessageInvoking = false;
 						}
 					}
 				}
@@ -170,7 +170,7 @@ namespace SoldaRex.GameTable
 		/// </summary>
 		/// <param name="type"></param>
 		/// <param name="action"></param>
-		protected void UnBindEvnet(string type, Action<JsonObject> action)
+		protected void UnBindEvent(string type, Action<JsonObject> action)
 		{
 			SoldaRex.AppContext.UnRegisterEvent(type, action);
 			List<Action<JsonObject>> handlers;
@@ -401,7 +401,7 @@ namespace SoldaRex.GameTable
 			// Clearing this flag lets the next DequeueMessage hand out the following message. A
 			// message handed out before a reset ends without touching the one now running.
 			if (target == mCurrentMessage)
-				mMessgeInvoking = false;
+				mMessageInvoking = false;
 			// Passing dispose=false keeps the body usable after EndInvoked. The caller then owns
 			// its cleanup.
 			if (dispose)
@@ -425,11 +425,11 @@ namespace SoldaRex.GameTable
 			}
 			// Returns null while a message is still running. Callers poll and get at most one
 			// message in flight.
-			if (mMessgeInvoking || mMessages.Count < 1)
+			if (mMessageInvoking || mMessages.Count < 1)
 			{
 				return null;
 			}
-			mMessgeInvoking = true;
+			mMessageInvoking = true;
 			// The start time is recorded before the message is taken, which begins the watchdog's
 			// timeout window.
 			mBeginInvokeTime = DateTime.Now;
@@ -438,9 +438,9 @@ namespace SoldaRex.GameTable
 				mCurrentMessage = mMessages.Dequeue();
 			}
 
-			if (!mIsDogRuning) 
+			if (!mIsDogRunning) 
 			{
-				mIsDogRuning = true;
+				mIsDogRunning = true;
 				// A Thread can be started only once. The flag prevents a second Start, which would
 				// throw.
 				mWatchDog.Start();
@@ -503,7 +503,7 @@ namespace SoldaRex.GameTable
 		}
 
 
-		public virtual void Contine(Action<Response> callback = null)
+		public virtual void Continue(Action<Response> callback = null)
 		{
 			SendAction("Table.Action.Continue", null, callback);
 		}
@@ -610,7 +610,7 @@ namespace SoldaRex.GameTable
 				// TrimExcess frees the queue's storage, which may have grown during a burst.
 				mMessages.TrimExcess();
 			}
-			mMessgeInvoking = false;
+			mMessageInvoking = false;
 			mIsPaused = false;
 		}
 

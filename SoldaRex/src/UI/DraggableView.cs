@@ -27,7 +27,6 @@ namespace SoldaRex.UI
         {
             var pos = eventData.position;
             Vector2 localPoint;
-            localPoint = new Vector2();
             if (RectTransformUtility.ScreenPointToLocalPointInRectangle(Canvas, pos, eventData.enterEventCamera, out localPoint))
             {
                 // Offset between the panel position and the touch point, so the panel does not
@@ -40,7 +39,6 @@ namespace SoldaRex.UI
         {
             var pos = eventData.position;
             Vector2 localPoint;
-            localPoint = new Vector2();
             // If the point cannot be mapped into the canvas, the frame is skipped and the panel
             // keeps its previous position. The press camera stays set while the pointer is off
             // the element.

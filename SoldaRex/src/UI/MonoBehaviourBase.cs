@@ -18,7 +18,7 @@ namespace SoldaRex.UI
         {
             // Set before unloading, so subclasses that check it after base.OnDestroy see true.
             IsDestroy = true;
-            if (AppContext.UnloadUnusedAssetsOnDestroy == true)
+            if (AppContext.UnloadUnusedAssetsOnDestroy)
             {
                 Debug.Log($"{GetType().Name} Begin OnDestroy ................. {DateTime.Now.ToString("HH:mm:ss:ffff")}");
                 // Runs only when AppContext enables it, because unloading unused assets on every

@@ -29,7 +29,7 @@ namespace SoldaRex.UI
         /// <summary>
         /// 在第N次重连时才通知界面
         /// </summary>
-        virtual protected int NotifyUIOnReconnetTimes => 1;
+        virtual protected int NotifyUIOnReconnectTimes => 1;
         #endregion
 
         #region Override Method
@@ -93,7 +93,7 @@ namespace SoldaRex.UI
                 // The counter is checked before it is incremented. With the default value of 1,
                 // the UI is notified just before the second attempt, after a 2 s wait. After a
                 // full failed round, mIsRetry makes the next round notify at once.
-                if (mIsRetry || mCurrentReconnectTimes == NotifyUIOnReconnetTimes)
+                if (mIsRetry || mCurrentReconnectTimes == NotifyUIOnReconnectTimes)
                 {
                     OnNetworkDisconnected();
                     mIsNotified = true;

@@ -22,10 +22,10 @@ namespace SoldaRex.PlatformBridge.Bridges
 			// UnityPlayer.currentActivity is the running Activity; its "Bridge" field holds the
 			// Java object that every native call below goes through.
 			AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject mActivity = cls.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaObject activity = cls.GetStatic<AndroidJavaObject>("currentActivity");
 			// The activity is looked up only here, so an activity that lacks a Bridge field fails
 			// when the bridge is constructed, not at the first call.
-			mBridge = mActivity.Get<AndroidJavaObject>("Bridge");
+			mBridge = activity.Get<AndroidJavaObject>("Bridge");
 		}
 
 		/// <summary>

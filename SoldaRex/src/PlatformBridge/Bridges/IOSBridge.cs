@@ -27,7 +27,7 @@ namespace SoldaRex.PlatformBridge.Bridges
 		private static extern void Bridge_WeixinLogin();
 
 		[DllImport("__Internal", EntryPoint = "Bridge_GetIPv6")]
-		private static extern string Bridge_GetIPv6(string mHost);
+		private static extern string Bridge_GetIPv6(string host);
 
 		[DllImport("__Internal", EntryPoint = "Bridge_GetClipboard")]
 		private static extern string Bridge_GetClipboard();
@@ -158,8 +158,8 @@ namespace SoldaRex.PlatformBridge.Bridges
 			{
 				// Host names are resolved through DNS, and the first IPv6 or IPv4 address is
 				// returned. Any other family falls through to the base lookup.
-				IPHostEntry host_entry = Dns.GetHostEntry(host);
-				foreach (IPAddress ip in host_entry.AddressList)
+				IPHostEntry hostEntry = Dns.GetHostEntry(host);
+				foreach (IPAddress ip in hostEntry.AddressList)
 				{
 					if (ip.AddressFamily == AddressFamily.InterNetworkV6 || ip.AddressFamily == AddressFamily.InterNetwork)
 					{

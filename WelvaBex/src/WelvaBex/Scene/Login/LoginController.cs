@@ -348,7 +348,7 @@ namespace WelvaBex.Scene.Login
         /// <summary>
         /// Zero times here, so no reconnect notice UI is shown on the login scene.
         /// </summary>
-        protected override int NotifyUIOnReconnetTimes
+        protected override int NotifyUIOnReconnectTimes
         {
             get
             {
