@@ -77,11 +77,11 @@ public class UIGameToastController : MonoBehaviour
         return toast;
     }
 
-    private void MoveToast(int offset, UIGameToast Toast, int i)
+    private void MoveToast(int offset, UIGameToast toast, int i)
     {
-        Toast.transform.DOKill();
+        toast.transform.DOKill();
         // Slot i sits i*offset from the origin. Example: an offset of -50 puts slot 2 at y = -100.
-        Toast.transform.DOLocalMove(new Vector2(0f, (float) (i * offset)), 0.3f, false);
+        toast.transform.DOLocalMove(new Vector2(0f, i * offset), 0.3f, false);
     }
 
     public void OnDisable()
@@ -134,7 +134,7 @@ public class UIGameToastController : MonoBehaviour
             }
             // With no offset, the coroutine waits until all current notices are destroyed, so only
             // one shows at a time.
-            while (base.GetComponentsInChildren<UIGameToast>().Count<UIGameToast>() > 0)
+            while (base.GetComponentsInChildren<UIGameToast>().Count() > 0)
             {
                 yield return 1;
             }

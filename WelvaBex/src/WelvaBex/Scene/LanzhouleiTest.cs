@@ -23,7 +23,7 @@ namespace WelvaBex.Scene
         protected override void Awake()
         {
             base.Awake();
-            AppContext.Initialize(2090, "gate.example", 91, "gate.gateHandler.entry");
+            AppContext.Initialize(GameConstants.VERSION, "gate.example", GameConstants.GATE_PORT, "gate.gateHandler.entry");
             // The action names map to the types created when the server sends that action.
             SoldaRex.GameActions.GameActionHandler.Register("toast", typeof(GameToastData));
             SoldaRex.GameActions.GameActionHandler.Register("refreshPlayer", typeof(GameAction.RefreshPlayer));

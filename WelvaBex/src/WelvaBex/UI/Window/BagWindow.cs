@@ -54,7 +54,7 @@ namespace WelvaBex.UI.Window
             {
                 // Holds the callback thread for 350 ms before going back to the main thread, so
                 // the loading view stays visible for at least that long.
-                Thread.Sleep(350);
+                Thread.Sleep(GameConstants.WINDOW_THREAD_SLEEP_TIME);
                 InvokeOnMainThread(() =>
                 {
                     if (!r.IsSuccess)

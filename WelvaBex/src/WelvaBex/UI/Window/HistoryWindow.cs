@@ -199,7 +199,7 @@ namespace WelvaBex.UI.Window
                 return;
             }
 
-            System.Threading.Thread.Sleep(350);
+            System.Threading.Thread.Sleep(GameConstants.WINDOW_THREAD_SLEEP_TIME);
 
             InvokeOnMainThread(() =>
             {

@@ -97,7 +97,7 @@ namespace WelvaBex.UI.Window
         private void OnResponseCallback(PayResult result)
         {
             // Blocks the calling thread for 350 ms before switching to the main thread.
-            Thread.Sleep(350);
+            Thread.Sleep(GameConstants.WINDOW_THREAD_SLEEP_TIME);
             this.InvokeOnMainThread(()=>
             {
                 if (!result.IsSuccess)

@@ -50,7 +50,7 @@ namespace WelvaBex.UI.Window
     {
       // This blocks whichever thread delivers the response for 350 ms before any UI update, so the
       // loading view stays visible at least that long.
-      Thread.Sleep(350);
+      Thread.Sleep(GameConstants.WINDOW_THREAD_SLEEP_TIME);
 
       InvokeOnMainThread(() =>
       {
