@@ -51,14 +51,14 @@ public static class BackKeyManager
     {
         while (_actionStack.Count > 0)
         {
-            BackKeyActionEntry kv = _actionStack.Last();
-            if (kv.IsGoBackSceneEntry)
+            BackKeyActionEntry entry = _actionStack.Last();
+            if (entry.IsGoBackSceneEntry)
             {
                 break;
             }
             else
             {
-                _actionStack.Remove(kv);
+                _actionStack.Remove(entry);
             }
         }
     }
@@ -83,10 +83,10 @@ public static class BackKeyManager
         {
             // The entry is removed before its action runs, so the action can push new entries
             // without them being popped at once.
-            BackKeyActionEntry kv = _actionStack.Last();
+            BackKeyActionEntry entry = _actionStack.Last();
 
-            _actionStack.Remove(kv);
-            kv.BackAction();
+            _actionStack.Remove(entry);
+            entry.BackAction();
             return true;
         }
         else

@@ -53,7 +53,7 @@ public class FixedPokerController : MonoBehaviour
         }
         else
         {
-            AddFixedOfSinge(fixedPoker);
+            AddFixedOfSingle(fixedPoker);
         }
 
         UpdatePositionsOfFixedActionGroupView();
@@ -66,13 +66,11 @@ public class FixedPokerController : MonoBehaviour
     /// <param name="fixedPoker"></param>
     private void AddFixedOfPoses(FixedPoker fixedPoker)
     {
-        List<PokerFixedActionView> actionFixeds = new List<PokerFixedActionView>();
-
         // The first view shows the meld's own cards, and each pose gets its own view after it with
         // the same Id.
-        PokerFixedActionView fiXedAction1 = PokerFixedActionView.Create(ActionGroup);  
-        fiXedAction1.Bind(fixedPoker.Id,fixedPoker.Pokers,fixedPoker.Poker,fixedPoker.HuNum,fixedPoker.Type, IsMe);
-        mFixedOfActionGroup.Add(fiXedAction1);
+        PokerFixedActionView fixedAction1 = PokerFixedActionView.Create(ActionGroup);  
+        fixedAction1.Bind(fixedPoker.Id,fixedPoker.Pokers,fixedPoker.Poker,fixedPoker.HuNum,fixedPoker.Type, IsMe);
+        mFixedOfActionGroup.Add(fixedAction1);
 
         foreach (Pose pose in fixedPoker.Poses)
         {
@@ -86,7 +84,7 @@ public class FixedPokerController : MonoBehaviour
     /// 添加开牌组用来做吃
     /// </summary>
     /// <param name="fixedPoker"></param>
-    public void AddFixedOfSinge(FixedPoker fixedPoker)
+    public void AddFixedOfSingle(FixedPoker fixedPoker)
     {
         PokerFixedActionView actionFixedView = null;
         // Only melds without poses look for an existing view by Id, so an updated meld rebinds its

@@ -90,7 +90,7 @@ public class GameTableController : GameTableSceneController<GameTable>
 
     private UIWindow _gameResultWindow;
 
-    private bool IsWaittngTimeOver;
+    private bool IsWaitingTimeOver;
 
     #region Awake/Start/OnDestroy
 
@@ -379,7 +379,7 @@ public class GameTableController : GameTableSceneController<GameTable>
                 // In Arena a failed join usually means the table is over, so the code waits for
                 // promotion progress instead of showing an error.
                 if (CurrentTable.Type == GameTableType.Arena)
-                    WaitformArenaPromotion(true);
+                    WaitforArenaPromotion(true);
                 else
                 {
                     if (_loadingInitWindow != null)
@@ -502,14 +502,14 @@ public class GameTableController : GameTableSceneController<GameTable>
                 Players[i].TimeLeft.Show(CurrentTable.RoundTimeLeft);
             else
                 Players[i].TimeLeft.Hide();
-            Players[i].IsTruningPlayer = isPlaying;
+            Players[i].IsTurningPlayer = isPlaying;
         }
     }
 
     /// <summary>
     /// 更新剩余牌数
     /// </summary>
-    private void UpdateleftPokerNum()
+    private void UpdateLeftPokerNum()
     {
         if (CurrentTable.State == GameTableState.Playing || CurrentTable.State == GameTableState.Dealing)
             PokerLeft.Show(CurrentTable.LeftPokerNum);
@@ -632,7 +632,7 @@ public class GameTableController : GameTableSceneController<GameTable>
                 {
                     UpdatePlayerIndication(CurrentTable.PlayingId);
                     SetCurrentPokerView(nextPlayer.Id, player.PlayPoker.PlayPokerView);
-                    UpdateleftPokerNum();
+                    UpdateLeftPokerNum();
                     player.PlayPoker.Play(true, () =>
                     {
                         if (nextPlayer.NextPoker.IsKing)
@@ -955,7 +955,7 @@ public class GameTableController : GameTableSceneController<GameTable>
         UpdatePlayerIndication(CurrentTable.PlayingId);
         UpdateReadyButton();
         UpdatePlayPokerTipsView();
-        UpdateleftPokerNum();
+        UpdateLeftPokerNum();
         InitFixedView();
 
         InitPokerView();
@@ -1557,7 +1557,7 @@ public class GameTableController : GameTableSceneController<GameTable>
             }
         });
         if(CurrentTable.Type == GameTableType.Arena)
-            WaitformArenaPromotion(false);
+            WaitforArenaPromotion(false);
     }
 
     #endregion
@@ -1566,7 +1566,7 @@ public class GameTableController : GameTableSceneController<GameTable>
 
     protected override void OnActionContinue(GameTableMessage message)
     {
-        IsWaittngTimeOver = false;
+        IsWaitingTimeOver = false;
         message.EndInvoked();
         _loadingInitWindow = LoadingWindow.Show("正在加载游戏桌");
         ChangeCurrentGame();
@@ -1767,7 +1767,7 @@ public class GameTableController : GameTableSceneController<GameTable>
                 });
             }
             // Set whether or not the request succeeded.
-            IsWaittngTimeOver = true;
+            IsWaitingTimeOver = true;
         });
     }
     #endregion
@@ -1858,7 +1858,7 @@ public class GameTableController : GameTableSceneController<GameTable>
     /// 等待场次晋级
     /// </summary>
     /// <param name="isLoading">是否有加载窗口</param>
-    private void WaitformArenaPromotion(bool isLoading = true)
+    private void WaitforArenaPromotion(bool isLoading = true)
     {
         // If progress for this arena has already arrived, it is shown at once and no wait is
         // started.

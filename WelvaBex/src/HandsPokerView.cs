@@ -272,7 +272,7 @@ public class HandsPokerView : MonoBehaviour
 
         // Removing a card can leave its old group empty, so empty groups are cleared before the
         // sibling order is rebuilt.
-        RemoveEmptyPokergGoupView();
+        RemoveEmptyPokerGroupView();
         UpdatePositionsOfPokerGroupView();
     }
 
@@ -280,7 +280,7 @@ public class HandsPokerView : MonoBehaviour
     /// The index only advances when nothing was removed, because RemoveAt shifts the next element
     /// into the current slot.
     /// </summary>
-    private void RemoveEmptyPokergGoupView()
+    private void RemoveEmptyPokerGroupView()
     {
         int index = 0;
         while (index < mGroups.Count)
@@ -340,11 +340,11 @@ public class HandsPokerView : MonoBehaviour
         return null;
     }
 
-    private static PokerGroupView CreatePokerGroupView(GameObject parent, List<PokerGroupView> pokerGrouViews,
+    private static PokerGroupView CreatePokerGroupView(GameObject parent, List<PokerGroupView> pokerGroupViews,
         int indexOfPosition)
     {
         var _pokerGroupView = PokerGroupView.Create(parent);
-        pokerGrouViews.Insert(indexOfPosition, _pokerGroupView);
+        pokerGroupViews.Insert(indexOfPosition, _pokerGroupView);
         return _pokerGroupView;
     }
 
@@ -554,7 +554,7 @@ public class HandsPokerView : MonoBehaviour
             }
         }
 
-        RemoveEmptyPokergGoupView();
+        RemoveEmptyPokerGroupView();
     }
 
     private IEnumerator Add(PokerGroup groupData, bool animation = false, float delayTime = 0.2f)
@@ -800,9 +800,9 @@ public class HandsPokerView : MonoBehaviour
                     result1.Add(result[i]);
                 else
                 {
-                    var lastPokerGrop = result1.FindLast(x=>x.Count<3);
+                    var lastPokerGroup = result1.FindLast(x=>x.Count<3);
                     
-                    lastPokerGrop.AddPokers(result[i].mPokers.ToArray());
+                    lastPokerGroup.AddPokers(result[i].mPokers.ToArray());
                 }
             }
 

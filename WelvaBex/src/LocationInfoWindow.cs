@@ -53,13 +53,13 @@ public class LocationInfoWindow : MonoBehaviour {
             // only 0-1, 1-2 and 2-3.
             if (index < length || Count == 3)
             {
-                var nextplayer = index == length ? datas[0] : datas[index];
-                if (nextplayer != null && nextplayer.Id != 0)
+                var nextPlayer = index == length ? datas[0] : datas[index];
+                if (nextPlayer != null && nextPlayer.Id != 0)
                 {
                     Distances[index-1].SetActive(true);
-                    if (nextplayer.Location != null && data.Location != null)
+                    if (nextPlayer.Location != null && data.Location != null)
                     {
-                        DistanceValues[index-1].text = LocationInfoWindow.GetDistance(data.Location.Lat, data.Location.Lng, nextplayer.Location.Lat, nextplayer.Location.Lng) + "米";
+                        DistanceValues[index-1].text = LocationInfoWindow.GetDistance(data.Location.Lat, data.Location.Lng, nextPlayer.Location.Lat, nextPlayer.Location.Lng) + "米";
                     }
                     else
                     {

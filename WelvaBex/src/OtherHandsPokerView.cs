@@ -63,10 +63,10 @@ public class OtherHandsPokerView : MonoBehaviour
             }
         }
         // Runs after all removals so that views whose group has emptied are destroyed in one pass.
-        RemoveEmptyPokergGoupView();
+        RemoveEmptyPokerGroupView();
     }
 
-    private void RemoveEmptyPokergGoupView()
+    private void RemoveEmptyPokerGroupView()
     {
         // The index only advances when nothing is removed, because RemoveAt shifts the next group
         // down into the current slot.

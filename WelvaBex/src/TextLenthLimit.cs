@@ -18,10 +18,10 @@ public class TextLenthLimit : MonoBehaviour {
 	/// </summary>
 	public void SetLength(int i)
     {
-        string test = this.gameObject.GetComponent<Text>().text;
+        string text = this.gameObject.GetComponent<Text>().text;
         if (this.gameObject.GetComponent<Text>().text.Length > i)
         {
-            this.gameObject.GetComponent<Text>().text = test.Substring(0, i) + "...";
+            this.gameObject.GetComponent<Text>().text = text.Substring(0, i) + "...";
         }
         else
         { 

@@ -61,11 +61,11 @@ public class UIMessageBox : MonoBehaviour, IWindowBehaviour
 
                 for (int i = 0; i < defBtnList.Count; i++)
                 {
-                    var data1 = defBtnList[i];
+                    var btnData = defBtnList[i];
                     // Each button is cloned from a template. Only clones that accept their data
                     // are parented under the grid; any clone that rejects its data is destroyed.
                     var newBtn = Instantiate(ButtonTemplateBlue);
-                    if (newBtn != null && newBtn.SetData(this.gameObject, data1))
+                    if (newBtn != null && newBtn.SetData(this.gameObject, btnData))
                     {
                         newBtn.gameObject.SetActive(true);
                         newBtn.name = "DefaultButton";
@@ -85,11 +85,11 @@ public class UIMessageBox : MonoBehaviour, IWindowBehaviour
             {
                 for (int i = 0; i < _currentData.Buttons.Count; i++)
                 {
-                    var data1 = _currentData.Buttons[i];
+                    var btnData = _currentData.Buttons[i];
                     // The button type picks the template: Yellow uses the yellow one, and every
                     // other type uses blue.
-                    var newBtn = Instantiate(data1.ButtonType==ButtonType.Yellow?ButtonTemplateYellow : ButtonTemplateBlue);
-                    if (newBtn != null && newBtn.SetData(this.gameObject, data1))
+                    var newBtn = Instantiate(btnData.ButtonType==ButtonType.Yellow?ButtonTemplateYellow : ButtonTemplateBlue);
+                    if (newBtn != null && newBtn.SetData(this.gameObject, btnData))
                     {
                         newBtn.gameObject.SetActive(true);
                         // Buttons are named by their index so they can be told apart in the
@@ -174,9 +174,9 @@ public class UIMessageBox : MonoBehaviour, IWindowBehaviour
         var data = new MessageBoxData(title, message, btns);
         return ShowMessageBox(data);
     }
-    public static MessageBoxData ShowMessageBox(string title, string message, bool canclable, string cancelUrl, params MessageBoxButtonData[] btns)
+    public static MessageBoxData ShowMessageBox(string title, string message, bool cancelable, string cancelUrl, params MessageBoxButtonData[] btns)
     {
-        var data = new MessageBoxData(title, message, canclable, cancelUrl, btns);
+        var data = new MessageBoxData(title, message, cancelable, cancelUrl, btns);
         return ShowMessageBox(data);
     }
     /// <summary>
@@ -185,7 +185,7 @@ public class UIMessageBox : MonoBehaviour, IWindowBehaviour
     /// </summary>
     public static MessageBoxData ShowMessageBox(MessageBoxData data)
     {
-        data.Window = UIWindowController.CreateWindow("MessageBox", (object)data, null);
+        data.Window = UIWindowController.CreateWindow("MessageBox", data, null);
         if (!data.Cancelable) data.SetMaskEnabled(data.Cancelable);
         return data;
     }

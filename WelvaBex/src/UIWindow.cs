@@ -377,12 +377,12 @@ public class UIWindowController : MonoBehaviour
 		if (window == null)
 			yield break;
 
-		var localPostion = window.gameObject.transform.localPosition;
+		var localPosition = window.gameObject.transform.localPosition;
 		Vector3 localScale = window.gameObject.transform.localScale;
 		// Passing false keeps local values rather than world ones. Position is still restored
 		// explicitly afterwards.
 		window.gameObject.transform.SetParent(this.transform, false);
-		window.gameObject.transform.localPosition = localPostion;
+		window.gameObject.transform.localPosition = localPosition;
 		// The window keeps its own scale; the show tweens on its canvas start from it.
 		window.gameObject.transform.localScale = localScale;
 		yield return new WaitForEndOfFrame();

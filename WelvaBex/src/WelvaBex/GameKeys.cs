@@ -16,10 +16,7 @@ namespace WelvaBex
         public const string HallVersion = "Hall.Version";
         public const string HallConfig = "Hall.Config";
         public const string GameSettings = "Game.Settings";
-        /// <summary>
-        /// MyGreatedTableId keeps the stored key "myCreateTableId".
-        /// </summary>
-        public const string MyGreatedTableId = "myCreateTableId";
+        public const string MyCreatedTableId = "myCreateTableId";
         public const string GameFinished = "Game.Finished";
         public const string Advert = "Game.Advert";
 

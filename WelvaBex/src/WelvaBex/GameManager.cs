@@ -665,7 +665,7 @@ public class ButtonGroupWindowData
     /// <summary>
     /// 取消时的路径
     /// </summary>
-    public string CanselAction { get; set; }
+    public string CancelAction { get; set; }
 
     /// <summary>
     /// 窗口宽度
@@ -675,7 +675,7 @@ public class ButtonGroupWindowData
     /// <summary>
     /// 是否可以取消
     /// </summary>
-    public bool CanCansel { get; set; }
+    public bool CanCancel { get; set; }
 
     /// <summary>
     /// 按钮描述列表

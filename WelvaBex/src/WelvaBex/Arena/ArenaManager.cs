@@ -144,7 +144,7 @@ namespace WelvaBex.Arena
             mProgressInfo = new PromotionProgressInfo()
             {
                 State = ArenaPromotionState.Waiting,
-                ArenaId = info.AreneId,
+                ArenaId = info.ArenaId,
                 WaitforPromotion = info,
                 TipsText = info.TipsText,
             };
@@ -183,12 +183,12 @@ namespace WelvaBex.Arena
 
             // Pushes for another arena are ignored. Any earlier Promotion or Prize data stays on
             // the record.
-            if (info.AreneId != mProgressInfo.ArenaId) return;
+            if (info.ArenaId != mProgressInfo.ArenaId) return;
 
             // No prior state is checked, so these three pushes may arrive in any order and the
             // last one decides State.
             mProgressInfo.State = ArenaPromotionState.Eliminated;
-            mProgressInfo.Elmimination = info;
+            mProgressInfo.Elimination = info;
             OnProgressChanged();
         }
 
@@ -199,7 +199,7 @@ namespace WelvaBex.Arena
             var info = JsonUtils.FromJsonObject<PromotionInfo>(msg, null, null);
             if (info == null) return;
 
-            if (info.AreneId != mProgressInfo.ArenaId) return;
+            if (info.ArenaId != mProgressInfo.ArenaId) return;
 
             mProgressInfo.State = ArenaPromotionState.Promoted;
             mProgressInfo.Promotion = info;
@@ -213,7 +213,7 @@ namespace WelvaBex.Arena
             var info = JsonUtils.FromJsonObject<FinalPrizeInfo>(msg, null, null);
             if (info == null) return;
 
-            if (info.AreneId != mProgressInfo.ArenaId) return;
+            if (info.ArenaId != mProgressInfo.ArenaId) return;
 
             mProgressInfo.State = ArenaPromotionState.Prized;
             mProgressInfo.Prize = info;

@@ -8,7 +8,7 @@ namespace WelvaBex.Arena
     public sealed class EliminationInfo
     {
         [JsonProperty("arenaId")]
-        public int AreneId { get; private set; }
+        public int ArenaId { get; private set; }
 
         [JsonProperty("arenaChannel")]
         public string ArenaChannel { get; private set; }

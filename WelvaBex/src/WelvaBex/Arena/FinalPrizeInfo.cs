@@ -9,7 +9,7 @@ namespace WelvaBex.Arena
     public sealed class FinalPrizeInfo 
     {
         [JsonProperty("arenaId")]
-        public int AreneId { get; private set; }
+        public int ArenaId { get; private set; }
 
         [JsonProperty("arenaChannel")]
         public string ArenaChannel { get; private set; }

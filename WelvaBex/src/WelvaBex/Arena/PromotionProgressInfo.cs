@@ -14,7 +14,7 @@ namespace WelvaBex.Arena
         public ArenaPromotionState State { get; set; }
 
         public WaitforPromotionInfo WaitforPromotion { get; set; }
-        public EliminationInfo Elmimination { get; set; }
+        public EliminationInfo Elimination { get; set; }
         public PromotionInfo Promotion { get; set; }
 
         public FinalPrizeInfo Prize { get; set; }

@@ -27,7 +27,7 @@ namespace WelvaBex.UI
         private bool IsTweening;
         private List<AdvertImageView> AdvertImageViews = new List<AdvertImageView>();
         private Vector3 BeginDrag;
-        private bool IsDraging = false;
+        private bool IsDragging = false;
         private void Awake()
         {
             DragListener.BeginDrag += OnBeginDrag;
@@ -56,7 +56,7 @@ namespace WelvaBex.UI
             this.LoadingView.SetActive(false);
             // Auto-slide is only scheduled after all items exist, because AutoSlide indexes into
             // AdvertImageViews.
-            AutoStratSlide();
+            AutoStartSlide();
         }
         private void BindAdverts(IList<AdertInfo> list)
         {
@@ -69,7 +69,7 @@ namespace WelvaBex.UI
                 AdvertImageViews.Add(view);
             }
         }
-        private void AutoStratSlide()
+        private void AutoStartSlide()
         {
             if (AdvertImageViews != null)
             {
@@ -81,11 +81,11 @@ namespace WelvaBex.UI
             // The next tick is rescheduled before the drag check, so the timer keeps running while
             // the user drags and resumes sliding once the drag ends.
             Invoke("AutoSlide", SlideTime);
-            if (IsDraging)
+            if (IsDragging)
             {
                 return;
             }
-            var Startcenter = AdvertScroll.content.localPosition;
+            var startCenter = AdvertScroll.content.localPosition;
             CurrentIndex = CurrentIndex + 1;
             // Wraps to the first advert after the last, e.g. with 3 adverts the index goes 1, 2,
             // 0, 1.
@@ -95,32 +95,32 @@ namespace WelvaBex.UI
             }
             // The content is moved by the negative of the item's local y, so that item lines up at
             // the viewport origin.
-            Startcenter.y = -AdvertImageViews[CurrentIndex].gameObject.transform.localPosition.y;
+            startCenter.y = -AdvertImageViews[CurrentIndex].gameObject.transform.localPosition.y;
             IsTweening = true;
-            var tween = DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, Startcenter, 0.5f)
+            var tween = DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, startCenter, 0.5f)
                 .OnComplete(() =>
                 {
                     IsTweening = false;
                 });
         }
-        public void SlideDarg(bool IsUpDarg)
+        public void SlideDrag(bool isUpDrag)
         {
             if (IsTweening)
             {
                 return;
             }
-            var Startcenter = AdvertScroll.content.localPosition;
+            var startCenter = AdvertScroll.content.localPosition;
             // The 110 nudge biases the rounding toward the drag direction. With 360-unit items and
             // content at y=400, an up drag gives (400-110)/360 = 0 and a down drag gives
             // (400+110)/360 = 1.
-            var y = IsUpDarg ? -110 : 110;
-            var index = (int)((Startcenter.y + y) / 360);
+            var y = isUpDrag ? -110 : 110;
+            var index = (int)((startCenter.y + y) / 360);
             // Clamps to the valid range so a drag past either end stops on the first or last item.
             index = GetIndex(index);
             CurrentIndex = index;
-            Startcenter.y = -AdvertImageViews[index].gameObject.transform.localPosition.y;
+            startCenter.y = -AdvertImageViews[index].gameObject.transform.localPosition.y;
             IsTweening = true;
-            var tween = DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, Startcenter, 0.5f)
+            var tween = DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, startCenter, 0.5f)
                 .OnComplete(() =>
                 {
                     IsTweening = false;
@@ -145,12 +145,12 @@ namespace WelvaBex.UI
         {
             // A lower end position than start counts as a downward drag.
             var IsDownDrag = eventData.position.y < BeginDrag.y;
-            IsDraging = false;
-            SlideDarg(IsDownDrag);
+            IsDragging = false;
+            SlideDrag(IsDownDrag);
         }
         public void OnBeginDrag(PointerEventData eventData)
         {
-            IsDraging = true;
+            IsDragging = true;
             BeginDrag = eventData.position;
         }
     }

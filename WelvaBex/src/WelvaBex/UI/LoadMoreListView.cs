@@ -28,7 +28,7 @@ namespace WelvaBex.UI
         private float mLoadMoreViewHeight;
         private int mPreItemCount;
         private bool mCanLoadMore = true;
-        private bool mIsDraging;
+        private bool mIsDragging;
         private DragListener mDragListener;
 
         #endregion
@@ -103,7 +103,7 @@ namespace WelvaBex.UI
                 if (!mCanLoadMore)
                 {
                     mCanLoadMore = true;
-                    if (!mIsDraging)
+                    if (!mIsDragging)
                     {
                         OnMoreLoading();
                     }
@@ -230,7 +230,7 @@ namespace WelvaBex.UI
         /// </summary>
         public void OnEndDrag(PointerEventData eventData)
         {
-            mIsDraging = false;
+            mIsDragging = false;
             if (HasMore && mCanLoadMore)
             {
                 OnMoreLoading();
@@ -239,7 +239,7 @@ namespace WelvaBex.UI
 
         public void OnBeginDrag(PointerEventData eventData)
         {
-            mIsDraging = true;
+            mIsDragging = true;
         }
 
         protected override void OnDestroy()

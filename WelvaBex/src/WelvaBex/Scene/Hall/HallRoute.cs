@@ -101,7 +101,7 @@ namespace WelvaBex.Scene.Hall
         /// <summary>
         /// 获取大厅界面盲注推荐的冠军信息
         /// </summary>
-        public const string INDEX_CHAMPITON = "hall.gameHandler.getIndexChampions";
+        public const string INDEX_CHAMPION = "hall.gameHandler.getIndexChampions";
         /// <summary>
         /// 龙豆扶贫榜
         /// </summary>

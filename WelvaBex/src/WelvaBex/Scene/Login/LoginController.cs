@@ -53,7 +53,7 @@ namespace WelvaBex.Scene.Login
             base.Awake();
             VersionText.text = "v2.0.9";
             string host = "gate.example";
-            int port = 91;
+            int port = GameConstants.GATE_PORT;
             if (DebugObserver.IsDebug)
             {
                 host = DebugObserver.DebugServer;
@@ -63,7 +63,7 @@ namespace WelvaBex.Scene.Login
             // context.
             if (!AppContext.IsInitialized)
             {
-                AppContext.Initialize(2090, host, port, "gate.gateHandler.entry");
+                AppContext.Initialize(GameConstants.VERSION, host, port, "gate.gateHandler.entry");
                 //for voice engine
                 AppContext.VoiceEngineProvider = () => { return new GCloudVoiceEngine(); };
                 PlatformBridgeMessageHandler.Initialize();
@@ -83,7 +83,7 @@ namespace WelvaBex.Scene.Login
                 data.Add("scene", AppContext.CurrentSceneName);
                 data.Add("deviceType", AppContext.ClientInfo.DeviceType);
                 data.Add("deviceModel", AppContext.ClientInfo.DeviceModel);
-                data.Add("version", "v2.0.9(" + 2090 + ")");
+                data.Add("version", "v2.0.9(" + GameConstants.VERSION + ")");
                 data.Add("time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:ffff"));
                 // The uid is empty before login.
                 data.Add("uid", AppContext.CurrentPlayer != null ? AppContext.CurrentPlayer.Id.ToString() : string.Empty);
@@ -103,7 +103,7 @@ namespace WelvaBex.Scene.Login
         {
             //应用调试服务器配置
             string host = "gate.example";
-            int port = 91;
+            int port = GameConstants.GATE_PORT;
             if (DebugObserver.IsDebug)
             {
                 host = DebugObserver.DebugServer;
@@ -124,8 +124,8 @@ namespace WelvaBex.Scene.Login
             GuestButton.onClick.AddListener(GuestLogin);
             LoginButton.onClick.AddListener(WechatLogin);
 
-            Agreenment.onValueChanged.AddListener(OnAgeenmentChanged);
-            AgreenmentText.onClick.AddListener(OnAgreenmentTextClick);
+            Agreenment.onValueChanged.AddListener(OnAgreementChanged);
+            AgreenmentText.onClick.AddListener(OnAgreementTextClick);
 
             PlatformBridgeMessageHandler.Current.WeixinAuthCallback += OnWeixinAuthCallback;
 
@@ -317,14 +317,14 @@ namespace WelvaBex.Scene.Login
         /// <summary>
         /// Both login buttons are enabled only while the agreement box is checked.
         /// </summary>
-        private void OnAgeenmentChanged(bool isChecked)
+        private void OnAgreementChanged(bool isChecked)
         {
             GameManager.PlayButtonSFX();
             GuestButton.interactable = isChecked;
             LoginButton.interactable = isChecked;
         }
 
-        private void OnAgreenmentTextClick()
+        private void OnAgreementTextClick()
         {
             GameManager.PlayButtonSFX();
             var win = UIWindowController.CreateWindow("HelpWindow", "https://content.example/help/agreement.txt?t=" + DateTime.Now.ToString("yyyyMMdd")).GetComponent<HelpWindow>();

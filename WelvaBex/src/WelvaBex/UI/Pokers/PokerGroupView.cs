@@ -84,17 +84,17 @@ namespace WelvaBex.UI.Pokers
         /// Moving to the same group fails. If the target rejects the card, it goes back to this
         /// group.
         /// </summary>
-        public bool MovePokerViewToOther(PokerView _selectedPokerView, PokerGroupView desPokergGoupView)
+        public bool MovePokerViewToOther(PokerView _selectedPokerView, PokerGroupView desPokerGroupView)
         {
-            if (desPokergGoupView == this || !mGroup.RemovePoker(_selectedPokerView.Value))
+            if (desPokerGroupView == this || !mGroup.RemovePoker(_selectedPokerView.Value))
             {
                 return false;
             }
 
-            if (desPokergGoupView.mGroup.AddPokers(_selectedPokerView.Value))
+            if (desPokerGroupView.mGroup.AddPokers(_selectedPokerView.Value))
             {
                 //操作成功后刷新左右两边牌面
-                desPokergGoupView.UpdateView();
+                desPokerGroupView.UpdateView();
                 UpdateView();
                 return true;
             }

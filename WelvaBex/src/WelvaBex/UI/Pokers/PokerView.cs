@@ -26,7 +26,7 @@ namespace WelvaBex.UI.Pokers {
             this.ViewType = PokerViewType.Normal;
         }
 
-        private void OnDisplayChanaged() {
+        private void OnDisplayChanged() {
             bool flag = this.mDisplay == PokerViewDisplay.Back;
             this.LargeView.BackView.gameObject.SetActive(flag);
             this.NormalView.BackView.gameObject.SetActive(flag);
@@ -59,7 +59,7 @@ namespace WelvaBex.UI.Pokers {
         /// Hides all three sizes before showing the chosen one, so only one is visible at any time.
         /// An unknown enum value falls back to Normal.
         /// </summary>
-        private void OnViewTypeChanaged() {
+        private void OnViewTypeChanged() {
             this.LargeView.Visible = false;
             this.NormalView.Visible = false;
             this.SmallView.Visible = false;
@@ -130,7 +130,7 @@ namespace WelvaBex.UI.Pokers {
                 // the enum's default value does nothing.
                 if (this.mDisplay != value) {
                     this.mDisplay = value;
-                    this.OnDisplayChanaged();
+                    this.OnDisplayChanged();
                 }
             }
         }
@@ -141,7 +141,7 @@ namespace WelvaBex.UI.Pokers {
             set {
                 if (this.mViewType != value) {
                     this.mViewType = value;
-                    this.OnViewTypeChanaged();
+                    this.OnViewTypeChanged();
                 }
             }
         }

@@ -54,7 +54,7 @@ namespace WelvaBex.UI.Pokers {
         /// Flips between Locked and Normal each time it is called. The select frame is shown only
         /// while the state is Locked.
         /// </summary>
-        public void OnViewTypeChanaged() {
+        public void OnViewTypeChanged() {
             if (this.PokerView == PokerViewState.Locked) {
                 this.PokerView = PokerViewState.Normal;
                 this.SelectView.enabled = false;

@@ -44,7 +44,7 @@ namespace WelvaBex.UI.Window
                     EliminatedView.gameObject.SetActive(true);
                     PromotedView.gameObject.SetActive(false);
                     PrizeView.gameObject.SetActive(false);
-                    EliminatedView.Bind(info.Elmimination);
+                    EliminatedView.Bind(info.Elimination);
                     break;
                 case ArenaPromotionState.Promoted:
                     Debug.Log("更新进度[成功晋级]：" + JsonUtils.ToJson(info));

@@ -45,10 +45,10 @@ namespace WelvaBex.UIs.Game
         private int _uid;
         private bool _isBanker;
         private bool _isMaster;
-        private bool _isTruningPlayer;
+        private bool _isTurningPlayer;
         private bool _isReady;
         private bool _isOffline;
-        private bool _isWiner;
+        private bool _isWinner;
         private bool _isTing;
         private int _huNum;
         public Genders Gender;
@@ -82,7 +82,7 @@ namespace WelvaBex.UIs.Game
         /// <summary>
         /// Sets HuNum to the sum of HuNum over the player's fixed melds, or 0 when there are none.
         /// </summary>
-        private void UdpdatePlayerSate()
+        private void UpdatePlayerState()
         {
             var number = 0;
             //判断不为空时
@@ -197,32 +197,32 @@ namespace WelvaBex.UIs.Game
             }
         }
 
-        public bool IsTruningPlayer
+        public bool IsTurningPlayer
         {
             get
             {
-                return _isTruningPlayer;
+                return _isTurningPlayer;
             }
             set
             {
-                if (_isTruningPlayer == value)
+                if (_isTurningPlayer == value)
                     return;
-                _isTruningPlayer = value;
-                Highlighting.SetActive(_isTruningPlayer);
+                _isTurningPlayer = value;
+                Highlighting.SetActive(_isTurningPlayer);
             }
         }
 
-        public bool IsWiner
+        public bool IsWinner
         {
             get
             {
-                return _isWiner;
+                return _isWinner;
             }
             set {
-                if (_isWiner == value)
+                if (_isWinner == value)
                     return;
-                _isWiner = value;
-                Winer.SetActive(_isWiner);
+                _isWinner = value;
+                Winer.SetActive(_isWinner);
             }
         }
 
@@ -333,9 +333,9 @@ namespace WelvaBex.UIs.Game
             PlayPoker.Clear();
             IsBanker = false;
             IsReady = false;
-            IsWiner = false;
+            IsWinner = false;
             IsTing = false;
-            IsTruningPlayer = false;
+            IsTurningPlayer = false;
             HideBubble();
             
         }
@@ -348,10 +348,10 @@ namespace WelvaBex.UIs.Game
             AvatarImg.gameObject.SetActive(false);
             IsReady = false;
             IsBanker = false;
-            IsWiner = false;
+            IsWinner = false;
             IsMaster = false;
             IsTing = false;
-            IsTruningPlayer = false;
+            IsTurningPlayer = false;
             PlayPoker.Clear();
             UID = 0;
             NameText.text = string.Empty;

@@ -65,7 +65,7 @@ namespace WelvaBex.UIs.Game
                 if (Can_Chi == value)
                     return;
                 Can_Chi = value;
-                OnChiViewChanaged();
+                OnChiViewChanged();
             }
         }
 
@@ -77,7 +77,7 @@ namespace WelvaBex.UIs.Game
                 if (Can_Peng == value)
                     return;
                 Can_Peng = value;
-                OnPengViewChanaged();
+                OnPengViewChanged();
             }
         }
 
@@ -89,7 +89,7 @@ namespace WelvaBex.UIs.Game
                 if (Can_Hu == value)
                     return;
                 Can_Hu = value;
-                OnHuViewChanaged();
+                OnHuViewChanged();
             }
         }
 
@@ -101,7 +101,7 @@ namespace WelvaBex.UIs.Game
                 if (Can_Guo == value)
                     return;
                 Can_Guo = value;
-                OnGuoViewChanaged();
+                OnGuoViewChanged();
             }
         }
 
@@ -117,9 +117,9 @@ namespace WelvaBex.UIs.Game
                 if (_selectActionChi == value)
                     return;
                 if (_selectActionChi != null)
-                    _selectActionChi.OnViewTypeChanaged();
+                    _selectActionChi.OnViewTypeChanged();
                 _selectActionChi = value;
-                _selectActionChi.OnViewTypeChanaged();
+                _selectActionChi.OnViewTypeChanged();
             }
         }
 
@@ -131,9 +131,9 @@ namespace WelvaBex.UIs.Game
                 if (_selectActionPose1 == value)
                     return;
                 if (_selectActionPose1 != null)
-                    _selectActionPose1.OnViewTypeChanaged();
+                    _selectActionPose1.OnViewTypeChanged();
                 _selectActionPose1 = value;
-                _selectActionPose1.OnViewTypeChanaged();
+                _selectActionPose1.OnViewTypeChanged();
             }
         }
         public WaitActionEvent actionEvent;
@@ -187,25 +187,25 @@ namespace WelvaBex.UIs.Game
 
         #region Private Method
 
-        private void OnChiViewChanaged()
+        private void OnChiViewChanged()
         {
             CHI_Normal.SetActive(Can_Chi);
             CHI_Hide.SetActive(!Can_Chi);
         }
 
-        private void OnPengViewChanaged()
+        private void OnPengViewChanged()
         {
             PENG_Normal.SetActive(Can_Peng);
             PENG_Hide.SetActive(!Can_Peng);
         }
 
-        private void OnHuViewChanaged()
+        private void OnHuViewChanged()
         {
             HU_Normal.SetActive(Can_Hu);
             HU_Hide.SetActive(!Can_Hu);
         }
 
-        private void OnGuoViewChanaged()
+        private void OnGuoViewChanged()
         {
             GUO_Normal.SetActive(Can_Guo);
             GUO_Hide.SetActive(!Can_Guo);
@@ -234,7 +234,7 @@ namespace WelvaBex.UIs.Game
                 {
                     ShowLayout(Row1);
                 }
-                v.Pressed += OnClickCreatePoese1;
+                v.Pressed += OnClickCreatePose1;
             }
             // Deeper levels are hidden, because the layouts are reused and could still show an
             // earlier selection.
@@ -249,7 +249,7 @@ namespace WelvaBex.UIs.Game
         /// A candidate without sub-options is sent straight away with no indexes; otherwise its
         /// sub-options fill the second row.
         /// </summary>
-        public void OnClickCreatePoese1(WaitforActionView actionView)
+        public void OnClickCreatePose1(WaitforActionView actionView)
         {
             CurrentSelectActionChi = actionView;
             // The deeper rows may still show an earlier candidate's options.
@@ -270,7 +270,7 @@ namespace WelvaBex.UIs.Game
                     var v = WaitforActionView.Create(SelectPokerPose1GroupLayout);
                     v.BindWaitforAction(action, i);
                     v.Bind(childs[i].Pokers, childs[i].Poker);
-                    v.Pressed += OnClickCreatePoese2;
+                    v.Pressed += OnClickCreatePose2;
                     // Row2 appears only if some second-level option has its own third-level
                     // options.
                     if(!v.mWaitforAction.Poses[i].Poses.IsNullOrBlank())
@@ -285,7 +285,7 @@ namespace WelvaBex.UIs.Game
         /// <summary>
         /// The second-level index chosen here picks which option's children fill the third row.
         /// </summary>
-        public void OnClickCreatePoese2(WaitforActionView actionView)
+        public void OnClickCreatePose2(WaitforActionView actionView)
         {
             CurrentSelectActionPose1 = actionView;
             HideLayout(SelectPokerPose2GroupLayout);
@@ -305,13 +305,13 @@ namespace WelvaBex.UIs.Game
                     var v = WaitforActionView.Create(SelectPokerPose2GroupLayout);
                     v.BindWaitforAction(action, pose1, i);
                     v.Bind(childs[i].Pokers, childs[i].Poker);
-                    v.Pressed += OnClickSendPoese2;
+                    v.Pressed += OnClickSendPose2;
                 }
                 ShowLayout(SelectPokerPose2GroupLayout);
             }
         }
 
-        private void OnClickSendPoese2(WaitforActionView actionView)
+        private void OnClickSendPose2(WaitforActionView actionView)
         {
             SendAction(actionView.mWaitforAction, actionView.Pose1, actionView.Pose2);
         }

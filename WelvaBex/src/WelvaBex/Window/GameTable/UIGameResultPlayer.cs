@@ -51,12 +51,12 @@ namespace WelvaBex.Window.GameTable
     /// <summary>
     /// A row whose Id is 0 is a blank filler: it may show cards but gets no name, avatar or score.
     /// </summary>
-    public void Bind(FinishPlayer finishPlayer, bool IsWiner,bool IsNoWin,bool IsKing)
+    public void Bind(FinishPlayer finishPlayer, bool IsWinner,bool IsNoWin,bool IsKing)
     {
-      if (IsWiner)
+      if (IsWinner)
       {
         // The win mark is hidden when IsNoWin is set, even for the winner.
-        Win.SetActive(IsWiner && !IsNoWin);
+        Win.SetActive(IsWinner && !IsNoWin);
         //加牌组
         AllHuNum.CurrentNum = finishPlayer.HuNum;
         if (finishPlayer.HuNames != null)
@@ -73,7 +73,7 @@ namespace WelvaBex.Window.GameTable
       }
       else if (finishPlayer.Id != 0)
       {
-        Lose.SetActive(!IsWiner && !IsNoWin);
+        Lose.SetActive(!IsWinner && !IsNoWin);
           if (finishPlayer.FixedPokers != null)
           {
               foreach (FixedPoker fix in finishPlayer.FixedPokers)
@@ -98,7 +98,7 @@ namespace WelvaBex.Window.GameTable
       }
 
       // The line is shown only for a non-winner with a real Id who still has cards in hand.
-      Line.SetActive(!finishPlayer.Pokers.IsNullOrBlank() && !IsWiner && finishPlayer.Id != 0);
+      Line.SetActive(!finishPlayer.Pokers.IsNullOrBlank() && !IsWinner && finishPlayer.Id != 0);
 
       if(finishPlayer.Id == 0) //结算牌型之后的空白占位
       {

@@ -11,7 +11,7 @@ namespace WelvaBex.Window.Model {
         public int UID;
         public string Avatar;
         public bool IsMaster;
-        public bool IsWiner;
+        public bool IsWinner;
         public FixedPoker[] FixedPokers;
         public HuPoker[] HuPokers;
         public string[] HuNames;
