@@ -543,7 +543,6 @@ namespace SoldaRex
                 audio.Stop();
             }
             Destroy(audio);
-            audio = null;
         }
 
         /// <summary>
