@@ -306,15 +306,12 @@ public class GameTableController : GameTableSceneController<GameTable>
         if (tableType == null)
             return null;
         var info = new GameTableParamInfo() { TableType = tableType.Value };
-        obj = null;
         dic.TryGetValue("tableId", out obj);
         // A missing tableId becomes an empty string, not null. Later checks use IsNullOrBlank to
         // tell "join a table" apart from "show progress only".
         info.TableId = obj == null ? string.Empty : obj.ToString();
-        obj = null;
         dic.TryGetValue("arenaId", out obj);
         info.ArenaId = DataConverter.ToInt(obj);
-        obj = null;
         dic.TryGetValue("data", out obj);
         info.ParamData = obj;
         return info;
@@ -2032,7 +2029,7 @@ public class GameTableController : GameTableSceneController<GameTable>
 
         WelvaBex.GameManager.PlayButtonSFX();
 
-        UIWindow chatWindow = UIWindowController.CreateWindow("ChatWindow", CurrentTable);
+        UIWindowController.CreateWindow("ChatWindow", CurrentTable);
     }
 
 

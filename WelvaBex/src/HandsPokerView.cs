@@ -121,7 +121,7 @@ public class HandsPokerView : MonoBehaviour
         // move
         if (_isInputByMouse)
         {
-            var localPoint = Vector2.one;
+            Vector2 localPoint;
             if (Input.GetMouseButton(0))
             {
                 RectTransformUtility.ScreenPointToLocalPointInRectangle
@@ -142,7 +142,7 @@ public class HandsPokerView : MonoBehaviour
         {
             // touch
             var touch = Input.GetTouch(0);
-            var localPoint = Vector2.one;
+            Vector2 localPoint;
             // Any other phase, such as Ended or Canceled, counts as a release at the touch
             // position.
             if (touch.phase == TouchPhase.Moved ||
@@ -438,7 +438,7 @@ public class HandsPokerView : MonoBehaviour
         // itself.
         if (_pokerView == null || !ContainsPoker(_pokerView.Value)) return;
 
-        var localPoint = (Vector2) screenPosition;
+        Vector2 localPoint;
         GameManager.PlayPokerClickSFX();
         RectTransformUtility.ScreenPointToLocalPointInRectangle
         (

@@ -186,8 +186,7 @@ namespace WelvaBex {
                 DebugServer = LIVE_SERVER;
             else
             {
-                IPAddress ipAddress;
-                if (!IPAddress.TryParse(DebugServer, out ipAddress))
+                if (!IPAddress.TryParse(DebugServer, out _))
                 {
                     try
                     {

@@ -97,7 +97,7 @@ namespace WelvaBex.UI
             // the viewport origin.
             startCenter.y = -AdvertImageViews[CurrentIndex].gameObject.transform.localPosition.y;
             IsTweening = true;
-            var tween = DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, startCenter, 0.5f)
+            DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, startCenter, 0.5f)
                 .OnComplete(() =>
                 {
                     IsTweening = false;
@@ -120,7 +120,7 @@ namespace WelvaBex.UI
             CurrentIndex = index;
             startCenter.y = -AdvertImageViews[index].gameObject.transform.localPosition.y;
             IsTweening = true;
-            var tween = DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, startCenter, 0.5f)
+            DOTween.To(() => AdvertScroll.content.localPosition, x => AdvertScroll.content.localPosition = x, startCenter, 0.5f)
                 .OnComplete(() =>
                 {
                     IsTweening = false;

@@ -56,12 +56,12 @@ namespace WelvaBex.UI
             if (DataValidator.IsNullOrBlank(parentId) || parentId == "0")
             {
                 //棋牌充值必须绑定推荐人,否则跳转至绑定窗口
-                var win = UIWindowController.CreateWindow("BindParentIdWindow");
+                UIWindowController.CreateWindow("BindParentIdWindow");
             }
             else
             {
                 //接受充值用户不需绑定推荐码界面
-                var win = UIWindowController.CreateWindow("RechargeWindow");
+                UIWindowController.CreateWindow("RechargeWindow");
             }
         }
 
@@ -72,8 +72,7 @@ namespace WelvaBex.UI
         {
             GameManager.PlayButtonSFX();
 
-            // The returned windows are not used. Opening them is all these handlers do.
-            var win = UIWindowController.CreateWindow("BuyCardWindow");
+            UIWindowController.CreateWindow("BuyCardWindow");
         }
 
         /// <summary>
@@ -83,7 +82,7 @@ namespace WelvaBex.UI
         {
             GameManager.PlayButtonSFX();
 
-            var win = UIWindowController.CreateWindow("BuyLongdouWindow");
+            UIWindowController.CreateWindow("BuyLongdouWindow");
         }
     }
 }

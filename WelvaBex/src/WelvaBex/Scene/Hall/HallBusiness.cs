@@ -309,7 +309,7 @@ namespace WelvaBex.Scene.Hall
         {
             new Request("hall.gameHandler.log")
                 .Add(logs)
-                .Execute((Action<SoldaRex.NetworkClient.JsonObject>)null);
+                .Execute();
         }
     }
 }

@@ -92,7 +92,6 @@ namespace WelvaBex.UI.Window
             ScrollToTop();
 
             www.Dispose();
-            www = null;
         }
 
         /// <summary>

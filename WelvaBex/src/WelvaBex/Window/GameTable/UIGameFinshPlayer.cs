@@ -30,7 +30,7 @@ namespace WelvaBex.Window.GameTable
     /// </summary>
     public static UIGameFinshPlayer Create(GameObject parent)
     {
-      GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Windows/FinshPlayerItem") as GameObject) as GameObject;
+      GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Windows/FinshPlayerItem") as GameObject);
       UIGameFinshPlayer finishPlayer = obj.GetComponent<UIGameFinshPlayer>();
       parent.AddChild(obj);
       return finishPlayer;
