@@ -1424,10 +1424,10 @@ public class GameTableController : GameTableSceneController<GameTable>
         {
             // Long and Zhao upgrade an existing set that has the same Id. The old set's HuNum is
             // removed first so that it is not counted twice.
-            var tFixedPoker = player.PlayPoker.FixedController.mFixedOfActionGroup.Find(x => x.ID == fixedPoker.Id);
-            if (tFixedPoker != null)
+            var fixedView = player.PlayPoker.FixedController.mFixedOfActionGroup.Find(x => x.ID == fixedPoker.Id);
+            if (fixedView != null)
             {
-                player.HuNum -= tFixedPoker.HuNum;
+                player.HuNum -= fixedView.HuNum;
             }
         }
         // The HuNum of combinations in Poses is added only after the action animation has
@@ -1709,27 +1709,27 @@ public class GameTableController : GameTableSceneController<GameTable>
         if (CurrentTable.Type != GameTableType.Normal)
             return;
         WelvaBex.GameManager.PlayButtonSFX();
-        CurrentTable.GetLocations(LocationInfo =>
+        CurrentTable.GetLocations(result =>
         {
             InvokeOnMainThread(() =>
             {
-                if (LocationInfo.Id == CurrentTable.Id && !LocationInfo.Players.IsNullOrBlank())
+                if (result.Id == CurrentTable.Id && !result.Players.IsNullOrBlank())
                 {
-                    List<LocationActionResult.PlayerInfo> Players = new List<LocationActionResult.PlayerInfo>();
+                    List<LocationActionResult.PlayerInfo> players = new List<LocationActionResult.PlayerInfo>();
                     foreach (var player in this.Players)
                     {
-                        foreach (var p_Info in LocationInfo.Players)
+                        foreach (var info in result.Players)
                         {
-                            if (p_Info != null && player != null && p_Info.Id == player.UID)
+                            if (info != null && player != null && info.Id == player.UID)
                             {
                                 if (player.PlayerInfo != null)
-                                    p_Info.Avatar = player.PlayerInfo.Avatar;
-                                Players.Add(p_Info);
+                                    info.Avatar = player.PlayerInfo.Avatar;
+                                players.Add(info);
                                 break;
                             }
                         }
                     }
-                    UIWindowController.CreateWindow("LocationInfoWindow", Players);
+                    UIWindowController.CreateWindow("LocationInfoWindow", players);
                 }
             });
         });

@@ -174,14 +174,14 @@ public class GameTableRecController : MonoBehaviourBase {
 	/// itself and the normal table stays.
 	/// </summary>
 	void Awake () {
-		var mJson = AppContext.GetValue<string> ("GameTableRecId");
-		if (!string.IsNullOrEmpty (mJson)) {
+		var recId = AppContext.GetValue<string> ("GameTableRecId");
+		if (!string.IsNullOrEmpty (recId)) {
 			CurrentTableTypeContorller.CurrentTableType = GameTableType.REC;
 			// The live-table controller is destroyed so it does not act on the table during
 			// replay.
 			Destroy (NormalController);
 			new Request ("hall.gameHandler.getCamera")
-				.Add ("id", mJson)
+				.Add ("id", recId)
 				.Execute<Response> (info => {
 				// The response callback may arrive off the main thread, so the UI work is moved
 				// onto it.
@@ -224,10 +224,10 @@ public class GameTableRecController : MonoBehaviourBase {
 		if (IsPlaying == false || IsFinish) {
 			return;
 		}
-		float mWaitTime = 2.0f + WaitingTime;
+		float waitTime = 2.0f + WaitingTime;
 		// Example: with WaitingTime 1.2, multiple 2 gives 3.2/2 = 1.6s, and multiple -2 gives
 		// 3.2*2 = 6.4s.
-		Invoke ("CameraPlay", PlayMultiple < 0 ? mWaitTime * -PlayMultiple : mWaitTime / PlayMultiple);
+		Invoke ("CameraPlay", PlayMultiple < 0 ? waitTime * -PlayMultiple : waitTime / PlayMultiple);
 	}
 
 	/// <summary>
@@ -269,28 +269,27 @@ public class GameTableRecController : MonoBehaviourBase {
 			if (player == null || DataValidator.IsNullOrBlank<Poker> (player.Pokers) || player.Id == 0) {
 				continue;
 			}
-			var mPokers = new List<Poker> ();
-			mPokers = player.Pokers.ToList ();
+			var pokers = player.Pokers.ToList ();
 			// The banker's hand leaves out the banker card. It is added back after ShowBankerPoker
 			// finishes its animation.
 			if (mCameraInfo.BankerId == player.Id) {
-				if (mPokers.RemoveAll (x => x.Code == mCameraInfo.BankerPoker.Code) > 0) {
-					mPokers.TrimExcess ();
+				if (pokers.RemoveAll (x => x.Code == mCameraInfo.BankerPoker.Code) > 0) {
+					pokers.TrimExcess ();
 				}
 			}
 			if (GetIndexOfPlayer (player.Id) == 0) {
-				InitMePokers (player, mPokers);
+				InitMePokers (player, pokers);
 			} else {
 				// Other seats are offset by one, because index 0 is the viewer's own seat after
 				// the rotation, or the first seat when the viewer has none.
-				OtherHandsPokerView [GetIndexOfPlayer (player.Id) - 1].Init (mPokers);
+				OtherHandsPokerView [GetIndexOfPlayer (player.Id) - 1].Init (pokers);
 			}
 		}
 	}
 
-	private void InitMePokers (CameraPlayerInfo player, List<Poker> mPokers) {
+	private void InitMePokers (CameraPlayerInfo player, List<Poker> pokers) {
 		HandsPokerView.CanInputEnable = false;
-		HandsPokerView.Init (mPokers.ToArray ());
+		HandsPokerView.Init (pokers.ToArray ());
 	}
 
 	/// <summary>
@@ -298,17 +297,17 @@ public class GameTableRecController : MonoBehaviourBase {
 	/// that card. With no banker, the callback runs immediately.
 	/// </summary>
 	private void InitShowBankerPoker (Action callback) {
-		var Banker = GetIndexOfPlayer (mCameraInfo.BankerId);
-		if (Banker != -1) {
-			Players [Banker].ShowBankerPoker (mCameraInfo.BankerPoker, () => {
-				if (Banker == 0) {
+		var bankerIndex = GetIndexOfPlayer (mCameraInfo.BankerId);
+		if (bankerIndex != -1) {
+			Players [bankerIndex].ShowBankerPoker (mCameraInfo.BankerPoker, () => {
+				if (bankerIndex == 0) {
 					//自身为庄
 					var banker = GameManager.FindPlayerById (mCameraInfo.Players, mCameraInfo.BankerId);
 					HandsPokerView.Init (banker.Pokers);
 				} else {
 					//庄家为他人
 					var banker = GameManager.FindPlayerById (mCameraInfo.Players, mCameraInfo.BankerId);
-					OtherHandsPokerView [Banker - 1].Init (banker.Pokers);
+					OtherHandsPokerView [bankerIndex - 1].Init (banker.Pokers);
 				}
 				callback ();
 			}, true);
@@ -391,8 +390,7 @@ public class GameTableRecController : MonoBehaviourBase {
 	}
 
 	private void PlayPoker (int uid, Poker poker) {
-		PlayerController player;
-		player = Players [GetIndexOfPlayer (uid)];
+		PlayerController player = Players [GetIndexOfPlayer (uid)];
 		player.PlayPoker.Bind (poker);
 		SetCurrentPokerView (uid, player.PlayPoker.PlayPokerView);
 		//删除手牌
@@ -407,8 +405,7 @@ public class GameTableRecController : MonoBehaviourBase {
 	/// added to the hand.
 	/// </summary>
 	private void DrawPoker (int uid, Poker poker) {
-		PlayerController player;
-		player = Players [GetIndexOfPlayer (uid)];
+		PlayerController player = Players [GetIndexOfPlayer (uid)];
 		player.PlayPoker.Bind (poker);
 		Action drawn = delegate() {
 			// The count is lowered first and then shown.
@@ -444,7 +441,7 @@ public class GameTableRecController : MonoBehaviourBase {
 	/// the effect and updates the hu count.
 	/// </summary>
 	private void PlayAction (CameraMessage message) {
-		FixedPoker Action = new FixedPoker () {
+		FixedPoker action = new FixedPoker () {
 			Id = message.FixedPokersId,
 			Type = message.Type,
 			Pokers = message.Pokers,
@@ -454,52 +451,51 @@ public class GameTableRecController : MonoBehaviourBase {
 			IsDoubleGang = message.DoubleGang
 		};
 			if (GetIndexOfPlayer (message.Id) == 0) {
-				HandsPokerView.Remove (Action.Pokers);
-				if (!DataValidator.IsNullOrBlank<Pose> (Action.Poses)) {
-					foreach (var Pose in Action.Poses) {
-						HandsPokerView.Remove (Pose.Pokers);
+				HandsPokerView.Remove (action.Pokers);
+				if (!DataValidator.IsNullOrBlank<Pose> (action.Poses)) {
+					foreach (var pose in action.Poses) {
+						HandsPokerView.Remove (pose.Pokers);
 					}
 				}
 			} else {
-				OtherHandsPokerView [GetIndexOfPlayer (message.Id) - 1].Remove (Action.Pokers);
-				if (!DataValidator.IsNullOrBlank<Pose> (Action.Poses)) {
-					foreach (var Pose in Action.Poses) {
-						OtherHandsPokerView [GetIndexOfPlayer (message.Id) - 1].Remove (Pose.Pokers);
+				OtherHandsPokerView [GetIndexOfPlayer (message.Id) - 1].Remove (action.Pokers);
+				if (!DataValidator.IsNullOrBlank<Pose> (action.Poses)) {
+					foreach (var pose in action.Poses) {
+						OtherHandsPokerView [GetIndexOfPlayer (message.Id) - 1].Remove (pose.Pokers);
 					}
 				}
 			}
-		PlayerController player;
-		player = Players [GetIndexOfPlayer (message.Id)];
-		if (Action.IsDoubleGang) {
+		PlayerController player = Players [GetIndexOfPlayer (message.Id)];
+		if (action.IsDoubleGang) {
 			//冲锤
 			player.ShowEffect.Play(WelvaBex.UIs.Effect.UIGameEffectKey.ChongZhao);
 		} else {
-			player.ShowEffect.Play ((WelvaBex.UIs.Effect.UIGameEffectKey)Action.Type);
+			player.ShowEffect.Play ((WelvaBex.UIs.Effect.UIGameEffectKey)action.Type);
 		}
 
 		// With no poses, this action replaces an existing meld of the same id, so the old meld's
 		// hu count is subtracted before the new one is added.
 		if (message.Pose == null || message.Pose.Count() <= 0) {
 			//减胡数
-			var fixedController = player.PlayPoker.FixedController.mFixedOfActionGroup.Find (x => x.ID == Action.Id);
+			var fixedController = player.PlayPoker.FixedController.mFixedOfActionGroup.Find (x => x.ID == action.Id);
 			if (fixedController != null) {
 				player.HuNum -= fixedController.HuNum;
 			}
 		}
 		//入如加胡数
-		player.HuNum += Action.HuNum;
+		player.HuNum += action.HuNum;
 
 		// The currently displayed card is taken into the meld, so the display reference is
 		// cleared. Pose hu counts are added only after the animation finishes.
-		player.PlayPoker.ActionPlay (Action, _currentPokerView, delegate() {
+		player.PlayPoker.ActionPlay (action, _currentPokerView, delegate() {
 			_currentPokerView = null;
-			if (!DataValidator.IsNullOrBlank<Pose> (Action.Poses)) {
-				foreach (var Pose in Action.Poses) {
-					player.HuNum += Pose.HuNum;
+			if (!DataValidator.IsNullOrBlank<Pose> (action.Poses)) {
+				foreach (var pose in action.Poses) {
+					player.HuNum += pose.HuNum;
 				}
 			}
 		});
-		GameManager.PlayAudio (Action.Type, CurrentTableTypeContorller.CurrentIsKing, player.Gender, Action.IsDoubleGang);
+		GameManager.PlayAudio (action.Type, CurrentTableTypeContorller.CurrentIsKing, player.Gender, action.IsDoubleGang);
 	}
 
 	/// <summary>
@@ -508,12 +504,12 @@ public class GameTableRecController : MonoBehaviourBase {
 	/// </summary>
 	private void GameFinish (CameraMessage message) {
 		//转换servectrl
-		foreach (var Player in message.Players) {
-			var player = GameManager.FindPlayerById (mCameraInfo.Players, Player.Id);
-			Player.NickName = player.NickName;
-			Player.Avatar = player.Avatar;
-			Player.Gender = player.Gender;
-			Player.IsMaster = Player.Id == mCameraInfo.Uid;
+		foreach (var finishPlayer in message.Players) {
+			var player = GameManager.FindPlayerById (mCameraInfo.Players, finishPlayer.Id);
+			finishPlayer.NickName = player.NickName;
+			finishPlayer.Avatar = player.Avatar;
+			finishPlayer.Gender = player.Gender;
+			finishPlayer.IsMaster = finishPlayer.Id == mCameraInfo.Uid;
 		}
 		FinishInfo windowData = new FinishInfo () {
 			BankerId = mCameraInfo.BankerId,
@@ -530,11 +526,11 @@ public class GameTableRecController : MonoBehaviourBase {
 				StartCoroutine (Wait (2, () => {
 					UIWindowController.CreateWindow ("DrawScoreWindow", windowData, () => {
 						//算分
-						foreach (var player in message.Players) {
-							var player1 = GameManager.FindPlayerById (mCameraInfo.Players, player.Id);
-							player1.Score += player.CurrentScore;
-							var player1Controller = Players [GetIndexOfPlayer (player1.Id)];
-							player1Controller.ScoreText.text = player1.Score.ToString ();
+						foreach (var finishPlayer in message.Players) {
+							var player = GameManager.FindPlayerById (mCameraInfo.Players, finishPlayer.Id);
+							player.Score += finishPlayer.CurrentScore;
+							var playerController = Players [GetIndexOfPlayer (player.Id)];
+							playerController.ScoreText.text = player.Score.ToString ();
 						}
 						mScoresAdded = true;
 						StartCoroutine (Wait (1, () => {

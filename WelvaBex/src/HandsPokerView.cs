@@ -211,18 +211,18 @@ public class HandsPokerView : MonoBehaviour
     /// group moving from slot 1 to a point past groups 0, 1 and 2 gets target 3, which becomes 2
     /// after removal.
     /// </summary>
-    private void MovePokerGroupView(PokerGroupView _selectedPokerView, Vector3 position)
+    private void MovePokerGroupView(PokerGroupView selectedGroupView, Vector3 position)
     {
         int targetIndex = 0;
         foreach (var pokerGroupView in mGroups)
         {
-            var _position = RectTransformUtility.WorldToScreenPoint(Root.worldCamera,
+            var screenPoint = RectTransformUtility.WorldToScreenPoint(Root.worldCamera,
                 pokerGroupView.transform.position);
-            if (_position.x > position.x) break;
+            if (screenPoint.x > position.x) break;
             targetIndex++;
         }
 
-        var currentIndex = mGroups.IndexOf(_selectedPokerView);
+        var currentIndex = mGroups.IndexOf(selectedGroupView);
 
         if (targetIndex == currentIndex) return;
         mGroups.RemoveAt(currentIndex);
@@ -232,7 +232,7 @@ public class HandsPokerView : MonoBehaviour
             targetIndex--;
         }
 
-        mGroups.Insert(targetIndex, _selectedPokerView);
+        mGroups.Insert(targetIndex, selectedGroupView);
 
         // Order is applied through sibling order, so the layout of the parent is what places the
         // groups on screen.
@@ -287,9 +287,9 @@ public class HandsPokerView : MonoBehaviour
         {
             if (mGroups[index].Group.Count == 0)
             {
-                var _pokerGroup = mGroups[index];
+                var pokerGroupView = mGroups[index];
                 mGroups.RemoveAt(index);
-                Destroy(_pokerGroup.gameObject);
+                Destroy(pokerGroupView.gameObject);
             }
             else
             {
@@ -304,24 +304,24 @@ public class HandsPokerView : MonoBehaviour
     /// MaxCountOfPokerGroups groups. A drop between existing groups returns null. With no groups at
     /// all, a first group is always created.
     /// </summary>
-    private PokerGroupView GetPokerGroupViewAtPosition(Vector3 _position)
+    private PokerGroupView GetPokerGroupViewAtPosition(Vector3 position)
     {
         if (mGroups.Count == 0)
         {
             return CreatePokerGroupView(gameObject, mGroups, mGroups.Count);
         }
 
-        var worldPosition = Camera.main.ScreenToWorldPoint(_position);
+        var worldPosition = Camera.main.ScreenToWorldPoint(position);
 
         var localPoint = transform.worldToLocalMatrix.MultiplyPoint3x4(worldPosition);
 
-        var _halfWidthOfPokerView = _widthOfPokerView / 2f;
+        var halfWidthOfPokerView = _widthOfPokerView / 2f;
         foreach (var pokerGroupView in mGroups)
         {
             // Both positions are local to this transform, so the half-width test uses the same
             // units as _widthOfPokerView.
             var x = Mathf.Abs(pokerGroupView.transform.localPosition.x - localPoint.x);
-            if (x <= _halfWidthOfPokerView)
+            if (x <= halfWidthOfPokerView)
                 return pokerGroupView;
         }
 
@@ -343,9 +343,9 @@ public class HandsPokerView : MonoBehaviour
     private static PokerGroupView CreatePokerGroupView(GameObject parent, List<PokerGroupView> pokerGroupViews,
         int indexOfPosition)
     {
-        var _pokerGroupView = PokerGroupView.Create(parent);
-        pokerGroupViews.Insert(indexOfPosition, _pokerGroupView);
-        return _pokerGroupView;
+        var pokerGroupView = PokerGroupView.Create(parent);
+        pokerGroupViews.Insert(indexOfPosition, pokerGroupView);
+        return pokerGroupView;
     }
 
     private PokerGroupView GetPokerGroupViewWithPokerView(PokerView _selectedPokerView)
@@ -432,11 +432,11 @@ public class HandsPokerView : MonoBehaviour
 
         if (!Physics.Raycast(ray, out raycastHit)) return;
 
-        var _pokerView = raycastHit.collider.GetComponentInParent<PokerView>();
+        var pokerView = raycastHit.collider.GetComponentInParent<PokerView>();
 
         // Ignores hits on cards that do not belong to this hand, such as the drag indicator
         // itself.
-        if (_pokerView == null || !ContainsPoker(_pokerView.Value)) return;
+        if (pokerView == null || !ContainsPoker(pokerView.Value)) return;
 
         Vector2 localPoint;
         GameManager.PlayPokerClickSFX();
@@ -449,11 +449,11 @@ public class HandsPokerView : MonoBehaviour
         );
         // An unlocked card, or any trump card, is dragged alone. A locked card drags its whole
         // group.
-        if (_pokerView.State != PokerViewState.Locked ||
-            _pokerView.Value.Type == PokerType.King)
-            SelectPokerView(_pokerView, localPoint);
+        if (pokerView.State != PokerViewState.Locked ||
+            pokerView.Value.Type == PokerType.King)
+            SelectPokerView(pokerView, localPoint);
         else
-            SelectPokerGroupView(_pokerView, localPoint);
+            SelectPokerGroupView(pokerView, localPoint);
     }
 
     private void SelectPokerView(PokerView pokerView, Vector3 position)
@@ -571,14 +571,14 @@ public class HandsPokerView : MonoBehaviour
         mGroups.Add(pokerGroupView);
         if (animation)
         {
-            var Group = pokerGroupView.gameObject.GetComponent<CanvasGroup>();
-            Group.alpha = 0;
+            var canvasGroup = pokerGroupView.gameObject.GetComponent<CanvasGroup>();
+            canvasGroup.alpha = 0;
             yield return new WaitForSeconds(delayTime);
             // The component is checked again after the wait because the group object may have been
             // destroyed during the delay.
-            if (Group != null)
+            if (canvasGroup != null)
             {
-                Group.DOFade(1, 1f);
+                canvasGroup.DOFade(1, 1f);
             }
         }
 

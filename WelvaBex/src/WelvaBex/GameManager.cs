@@ -305,10 +305,10 @@ namespace WelvaBex
 
                 // Accepts only a clipboard holding digits in square brackets, e.g. "[12345]",
                 // which gives id "12345" prefilled into the window.
-                var mc = System.Text.RegularExpressions.Regex.Match(clipboard, "^\\[\\d+\\]$");
-                if (mc.Success)
+                var match = System.Text.RegularExpressions.Regex.Match(clipboard, "^\\[\\d+\\]$");
+                if (match.Success)
                 {
-                    var id = mc.Value.Substring(1, mc.Value.Length - 2);
+                    var id = match.Value.Substring(1, match.Value.Length - 2);
                     UIWindowController.CreateWindow("BindParentIdWindow", id);
                 }
                 else if (parentId != "-99")

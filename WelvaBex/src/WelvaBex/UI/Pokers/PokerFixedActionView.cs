@@ -68,8 +68,8 @@ namespace WelvaBex.UI.Pokers
             }
             // In chi or peng, only the first card is face up, and only for the local player. Every
             // other card is shown face down.
-            var action = (this.Type == WaitforActionType.ACT_CHI || this.Type == WaitforActionType.ACT_PENG);
-            var bu = Type == WaitforActionType.ACT_BU;
+            var isChiOrPeng = (this.Type == WaitforActionType.ACT_CHI || this.Type == WaitforActionType.ACT_PENG);
+            var isBu = Type == WaitforActionType.ACT_BU;
             for (int i = 0; i < mGroup.Count; i++)
             {
 
@@ -77,20 +77,20 @@ namespace WelvaBex.UI.Pokers
                 var component = go.GetComponent<PokerView>();
                 component.ViewType = PokerType;
                 component.Value = mGroup[i];
-                if (action)
+                if (isChiOrPeng)
                 {
                     if (IsMe && i == 0)
                         component.Display = PokerViewDisplay.Front;
                     else
                         component.Display = PokerViewDisplay.Back;
                 }
-                else if (bu)
+                else if (isBu)
                 {
                     if (i == 0)
                         component.Display = PokerViewDisplay.Back;
                 }
                 // The locked state is only used outside chi and peng.
-                if (IsLockedPoker(component.Value) && !action)
+                if (IsLockedPoker(component.Value) && !isChiOrPeng)
                 {
                     component.State = PokerViewState.Locked;
                 }

@@ -24,7 +24,7 @@ namespace WelvaBex.UI.Pokers
 
         PokerGroup mGroup;
 
-        PokerViewType PokerView;
+        PokerViewType mViewType;
 
         List<PokerView> mPokersView = new List<PokerView>();
 
@@ -63,7 +63,7 @@ namespace WelvaBex.UI.Pokers
             {
                 var go = Instantiate(Resources.Load("Prefabs/Pokers/PokerView") as GameObject);
                 var component = go.GetComponent<PokerView>();
-                component.ViewType = this.PokerView;
+                component.ViewType = this.mViewType;
                 component.Value = mGroup[i];
                 // Kings are always shown locked, whatever the group's state.
                 if (component.Value.Type == PokerType.King)

@@ -226,15 +226,15 @@ namespace WelvaBex.UI.Window
 
                     TotalScore.text = response.TotalScore.ToString();
 
-                    var b = !DataValidator.IsNullOrBlank<GameRecordInfo>(response.Records);
-                    if (b)
+                    var hasRecords = !DataValidator.IsNullOrBlank<GameRecordInfo>(response.Records);
+                    if (hasRecords)
                     {
                         DataSource.AddRange(response.Records);
                     }
 
                     // More pages are offered only when this page came back full. For example, 10
                     // records with mPageSize 10 keeps paging on, while 7 records stops it.
-                    NotifyDataSourceChanged(b && !(response.Records.Length < mPageSize));
+                    NotifyDataSourceChanged(hasRecords && !(response.Records.Length < mPageSize));
 
                     if (LoadingView.activeSelf)
                     {

@@ -229,7 +229,7 @@ namespace WelvaBex.UI.Window
                         }
                         else if (DataConverter.ToInt(r.Code) == 201)
                         {
-                            var d = new WelvaBex.Arena.SellerArenaDetail
+                            var detail = new WelvaBex.Arena.SellerArenaDetail
                             {
                                 ArenaId = r.Get("arenaId").ToString(),
                                 ArenaName = r.Get("arenaName").ToString(),
@@ -238,7 +238,7 @@ namespace WelvaBex.UI.Window
                                 RoomId = r.Get("roomId").ToString(),
                             };
 
-                            UIWindowController.CreateWindow("SellerArenaWindow", d);
+                            UIWindowController.CreateWindow("SellerArenaWindow", detail);
                         }
                         else
                         {

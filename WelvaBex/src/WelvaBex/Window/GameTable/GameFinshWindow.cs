@@ -58,8 +58,8 @@ namespace WelvaBex.Window.GameTable
                 // An id of 0 marks an empty seat, which is skipped.
                 if (item.Id == 0)
                     continue;
-                var win = UIGameFinshPlayer.Create(PlayerGroup);
-                win.Bind(item);
+                var finishPlayer = UIGameFinshPlayer.Create(PlayerGroup);
+                finishPlayer.Bind(item);
             }
         }
         public void OnClickQuit()
