@@ -1015,16 +1015,16 @@ public class GameTableController : GameTableSceneController<GameTable>
 
     private int GetMeIndex()
     {
-        int mIndex = -1;
+        int index = -1;
         for (int i = 0; i < CurrentTable.Seats.Length; i++)
         {
             if (CurrentTable.Seats[i] == AppContext.CurrentPlayer.Id)
             {
-                mIndex = i;
+                index = i;
                 break;
             }
         }
-        return mIndex;
+        return index;
     }
     #endregion
 

@@ -255,9 +255,9 @@ public class HandsPokerView : MonoBehaviour
         _selectedPokerGroupView = null;
     }
 
-    private void MovePokerViewToOtherPokerGroupView(PokerView _selectedPokerView, Vector3 position)
+    private void MovePokerViewToOtherPokerGroupView(PokerView pokerView, Vector3 position)
     {
-        var selectedPokerGroupView = GetPokerGroupViewWithPokerView(_selectedPokerView);
+        var selectedPokerGroupView = GetPokerGroupViewWithPokerView(pokerView);
         var targetPokerGroupView = GetPokerGroupViewAtPosition(position);
 
         if (targetPokerGroupView == null) return;
@@ -268,7 +268,7 @@ public class HandsPokerView : MonoBehaviour
         if (targetPokerGroup.Count >= MaxCountOfPokerGroupViewInPokerView || targetPokerGroup.IsHomology) // 如果目标已满或者同花
             return;
 
-        if (!selectedPokerGroupView.MovePokerViewToOther(_selectedPokerView, targetPokerGroupView)) return;
+        if (!selectedPokerGroupView.MovePokerViewToOther(pokerView, targetPokerGroupView)) return;
 
         // Removing a card can leave its old group empty, so empty groups are cleared before the
         // sibling order is rebuilt.
@@ -348,12 +348,12 @@ public class HandsPokerView : MonoBehaviour
         return pokerGroupView;
     }
 
-    private PokerGroupView GetPokerGroupViewWithPokerView(PokerView _selectedPokerView)
+    private PokerGroupView GetPokerGroupViewWithPokerView(PokerView pokerView)
     {
-        return mGroups.FirstOrDefault(x => x.Group.ContainsPoker(_selectedPokerView.Value));
+        return mGroups.FirstOrDefault(x => x.Group.ContainsPoker(pokerView.Value));
     }
 
-    private void PlayPoker(PokerView _selectedPokerView)
+    private void PlayPoker(PokerView pokerView)
     {
         if (_playPokerEvent == null) return;
         // A card is played only if the drag indicator shows it enlarged, which
@@ -362,7 +362,7 @@ public class HandsPokerView : MonoBehaviour
         if (_indicatorOfPokerView.ViewType != PokerViewType.Large) return;
         if (_indicatorOfPokerView.Value.Type == PokerType.King) return;
 
-        _playPokerEvent.Invoke(_selectedPokerView.Value);
+        _playPokerEvent.Invoke(pokerView.Value);
     }
 
     private void Move(Vector3 position)
@@ -682,57 +682,57 @@ public class HandsPokerView : MonoBehaviour
             // present as singles, and is removed before the next check runs. Because the first Big
             // pattern takes the Big 2, the second Big pattern can no longer match afterwards; the
             // Little patterns behave the same way.
-            var pokers1 = notPairPokers.Where(x =>
+            var pattern = notPairPokers.Where(x =>
                 x.Type == PokerType.Big && (x.Number == 1 || x.Number == 2 || x.Number == 3)).ToList();
-            if (pokers1.Count == 3)
+            if (pattern.Count == 3)
             {
-                result.Add(new PokerGroup(pokers1));
-                notPairPokers.RemoveAll(x => pokers1.Contains(x));
+                result.Add(new PokerGroup(pattern));
+                notPairPokers.RemoveAll(x => pattern.Contains(x));
             }
 
-            pokers1 = notPairPokers.Where(x =>
+            pattern = notPairPokers.Where(x =>
                 x.Type == PokerType.Big && (x.Number == 2 || x.Number == 7 || x.Number == 10)).ToList();
-            if (pokers1.Count == 3)
+            if (pattern.Count == 3)
             {
-                result.Add(new PokerGroup(pokers1));
-                notPairPokers.RemoveAll(x => pokers1.Contains(x));
+                result.Add(new PokerGroup(pattern));
+                notPairPokers.RemoveAll(x => pattern.Contains(x));
             }
 
-            pokers1 = notPairPokers.Where(x =>
+            pattern = notPairPokers.Where(x =>
                 x.Type == PokerType.Little && (x.Number == 1 || x.Number == 2 || x.Number == 3)).ToList();
-            if (pokers1.Count == 3)
+            if (pattern.Count == 3)
             {
-                result.Add(new PokerGroup(pokers1));
-                notPairPokers.RemoveAll(x => pokers1.Contains(x));
+                result.Add(new PokerGroup(pattern));
+                notPairPokers.RemoveAll(x => pattern.Contains(x));
             }
 
-            pokers1 = notPairPokers.Where(x =>
+            pattern = notPairPokers.Where(x =>
                 x.Type == PokerType.Little && (x.Number == 2 || x.Number == 7 || x.Number == 10)).ToList();
-            if (pokers1.Count == 3)
+            if (pattern.Count == 3)
             {
-                result.Add(new PokerGroup(pokers1));
-                notPairPokers.RemoveAll(x => pokers1.Contains(x));
+                result.Add(new PokerGroup(pattern));
+                notPairPokers.RemoveAll(x => pattern.Contains(x));
             }
 
             // Every two-card group takes one leftover single with the same number as its first
             // card, turning a pair into a set of three. Type is not compared, so for example a
             // pair of Big 5s takes a Little 5.
-            var result1 = result.Where(x => x.Count == 2).ToList();
-            foreach (var item in result1)
+            var pairs = result.Where(x => x.Count == 2).ToList();
+            foreach (var item in pairs)
             {
-                var item1 = notPairPokers.Where(x => x.Number == item[0].Number).FirstOrDefault();
-                if (item1 == null) continue;
-                item.AddPokers(item1);
-                notPairPokers.Remove(item1);
+                var single = notPairPokers.Where(x => x.Number == item[0].Number).FirstOrDefault();
+                if (single == null) continue;
+                item.AddPokers(single);
+                notPairPokers.Remove(single);
             }
 
             // Leftover singles sharing a number but not a type, such as Big 4 and Little 4, are
             // grouped together here.
-            var result2 = notPairPokers
+            var sameNumberGroups = notPairPokers
                 .GroupBy(item => item.Number, item => item)
                 .Where(g => g.Count() > 1)
                 .Select(g => g.Select(x => x).ToList());
-            foreach (var item in result2)
+            foreach (var item in sameNumberGroups)
             {
                 result.Add(new PokerGroup(item));
                 notPairPokers.RemoveAll(x => item.Contains(x));
@@ -793,20 +793,20 @@ public class HandsPokerView : MonoBehaviour
         // all ten groups already hold three or more cards.
         if (result.Count > MaxCountOfPokerGroups)
         {
-            var result1 = new List<PokerGroup>();
+            var capped = new List<PokerGroup>();
             for (int i = 0; i < result.Count; i++)
             {
                 if (i < MaxCountOfPokerGroups)
-                    result1.Add(result[i]);
+                    capped.Add(result[i]);
                 else
                 {
-                    var lastPokerGroup = result1.FindLast(x=>x.Count<3);
+                    var lastPokerGroup = capped.FindLast(x=>x.Count<3);
                     
                     lastPokerGroup.AddPokers(result[i].mPokers.ToArray());
                 }
             }
 
-            result = result1;
+            result = capped;
         }
 
         return result;

@@ -84,21 +84,21 @@ namespace WelvaBex.UI.Pokers
         /// Moving to the same group fails. If the target rejects the card, it goes back to this
         /// group.
         /// </summary>
-        public bool MovePokerViewToOther(PokerView _selectedPokerView, PokerGroupView desPokerGroupView)
+        public bool MovePokerViewToOther(PokerView pokerView, PokerGroupView desPokerGroupView)
         {
-            if (desPokerGroupView == this || !mGroup.RemovePoker(_selectedPokerView.Value))
+            if (desPokerGroupView == this || !mGroup.RemovePoker(pokerView.Value))
             {
                 return false;
             }
 
-            if (desPokerGroupView.mGroup.AddPokers(_selectedPokerView.Value))
+            if (desPokerGroupView.mGroup.AddPokers(pokerView.Value))
             {
                 //操作成功后刷新左右两边牌面
                 desPokerGroupView.UpdateView();
                 UpdateView();
                 return true;
             }
-            mGroup.AddPokers(_selectedPokerView.Value);
+            mGroup.AddPokers(pokerView.Value);
             return false;
         }
 
