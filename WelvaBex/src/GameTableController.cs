@@ -101,8 +101,8 @@ public class GameTableController : GameTableSceneController<GameTable>
             return;
         }
 
-        string scenesParams = AppContext.GetValue<string>("GameTableRecId");
-        if (!string.IsNullOrEmpty(scenesParams))//录屏进入先不管
+        string recId = AppContext.GetValue<string>("GameTableRecId");
+        if (!string.IsNullOrEmpty(recId))//录屏进入先不管
             return;
 
         if (!GameManager.IsLogin)//未登录时先不管
@@ -1245,11 +1245,11 @@ public class GameTableController : GameTableSceneController<GameTable>
         {
             if (ps.Uid == 0) continue;
 
-            TablePlayer table = GameManager.FindPlayerById(CurrentTable.Players, ps.Uid);
+            TablePlayer tablePlayer = GameManager.FindPlayerById(CurrentTable.Players, ps.Uid);
 
-            if (table != null)
+            if (tablePlayer != null)
             {
-                table.ReadyState = ps.ReadyState;
+                tablePlayer.ReadyState = ps.ReadyState;
             }
 
             int index = GetIndexOfPlayer(ps.Uid);
@@ -1481,9 +1481,9 @@ public class GameTableController : GameTableSceneController<GameTable>
             playerController.TimeLeft.Hide();
         }
 
-        foreach (var table in CurrentTable.Players)
+        foreach (var tablePlayer in CurrentTable.Players)
         {
-            table.ReadyState = GameTableReadyState.Unknow;
+            tablePlayer.ReadyState = GameTableReadyState.Unknow;
         }
         CurrentTable.IsOver = data.Over;
 
@@ -1744,9 +1744,9 @@ public class GameTableController : GameTableSceneController<GameTable>
         WelvaBex.GameManager.PlayButtonSFX();
 
         UIWindowController.SetWindowState("MessageBox", UIWindowState.Hide);
-        CurrentTable.Continue(Info =>
+        CurrentTable.Continue(r =>
         {
-            if (Info.IsSuccess)
+            if (r.IsSuccess)
             {
                 InvokeOnMainThread(() =>
                 {
@@ -1760,7 +1760,7 @@ public class GameTableController : GameTableSceneController<GameTable>
             else {
                 InvokeOnMainThread(() =>
                 {
-                    UIMessageBox.ShowMessageBox("重新开始游戏失败", Info.ErrorMessage);
+                    UIMessageBox.ShowMessageBox("重新开始游戏失败", r.ErrorMessage);
                 });
             }
             // Set whether or not the request succeeded.
