@@ -480,12 +480,12 @@ public class HandsPokerView : MonoBehaviour
         _indicatorOfPokerView.gameObject.transform.localPosition = position;
     }
 
-    private void ShowIndicatorOfPokerGroupView(PokerGroupView _selectedPokerGroupView, Vector3 position)
+    private void ShowIndicatorOfPokerGroupView(PokerGroupView pokerGroupView, Vector3 position)
     {
         RemoveIndicatorOfPokerGroupView();
 
         _indicatorOfPokerGroupView = PokerGroupView.Create(indicator);
-        _indicatorOfPokerGroupView.Bind(_selectedPokerGroupView.Group);
+        _indicatorOfPokerGroupView.Bind(pokerGroupView.Group);
         _indicatorOfPokerGroupView.SetCenterPosition(position);
     }
 

@@ -32,10 +32,10 @@ namespace WelvaBex.Scene.GameTable
 
             try
             {
-                // Each element is one card code. A JSON null array makes ps null, and the Select
+                // Each element is one card code. A JSON null array makes codes null, and the Select
                 // then throws into the catch below.
-                var ps = serializer.Deserialize<int[]>(reader);
-                list.AddRange(ps.Select(x => new UI.Pokers.Poker(x)));
+                var codes = serializer.Deserialize<int[]>(reader);
+                list.AddRange(codes.Select(x => new UI.Pokers.Poker(x)));
             }
             catch (Exception ex)
             {
@@ -54,10 +54,10 @@ namespace WelvaBex.Scene.GameTable
         {
             // Only Poker[] values are written. Anything else, null included, writes nothing at
             // all.
-            var playerInfos = value as UI.Pokers.Poker[];
-            if (playerInfos == null) return;
+            var pokers = value as UI.Pokers.Poker[];
+            if (pokers == null) return;
             writer.WriteStartArray();
-            foreach (var p in playerInfos)
+            foreach (var p in pokers)
             {
                 // This is the inverse of ReadJson, with each card written back as its integer
                 // code.

@@ -18,10 +18,10 @@ namespace WelvaBex.Window.GameTable
 
         public void SetWindowData(UIWindowControllerMessage msg)
         {
-            var temp = (FinishInfo)msg.Data;
+            var info = (FinishInfo)msg.Data;
             this.CurrentPlayerNum = 0;
             // With no players or no winners the callback is called at once and nothing animates.
-            if (temp == null || temp.Players.Length == 0 || temp.WinnerIds.IsNullOrBlank())
+            if (info == null || info.Players.Length == 0 || info.WinnerIds.IsNullOrBlank())
             {
                 if (msg.CallBack != null)
                     msg.CallBack();
@@ -29,8 +29,8 @@ namespace WelvaBex.Window.GameTable
             }
 
             // Only seated players with marks who are in the winner list are shown.
-            datas = temp.Players
-                .Where(x => x.Id != 0 && !x.Marks.IsNullOrBlank() && temp.WinnerIds.Any(y => y == x.Id))
+            datas = info.Players
+                .Where(x => x.Id != 0 && !x.Marks.IsNullOrBlank() && info.WinnerIds.Any(y => y == x.Id))
                 .ToArray();
             for (int i = 0; i < datas.Length; i++)
             {
