@@ -279,6 +279,7 @@ namespace Game.Tests
             var chat = WaitAction("Table.Action.Chat");
             Assert.Equal("Sound", (string)chat["type"]);
             Assert.Equal("F1", (string)chat["id"]);
+            w.Shows("Players0/BubbleText: \"小心了哦~\"");
             Push("Table.Action.Chat", "{\"uid\":7,\"chatType\":\"Sound\",\"chatId\":\"M6\"}");
             w.Shows("Players1/BubbleText: \"动作快点！\"");
         }

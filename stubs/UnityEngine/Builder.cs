@@ -130,6 +130,11 @@ namespace UnityEngine
         {
             { "GameTableScene", new[] { "GameResultWindow", "ChatWindow", "FreeMatchingContinueWindow" } },
         };
+        /// <summary>Fields of a scene's window templates that point at the scene's own objects ("Class.Field" → "Class.Field[N]").</summary>
+        public static readonly Dictionary<string, string> SceneReferences = new Dictionary<string, string>
+        {
+            { "ChatWindow.PlayerMe", "GameTableController.Players[0]" },
+        };
         /// <summary>Persistent listeners a scene file wires: "Class.EventField" → "Class.Method" of the scene's objects.</summary>
         public static readonly Dictionary<string, string> Listeners = new Dictionary<string, string>
         {
@@ -173,7 +178,14 @@ namespace UnityEngine
                     root.transform.mChildren.Add(go.transform);
                     var w = Add(go, uw);
                     uw.GetField("WindowName").SetValue(w, name);
-                    Add(go, FindType(name));
+                    var main = Add(go, FindType(name));
+                    foreach (var r in SceneReferences.Where(r => r.Key.StartsWith(name + ".")))
+                    {
+                        var path = r.Value.Split('.', '[', ']');
+                        var owner = root.GetComponent(FindType(path[0]));
+                        var v = owner.GetType().GetField(path[1]).GetValue(owner);
+                        main.GetType().GetField(r.Key.Split('.')[1]).SetValue(main, v is Array a ? a.GetValue(int.Parse(path[2])) : v);
+                    }
                     foreach (var c in go.mComponents.ToArray()) Fill(c, root, 1);
                     ((IList)wc.GetField("WindowTemplates").GetValue(root.GetComponent(wc))).Add(w);
                 }
