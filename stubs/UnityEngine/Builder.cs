@@ -181,10 +181,8 @@ namespace UnityEngine
                     var main = Add(go, FindType(name));
                     foreach (var r in SceneReferences.Where(r => r.Key.StartsWith(name + ".")))
                     {
-                        var path = r.Value.Split('.', '[', ']');
-                        var owner = root.GetComponent(FindType(path[0]));
-                        var v = owner.GetType().GetField(path[1]).GetValue(owner);
-                        main.GetType().GetField(r.Key.Split('.')[1]).SetValue(main, v is Array a ? a.GetValue(int.Parse(path[2])) : v);
+                        var path = r.Value.Split('.');
+                        main.GetType().GetField(r.Key.Split('.')[1]).SetValue(main, FieldValue(root.GetComponent(FindType(path[0])), path[1]));
                     }
                     foreach (var c in go.mComponents.ToArray()) Fill(c, root, 1);
                     ((IList)wc.GetField("WindowTemplates").GetValue(root.GetComponent(wc))).Add(w);
@@ -310,6 +308,14 @@ namespace UnityEngine
                 }
         }
 
+        /// <summary>The value of a component's field ("Field"), or of an element of its array field ("Field[N]").</summary>
+        static object FieldValue(Component c, string field)
+        {
+            var path = field.Split('[', ']');
+            var v = c.GetType().GetField(path[0]).GetValue(c);
+            return v is Array a ? a.GetValue(int.Parse(path[1])) : v;
+        }
+
         /// <summary>Adds the option items that the Options table gives for a component's class and its fields.</summary>
         static void AddOptions(Component c, GameObject root)
         {
@@ -318,10 +324,7 @@ namespace UnityEngine
                 var at = c.gameObject;
                 if (option.Key.Contains('.'))
                 {
-                    var field = option.Key.Substring(option.Key.IndexOf('.') + 1);
-                    var index = field.EndsWith("]") ? int.Parse(field.Substring(field.IndexOf('[') + 1).TrimEnd(']')) : -1;
-                    var v = c.GetType().GetField(index < 0 ? field : field.Substring(0, field.IndexOf('['))).GetValue(c);
-                    if (v is Array a) v = a.GetValue(index);
+                    var v = FieldValue(c, option.Key.Substring(option.Key.IndexOf('.') + 1));
                     at = (v as Component)?.gameObject ?? (GameObject)v;
                 }
                 foreach (var spec in option.Value.Select(x => x.Split(' ')))
